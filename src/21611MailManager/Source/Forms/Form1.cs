@@ -1,0 +1,571 @@
+using Paravit;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+namespace QuasaNo
+{
+
+  public partial class Form1 : Form
+  {
+    private void BuildMainWindowControls()
+    {
+      components = new Container();
+      ComponentResourceManager resources = new ComponentResourceManager(typeof(Form1));
+      menuStrip = new MenuStrip();
+      fileMenu = new ToolStripMenuItem();
+      editMenu = new ToolStripMenuItem();
+      viewMenu = new ToolStripMenuItem();
+      exportMenu = new ToolStripMenuItem();
+      accountMenu = new ToolStripMenuItem();
+      helpMenu = new ToolStripMenuItem();
+      FileMenuItem = new ToolStripMenuItem();
+      aboutMenuItem = new ToolStripMenuItem();
+      toolStrip = new ToolStrip();
+      browseToolButton = new ToolStripButton();
+      toolSeparator1 = new ToolStripSeparator();
+      saveToolButton = new ToolStripButton();
+      toolSeparator2 = new ToolStripSeparator();
+      helpToolButton = new ToolStripButton();
+      FirstToolSeparator = new ToolStripSeparator();
+      BuyToolButton = new ToolStripButton();
+      SecondToolSeparator = new ToolStripSeparator();
+      ExportToolButton = new ToolStripButton();
+      toolSeparator3 = new ToolStripSeparator();
+      stopToolButton = new ToolStripButton();
+      toolSeparator4 = new ToolStripSeparator();
+      exportToolButton = new ToolStripButton();
+      mainSplitContainer = new SplitContainer();
+      folderTree = new TreeView();
+      iconImageList = new ImageList(components);
+      logoPictureBox = new PictureBox();
+      attachmentListView = new ListView();
+      folderSplitContainer = new SplitContainer();
+      messageListView = new FastObjectListView();
+      subjectColumn = new OLVColumn();
+      messageImageColumn = new OLVColumn();
+      recipientColumn = new OLVColumn();
+      sentDateColumn = new OLVColumn();
+      attachmentColumn = new OLVColumn();
+      folderImageList = new ImageList(components);
+      previewBrowser = new WebBrowser();
+      detailPanel = new Panel();
+      elapsedLabel = new Label();
+      progressLabel = new Label();
+      messageCountLabel = new Label();
+      countLabel = new Label();
+      bccLabel = new Label();
+      ccLabel = new Label();
+      destinationLabel = new Label();
+      dateLabel2 = new Label();
+      dateLabel = new Label();
+      statusBar = new StatusStrip();
+      folderHeader = new ColumnHeader();
+      sizeColumn = new ColumnHeader();
+      dateColumn = new ColumnHeader();
+      menuStrip.SuspendLayout();
+      toolStrip.SuspendLayout();
+      mainSplitContainer.Panel1.SuspendLayout();
+      mainSplitContainer.Panel2.SuspendLayout();
+      mainSplitContainer.SuspendLayout();
+      ((ISupportInitialize)logoPictureBox).BeginInit();
+      folderSplitContainer.Panel1.SuspendLayout();
+      folderSplitContainer.Panel2.SuspendLayout();
+      folderSplitContainer.SuspendLayout();
+      ((ISupportInitialize)messageListView).BeginInit();
+      SuspendLayout();
+
+      // menuStrip
+      menuStrip.BackColor = Color.DodgerBlue;
+      menuStrip.Items.AddRange(new ToolStripItem[] { fileMenu, accountMenu });
+      menuStrip.Location = new Point(0, 0);
+      menuStrip.Name = StringTable.StringResources.otZWg6BWfw(13896);
+      menuStrip.Size = new Size(1183, 24);
+      menuStrip.TabIndex = 0;
+      menuStrip.Text = StringTable.StringResources.otZWg6BWfw(13896);
+
+      // fileMenu
+      fileMenu.DropDownItems.AddRange(new ToolStripItem[] { editMenu, viewMenu, exportMenu });
+      fileMenu.Name = StringTable.StringResources.otZWg6BWfw(13920);
+      fileMenu.Size = new Size(37, 20);
+      fileMenu.Text = StringTable.StringResources.otZWg6BWfw(13966);
+
+      // editMenu
+      editMenu.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(13978));
+      editMenu.Name = StringTable.StringResources.otZWg6BWfw(14036);
+      editMenu.Size = new Size(108, 22);
+      editMenu.Text = StringTable.StringResources.otZWg6BWfw(14082);
+      editMenu.Click += OnActivateClick;
+
+      // viewMenu
+      viewMenu.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(14094));
+      viewMenu.Name = StringTable.StringResources.otZWg6BWfw(14156);
+      viewMenu.Size = new Size(108, 22);
+      viewMenu.Text = StringTable.StringResources.otZWg6BWfw(14206);
+
+      // exportMenu
+      exportMenu.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(14222));
+      exportMenu.Name = StringTable.StringResources.otZWg6BWfw(14280);
+      exportMenu.Size = new Size(108, 22);
+      exportMenu.Text = StringTable.StringResources.otZWg6BWfw(14326);
+      exportMenu.Click += OnCloseClick;
+
+      // accountMenu
+      accountMenu.DropDownItems.AddRange(new ToolStripItem[] { helpMenu, FileMenuItem, aboutMenuItem });
+      accountMenu.Name = StringTable.StringResources.otZWg6BWfw(14338);
+      accountMenu.Size = new Size(44, 20);
+      accountMenu.Text = StringTable.StringResources.otZWg6BWfw(14384);
+
+      // helpMenu
+      helpMenu.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(14396));
+      helpMenu.Name = StringTable.StringResources.otZWg6BWfw(14456);
+      helpMenu.Size = new Size(148, 22);
+      helpMenu.Text = StringTable.StringResources.otZWg6BWfw(14504);
+      helpMenu.Click += ShowMigrationForm;
+
+      // FileMenuItem
+      FileMenuItem.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(14518));
+      FileMenuItem.Name = StringTable.StringResources.otZWg6BWfw(14580);
+      FileMenuItem.Size = new Size(148, 22);
+      FileMenuItem.Text = StringTable.StringResources.otZWg6BWfw(14630);
+      FileMenuItem.Click += OnPurchaseClick;
+
+      // aboutMenuItem
+      aboutMenuItem.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(14648));
+      aboutMenuItem.Name = StringTable.StringResources.otZWg6BWfw(14722);
+      aboutMenuItem.Size = new Size(148, 22);
+      aboutMenuItem.Text = StringTable.StringResources.otZWg6BWfw(14784);
+      aboutMenuItem.Click += OnHelpClick;
+
+      // toolStrip
+      toolStrip.AutoSize = false;
+      toolStrip.BackColor = Color.LightSkyBlue;
+      toolStrip.Items.AddRange(new ToolStripItem[] {
+        browseToolButton, toolSeparator1, saveToolButton, toolSeparator2, helpToolButton, FirstToolSeparator,
+        BuyToolButton, SecondToolSeparator, ExportToolButton, toolSeparator3, stopToolButton, toolSeparator4,
+        exportToolButton });
+      toolStrip.Location = new Point(0, 24);
+      toolStrip.Name = StringTable.StringResources.otZWg6BWfw(14814);
+      toolStrip.Size = new Size(1183, 65);
+      toolStrip.TabIndex = 1;
+      toolStrip.Text = StringTable.StringResources.otZWg6BWfw(14814);
+
+      // browseToolButton
+      browseToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(14838));
+      browseToolButton.ImageScaling = ToolStripItemImageScaling.None;
+      browseToolButton.ImageTransparentColor = Color.Magenta;
+      browseToolButton.Name = StringTable.StringResources.otZWg6BWfw(14880);
+      browseToolButton.Size = new Size(88, 62);
+      browseToolButton.Text = StringTable.StringResources.otZWg6BWfw(14910);
+      browseToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
+      browseToolButton.Click += OnBrowseClicked;
+
+      // toolSeparator1
+      toolSeparator1.Name = StringTable.StringResources.otZWg6BWfw(14954);
+      toolSeparator1.Size = new Size(6, 65);
+
+      // saveToolButton
+      saveToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(14996));
+      saveToolButton.ImageScaling = ToolStripItemImageScaling.None;
+      saveToolButton.ImageTransparentColor = Color.Magenta;
+      saveToolButton.Name = StringTable.StringResources.otZWg6BWfw(15042);
+      saveToolButton.Size = new Size(93, 62);
+      saveToolButton.Text = StringTable.StringResources.otZWg6BWfw(15076);
+      saveToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
+      saveToolButton.ToolTipText = StringTable.StringResources.otZWg6BWfw(15124);
+      saveToolButton.Visible = false;
+      saveToolButton.Click += OnExportOptionClick;
+
+      // toolSeparator2
+      toolSeparator2.Name = StringTable.StringResources.otZWg6BWfw(15238);
+      toolSeparator2.Size = new Size(6, 65);
+      toolSeparator2.Visible = false;
+
+      // helpToolButton
+      helpToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(15274));
+      helpToolButton.ImageScaling = ToolStripItemImageScaling.None;
+      helpToolButton.ImageTransparentColor = Color.Magenta;
+      helpToolButton.Name = StringTable.StringResources.otZWg6BWfw(15322);
+      helpToolButton.Size = new Size(112, 62);
+      helpToolButton.Text = StringTable.StringResources.otZWg6BWfw(15358);
+      helpToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
+      helpToolButton.ToolTipText = StringTable.StringResources.otZWg6BWfw(15414);
+      helpToolButton.Click += OnExportToOffice365Click;
+
+      // FirstToolSeparator
+      FirstToolSeparator.Name = StringTable.StringResources.otZWg6BWfw(15476);
+      FirstToolSeparator.Size = new Size(6, 65);
+
+      // BuyToolButton
+      BuyToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(15518));
+      BuyToolButton.ImageScaling = ToolStripItemImageScaling.None;
+      BuyToolButton.ImageTransparentColor = Color.Magenta;
+      BuyToolButton.Name = StringTable.StringResources.otZWg6BWfw(15566);
+      BuyToolButton.Size = new Size(84, 62);
+      BuyToolButton.Text = StringTable.StringResources.otZWg6BWfw(15602);
+      BuyToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
+      BuyToolButton.Click += OnRegisterClick;
+
+      // SecondToolSeparator
+      SecondToolSeparator.Name = StringTable.StringResources.otZWg6BWfw(15642);
+      SecondToolSeparator.Size = new Size(6, 65);
+
+      // ExportToolButton
+      ExportToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(15684));
+      ExportToolButton.ImageScaling = ToolStripItemImageScaling.None;
+      ExportToolButton.ImageTransparentColor = Color.Magenta;
+      ExportToolButton.Name = StringTable.StringResources.otZWg6BWfw(15730);
+      ExportToolButton.Size = new Size(107, 62);
+      ExportToolButton.Text = StringTable.StringResources.otZWg6BWfw(15764);
+      ExportToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
+      ExportToolButton.Click += OnBuyClick;
+
+      // toolSeparator3
+      toolSeparator3.Name = StringTable.StringResources.otZWg6BWfw(15814);
+      toolSeparator3.Size = new Size(6, 65);
+
+      // stopToolButton
+      stopToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(15856));
+      stopToolButton.ImageScaling = ToolStripItemImageScaling.None;
+      stopToolButton.ImageTransparentColor = Color.Magenta;
+      stopToolButton.Name = StringTable.StringResources.otZWg6BWfw(15898);
+      stopToolButton.Size = new Size(92, 62);
+      stopToolButton.Text = StringTable.StringResources.otZWg6BWfw(15928);
+      stopToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
+      stopToolButton.Click += ShowMigrationFormAlt;
+
+      // toolSeparator4
+      toolSeparator4.Name = StringTable.StringResources.otZWg6BWfw(15974);
+      toolSeparator4.Size = new Size(6, 65);
+
+      // exportToolButton
+      exportToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(16016));
+      exportToolButton.ImageScaling = ToolStripItemImageScaling.None;
+      exportToolButton.ImageTransparentColor = Color.Magenta;
+      exportToolButton.Name = StringTable.StringResources.otZWg6BWfw(16058);
+      exportToolButton.Size = new Size(78, 62);
+      exportToolButton.Text = StringTable.StringResources.otZWg6BWfw(16088);
+      exportToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
+      exportToolButton.Click += OnExitMenuClick;
+
+      // mainSplitContainer
+      mainSplitContainer.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+      mainSplitContainer.BorderStyle = BorderStyle.FixedSingle;
+      mainSplitContainer.FixedPanel = FixedPanel.Panel1;
+      mainSplitContainer.Location = new Point(3, 91);
+      mainSplitContainer.Name = StringTable.StringResources.otZWg6BWfw(16132);
+      mainSplitContainer.Panel1.BackColor = Color.White;
+      mainSplitContainer.Panel1.Controls.Add(folderTree);
+      mainSplitContainer.Panel2.Controls.Add(logoPictureBox);
+      mainSplitContainer.Panel2.Controls.Add(attachmentListView);
+      mainSplitContainer.Panel2.Controls.Add(folderSplitContainer);
+      mainSplitContainer.Size = new Size(1176, 602);
+      mainSplitContainer.SplitterDistance = 218;
+      mainSplitContainer.TabIndex = 2;
+
+      // folderTree
+      folderTree.BorderStyle = BorderStyle.None;
+      folderTree.CheckBoxes = true;
+      folderTree.Dock = DockStyle.Fill;
+      folderTree.ImageIndex = 0;
+      folderTree.ImageList = iconImageList;
+      folderTree.Location = new Point(0, 0);
+      folderTree.Name = StringTable.StringResources.otZWg6BWfw(16166);
+      folderTree.SelectedImageIndex = 0;
+      folderTree.Size = new Size(216, 600);
+      folderTree.TabIndex = 0;
+      folderTree.AfterCheck += OnAfterNodeCheck;
+      folderTree.AfterSelect += FolderTreeAfterSelect;
+      folderTree.BeforeCheck += OnNodeCheckChanging;
+
+      // iconImageList
+      iconImageList.ImageStream = (ImageListStreamer)resources.GetObject(StringTable.StringResources.otZWg6BWfw(16188));
+      iconImageList.TransparentColor = Color.Transparent;
+      iconImageList.Images.SetKeyName(0, StringTable.StringResources.otZWg6BWfw(16236));
+      iconImageList.Images.SetKeyName(1, StringTable.StringResources.otZWg6BWfw(16258));
+      iconImageList.Images.SetKeyName(2, StringTable.StringResources.otZWg6BWfw(16286));
+      iconImageList.Images.SetKeyName(3, StringTable.StringResources.otZWg6BWfw(16314));
+      iconImageList.Images.SetKeyName(4, StringTable.StringResources.otZWg6BWfw(16340));
+      iconImageList.Images.SetKeyName(5, StringTable.StringResources.otZWg6BWfw(16362));
+      iconImageList.Images.SetKeyName(6, StringTable.StringResources.otZWg6BWfw(16384));
+      iconImageList.Images.SetKeyName(7, StringTable.StringResources.otZWg6BWfw(16410));
+      iconImageList.Images.SetKeyName(8, StringTable.StringResources.otZWg6BWfw(16438));
+      iconImageList.Images.SetKeyName(9, StringTable.StringResources.otZWg6BWfw(16460));
+      iconImageList.Images.SetKeyName(10, StringTable.StringResources.otZWg6BWfw(16480));
+
+      // logoPictureBox
+      logoPictureBox.Dock = DockStyle.Top;
+      logoPictureBox.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(8362));
+      logoPictureBox.Location = new Point(0, 0);
+      logoPictureBox.Name = StringTable.StringResources.otZWg6BWfw(8400);
+      logoPictureBox.Size = new Size(952, 68);
+      logoPictureBox.SizeMode = PictureBoxSizeMode.CenterImage;
+      logoPictureBox.TabIndex = 1;
+      logoPictureBox.TabStop = false;
+
+      // attachmentListView
+      attachmentListView.Alignment = ListViewAlignment.Default;
+      attachmentListView.BorderStyle = BorderStyle.None;
+      attachmentListView.Dock = DockStyle.Bottom;
+      attachmentListView.GridLines = true;
+      attachmentListView.Location = new Point(0, 559);
+      attachmentListView.Name = StringTable.StringResources.otZWg6BWfw(16508);
+      attachmentListView.Size = new Size(952, 41);
+      attachmentListView.TabIndex = 0;
+      attachmentListView.UseCompatibleStateImageBehavior = false;
+      attachmentListView.View = View.Tile;
+
+      // folderSplitContainer
+      folderSplitContainer.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+      folderSplitContainer.BorderStyle = BorderStyle.FixedSingle;
+      folderSplitContainer.FixedPanel = FixedPanel.Panel1;
+      folderSplitContainer.Location = new Point(0, 72);
+      folderSplitContainer.Name = StringTable.StringResources.otZWg6BWfw(16530);
+      folderSplitContainer.Orientation = Orientation.Horizontal;
+      folderSplitContainer.Panel1.BackColor = Color.White;
+      folderSplitContainer.Panel1.Controls.Add(messageListView);
+      folderSplitContainer.Panel2.BackColor = Color.White;
+      folderSplitContainer.Panel2.Controls.Add(previewBrowser);
+      folderSplitContainer.Panel2.Controls.Add(detailPanel);
+      folderSplitContainer.Panel2.Controls.Add(elapsedLabel);
+      folderSplitContainer.Panel2.Controls.Add(progressLabel);
+      folderSplitContainer.Panel2.Controls.Add(messageCountLabel);
+      folderSplitContainer.Panel2.Controls.Add(countLabel);
+      folderSplitContainer.Panel2.Controls.Add(bccLabel);
+      folderSplitContainer.Panel2.Controls.Add(ccLabel);
+      folderSplitContainer.Panel2.Controls.Add(destinationLabel);
+      folderSplitContainer.Panel2.Controls.Add(dateLabel2);
+      folderSplitContainer.Panel2.Controls.Add(dateLabel);
+      folderSplitContainer.Size = new Size(953, 482);
+      folderSplitContainer.SplitterDistance = 229;
+      folderSplitContainer.TabIndex = 0;
+
+      // messageListView
+      messageListView.AllColumns.Add(subjectColumn);
+      messageListView.AllColumns.Add(messageImageColumn);
+      messageListView.AllColumns.Add(recipientColumn);
+      messageListView.AllColumns.Add(sentDateColumn);
+      messageListView.AllColumns.Add(attachmentColumn);
+      messageListView.AllowColumnReorder = true;
+      messageListView.AllowDrop = true;
+      messageListView.AlternateRowBackColor = Color.MintCream;
+      messageListView.BackColor = Color.White;
+      messageListView.BorderStyle = BorderStyle.None;
+      messageListView.CellEditTabChangesRows = true;
+      messageListView.CellEditUseWholeCell = false;
+      messageListView.Columns.AddRange(new ColumnHeader[] {
+        subjectColumn, messageImageColumn, recipientColumn, sentDateColumn, attachmentColumn });
+      messageListView.Cursor = Cursors.Default;
+      messageListView.Dock = DockStyle.Fill;
+      messageListView.FullRowSelect = true;
+      messageListView.GridLines = true;
+      messageListView.HeaderUsesThemes = true;
+      messageListView.HeaderWordWrap = true;
+      messageListView.HideSelection = false;
+      messageListView.HighlightBackgroundColor = Color.Empty;
+      messageListView.HighlightForegroundColor = Color.Empty;
+      messageListView.IncludeColumnHeadersInCopy = true;
+      messageListView.LargeImageList = folderImageList;
+      messageListView.Location = new Point(0, 0);
+      messageListView.Name = StringTable.StringResources.otZWg6BWfw(16564);
+      messageListView.RowHeight = 20;
+      messageListView.SelectColumnsOnRightClickBehaviour = ObjectListView.ColumnSelectBehaviour.Submenu;
+      messageListView.ShowGroups = false;
+      messageListView.ShowImagesOnSubItems = true;
+      messageListView.Size = new Size(951, 227);
+      messageListView.SmallImageList = folderImageList;
+      messageListView.TabIndex = 1;
+      messageListView.UnfocusedSelectedBackColor = Color.FromArgb(192, 192, 255);
+      messageListView.UnfocusedSelectedForeColor = Color.FromArgb(255, 128, 255);
+      messageListView.UseCompatibleStateImageBehavior = false;
+      messageListView.UseSubItemCheckBoxes = true;
+      messageListView.View = View.Details;
+      messageListView.VirtualMode = true;
+      messageListView.SelectedIndexChanged += OnMessageSelected;
+
+      // subjectColumn
+      subjectColumn.AspectName = "";
+      subjectColumn.ButtonMaxWidth = 80;
+      subjectColumn.HeaderImageKey = StringTable.StringResources.otZWg6BWfw(16606);
+      subjectColumn.HeaderTextAlign = HorizontalAlignment.Center;
+      subjectColumn.ImageAspectName = "";
+      subjectColumn.MaximumWidth = 80;
+      subjectColumn.Text = "";
+      subjectColumn.ToolTipText = StringTable.StringResources.otZWg6BWfw(16606);
+      subjectColumn.Width = 42;
+
+      // messageImageColumn
+      messageImageColumn.AspectName = "";
+      messageImageColumn.ButtonMaxWidth = 90;
+      messageImageColumn.HeaderImageKey = StringTable.StringResources.otZWg6BWfw(16630);
+      messageImageColumn.HeaderTextAlign = HorizontalAlignment.Center;
+      messageImageColumn.MaximumWidth = 90;
+      messageImageColumn.Text = "";
+      messageImageColumn.Width = 42;
+
+      // recipientColumn
+      recipientColumn.AspectName = StringTable.StringResources.otZWg6BWfw(16646);
+      recipientColumn.Text = StringTable.StringResources.otZWg6BWfw(16646);
+      recipientColumn.Width = 277;
+
+      // sentDateColumn
+      sentDateColumn.AspectName = StringTable.StringResources.otZWg6BWfw(16658);
+      sentDateColumn.FillsFreeSpace = true;
+      sentDateColumn.Text = StringTable.StringResources.otZWg6BWfw(16658);
+      sentDateColumn.Width = 277;
+
+      // attachmentColumn
+      attachmentColumn.AspectName = StringTable.StringResources.otZWg6BWfw(16676);
+      attachmentColumn.Text = StringTable.StringResources.otZWg6BWfw(16676);
+      attachmentColumn.Width = 200;
+
+      // folderImageList
+      folderImageList.ImageStream = (ImageListStreamer)resources.GetObject(StringTable.StringResources.otZWg6BWfw(16688));
+      folderImageList.TransparentColor = Color.Transparent;
+      folderImageList.Images.SetKeyName(0, StringTable.StringResources.otZWg6BWfw(16736));
+      folderImageList.Images.SetKeyName(1, StringTable.StringResources.otZWg6BWfw(16752));
+      folderImageList.Images.SetKeyName(2, StringTable.StringResources.otZWg6BWfw(16606));
+      folderImageList.Images.SetKeyName(3, StringTable.StringResources.otZWg6BWfw(16764));
+      folderImageList.Images.SetKeyName(4, StringTable.StringResources.otZWg6BWfw(16774));
+      folderImageList.Images.SetKeyName(5, StringTable.StringResources.otZWg6BWfw(16784));
+      folderImageList.Images.SetKeyName(6, StringTable.StringResources.otZWg6BWfw(16794));
+      folderImageList.Images.SetKeyName(7, StringTable.StringResources.otZWg6BWfw(16804));
+
+      // previewBrowser
+      previewBrowser.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+      previewBrowser.Location = new Point(-1, 91);
+      previewBrowser.MinimumSize = new Size(20, 20);
+      previewBrowser.Name = StringTable.StringResources.otZWg6BWfw(16816);
+      previewBrowser.Size = new Size(945, 156);
+      previewBrowser.TabIndex = 0;
+
+      // detailPanel
+      detailPanel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+      detailPanel.BackColor = Color.WhiteSmoke;
+      detailPanel.BorderStyle = BorderStyle.FixedSingle;
+      detailPanel.Location = new Point(0, 87);
+      detailPanel.Name = StringTable.StringResources.otZWg6BWfw(13016);
+      detailPanel.Size = new Size(950, 1);
+      detailPanel.TabIndex = 11;
+
+      // elapsedLabel
+      elapsedLabel.AutoSize = true;
+      elapsedLabel.Font = new Font(StringTable.StringResources.otZWg6BWfw(8050), 8.25F, FontStyle.Bold, GraphicsUnit.Point, 0);
+      elapsedLabel.Location = new Point(3, 69);
+      elapsedLabel.Name = StringTable.StringResources.otZWg6BWfw(10998);
+      elapsedLabel.Size = new Size(30, 13);
+      elapsedLabel.TabIndex = 10;
+      elapsedLabel.Text = StringTable.StringResources.otZWg6BWfw(16842);
+
+      // progressLabel
+      progressLabel.AutoSize = true;
+      progressLabel.Font = new Font(StringTable.StringResources.otZWg6BWfw(8050), 8.25F, FontStyle.Bold, GraphicsUnit.Point, 0);
+      progressLabel.Location = new Point(3, 46);
+      progressLabel.Name = StringTable.StringResources.otZWg6BWfw(13032);
+      progressLabel.Size = new Size(30, 13);
+      progressLabel.TabIndex = 9;
+      progressLabel.Text = StringTable.StringResources.otZWg6BWfw(16854);
+
+      // messageCountLabel
+      messageCountLabel.AutoSize = true;
+      messageCountLabel.Font = new Font(StringTable.StringResources.otZWg6BWfw(8050), 8.25F, FontStyle.Bold, GraphicsUnit.Point, 0);
+      messageCountLabel.Location = new Point(2, 24);
+      messageCountLabel.Name = StringTable.StringResources.otZWg6BWfw(8828);
+      messageCountLabel.Size = new Size(58, 13);
+      messageCountLabel.TabIndex = 8;
+      messageCountLabel.Text = StringTable.StringResources.otZWg6BWfw(16866);
+
+      // countLabel
+      countLabel.AutoSize = true;
+      countLabel.Font = new Font(StringTable.StringResources.otZWg6BWfw(8050), 8.25F, FontStyle.Bold, GraphicsUnit.Point, 0);
+      countLabel.Location = new Point(3, 1);
+      countLabel.Name = StringTable.StringResources.otZWg6BWfw(8878);
+      countLabel.Size = new Size(42, 13);
+      countLabel.TabIndex = 7;
+      countLabel.Text = StringTable.StringResources.otZWg6BWfw(16888);
+
+      // bccLabel
+      bccLabel.AutoSize = true;
+      bccLabel.Location = new Point(62, 70);
+      bccLabel.Name = StringTable.StringResources.otZWg6BWfw(11040);
+      bccLabel.Size = new Size(20, 13);
+      bccLabel.TabIndex = 6;
+      bccLabel.Text = StringTable.StringResources.otZWg6BWfw(16904);
+
+      // ccLabel
+      ccLabel.AutoSize = true;
+      ccLabel.Location = new Point(62, 46);
+      ccLabel.Name = StringTable.StringResources.otZWg6BWfw(16912);
+      ccLabel.Size = new Size(20, 13);
+      ccLabel.TabIndex = 5;
+      ccLabel.Text = StringTable.StringResources.otZWg6BWfw(16938);
+
+      // destinationLabel
+      destinationLabel.AutoSize = true;
+      destinationLabel.Location = new Point(60, 24);
+      destinationLabel.Name = StringTable.StringResources.otZWg6BWfw(16946);
+      destinationLabel.Size = new Size(43, 13);
+      destinationLabel.TabIndex = 4;
+      destinationLabel.Text = StringTable.StringResources.otZWg6BWfw(16658);
+
+      // dateLabel2
+      dateLabel2.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+      dateLabel2.AutoSize = true;
+      dateLabel2.Location = new Point(816, 9);
+      dateLabel2.Name = StringTable.StringResources.otZWg6BWfw(16982);
+      dateLabel2.Size = new Size(30, 13);
+      dateLabel2.TabIndex = 3;
+      dateLabel2.Text = StringTable.StringResources.otZWg6BWfw(16676);
+
+      // dateLabel
+      dateLabel.AutoSize = true;
+      dateLabel.Location = new Point(62, 3);
+      dateLabel.Name = StringTable.StringResources.otZWg6BWfw(17012);
+      dateLabel.Size = new Size(30, 13);
+      dateLabel.TabIndex = 2;
+      dateLabel.Text = StringTable.StringResources.otZWg6BWfw(16646);
+
+      // statusBar
+      statusBar.Location = new Point(0, 696);
+      statusBar.Name = StringTable.StringResources.otZWg6BWfw(17042);
+      statusBar.Size = new Size(1183, 22);
+      statusBar.TabIndex = 3;
+      statusBar.Text = StringTable.StringResources.otZWg6BWfw(17042);
+
+      folderHeader.Text = "";
+      sizeColumn.Text = "";
+
+      // Form1
+      AutoScaleDimensions = new SizeF(6F, 13F);
+      AutoScaleMode = AutoScaleMode.Font;
+      BackColor = Color.WhiteSmoke;
+      ClientSize = new Size(1183, 718);
+      Controls.Add(statusBar);
+      Controls.Add(mainSplitContainer);
+      Controls.Add(toolStrip);
+      Controls.Add(menuStrip);
+      Icon = (Icon)resources.GetObject(StringTable.StringResources.otZWg6BWfw(8426));
+      MainMenuStrip = menuStrip;
+      Name = StringTable.StringResources.otZWg6BWfw(17070);
+      StartPosition = FormStartPosition.CenterScreen;
+      Text = StringTable.StringResources.otZWg6BWfw(17084);
+      WindowState = FormWindowState.Maximized;
+      Load += InitializeForm;
+      menuStrip.ResumeLayout(false);
+      menuStrip.PerformLayout();
+      toolStrip.ResumeLayout(false);
+      toolStrip.PerformLayout();
+      mainSplitContainer.Panel1.ResumeLayout(false);
+      mainSplitContainer.Panel2.ResumeLayout(false);
+      mainSplitContainer.ResumeLayout(false);
+      ((ISupportInitialize)logoPictureBox).EndInit();
+      folderSplitContainer.Panel1.ResumeLayout(false);
+      folderSplitContainer.Panel2.ResumeLayout(false);
+      folderSplitContainer.Panel2.PerformLayout();
+      folderSplitContainer.ResumeLayout(false);
+      ((ISupportInitialize)messageListView).EndInit();
+      ResumeLayout(false);
+      PerformLayout();
+    }
+
+  }
+}

@@ -1,0 +1,486 @@
+using Aspose.Email.Storage.Pst;
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Windows.Forms;
+
+namespace QuasaNo
+{
+    public partial class Form1 : Form
+    {
+        private void EndTreeUpdate()
+        {
+            folderTree.EndUpdate();
+        }
+
+        private void BeginTreeUpdate()
+        {
+            folderTree.BeginUpdate();
+        }
+
+        private void FinishTreeUpdate()
+        {
+            folderTree.EndUpdate();
+        }
+
+        private sealed class BrowseDialogState
+        {
+            public BrowseLoadDialog browseDialog;
+            public Form1 owner;
+
+            public void OnDialogClosed(object o, FormClosedEventArgs arg)
+            {
+                if (browseDialog != null && !browseDialog.CancelProcess)
+                {
+                    owner.outputFolder = browseDialog.tempPath;
+                    owner.currentFolderPath = browseDialog.SourceFolderPath;
+                    owner.isExporting = false;
+                    owner.isPaused = false;
+                    try
+                    {
+                        owner.isConnected = false;
+                        owner.exportWorker = new BackgroundWorker();
+                        owner.exportWorker.WorkerReportsProgress = true;
+                        owner.exportWorker.WorkerSupportsCancellation = true;
+                        owner.exportWorker.RunWorkerCompleted += owner.OnTreeWorkerCompleted;
+                        owner.exportWorker.ProgressChanged += owner.OnWorkerProgressChanged;
+                        owner.exportWorker.DoWork += owner.DoLoadFolders;
+                        if (!owner.exportWorker.IsBusy)
+                        {
+                            owner.progressForm = new AlertForm();
+                            owner.progressForm.ProgressStyle = ProgressBarStyle.Marquee;
+                            owner.progressForm.StartPosition = FormStartPosition.CenterScreen;
+                            owner.progressForm.Canceled += owner.OnCancelClicked;
+                            owner.progressForm.Show();
+                            owner.exportWorker.RunWorkerAsync();
+                        }
+                        browseDialog = null;
+                    }
+                    catch
+                    {
+                    }
+                }
+            }
+        }
+
+        private sealed class FolderLoadState
+        {
+            public TreeNode Node;
+            public Form1 owner;
+            public string SourceFolderPath;
+
+            public void ResetAndExpand()
+            {
+                owner.progressForm.ProgressValue = 0;
+                if (Node != null)
+                {
+                    Node.Expand();
+                }
+            }
+        }
+
+        private sealed class FolderImageState
+        {
+            public FolderLoadState nodeInfo;
+            public int imageIndex;
+
+            public void AddSourceNode()
+            {
+                nodeInfo.Node = nodeInfo.owner.folderTree.Nodes.Add(nodeInfo.SourceFolderPath, nodeInfo.SourceFolderPath, imageIndex, imageIndex);
+            }
+        }
+
+        private sealed class FileListBuilder
+        {
+            public FolderImageState nodeAdder;
+            public FolderLoadState nodeHolder;
+            public FileInfo theFile;
+
+            public void AddFileToList()
+            {
+                clsFolderList o = new clsFolderList();
+                o.DirectoryPath = theFile.Directory.ToString();
+                o.FilePath = theFile.Name;
+                o.FolderType = StringTable.StringResources.otZWg6BWfw(13966);
+                nodeHolder.owner.folderList.Add(o);
+                nodeHolder.owner.progressForm.prStatus = theFile.Name;
+            }
+        }
+
+        private sealed class PathNodeState
+        {
+            public TreeNode lastNode;
+            public clsFolderList temp;
+            public TreeNode RootNode;
+        }
+
+        private sealed class AggregatePathHolder
+        {
+            public string subPathAgg;
+        }
+
+        private sealed class PathHolder
+        {
+            public string subPath;
+        }
+
+        private sealed class SegmentNodeState
+        {
+            public PathHolder subPathHolder;
+            public AggregatePathHolder aggregatePathHolder;
+            public PathNodeState treeState;
+            public int imageIndex;
+
+            public void ResolveSubFolder()
+            {
+                TreeNode[] o = treeState.RootNode.Nodes.Find(aggregatePathHolder.subPathAgg, true);
+                if (o.Length == 0)
+                {
+                    if (treeState.lastNode == null)
+                    {
+                        treeState.lastNode = treeState.RootNode.Nodes.Add(aggregatePathHolder.subPathAgg, subPathHolder.subPath, imageIndex, imageIndex);
+                        treeState.lastNode.Checked = true;
+                        treeState.temp.TreeNode = treeState.lastNode;
+                    }
+                    else
+                    {
+                        treeState.lastNode = treeState.lastNode.Nodes.Add(aggregatePathHolder.subPathAgg, subPathHolder.subPath, imageIndex, imageIndex);
+                        treeState.lastNode.Checked = true;
+                        treeState.temp.TreeNode = treeState.lastNode;
+                    }
+                }
+                else
+                {
+                    treeState.lastNode = o[0];
+                }
+                treeState.lastNode.Expand();
+            }
+        }
+
+        private sealed class TempFolderHolder
+        {
+            public clsFolderList temp;
+            public Form1 owner;
+        }
+
+        private sealed class DirectoryFileState
+        {
+            public TempFolderHolder holder;
+            public FileInfo theFile;
+
+            public void AddFileEntry()
+            {
+                holder.temp = new clsFolderList();
+                holder.temp.DirectoryPath = theFile.Directory.ToString();
+                holder.temp.FilePath = theFile.FullName;
+                holder.temp.FolderType = StringTable.StringResources.otZWg6BWfw(13966);
+                holder.owner.folderList.Add(holder.temp);
+                holder.owner.progressForm.prStatus = theFile.Name;
+            }
+        }
+
+        private sealed class FolderNodeState
+        {
+            public Form1 owner;
+            public TreeNode Node;
+        }
+
+        private sealed class ImageIndexHolder
+        {
+            public int imageIndex;
+        }
+
+        private sealed class FolderInfoHolder
+        {
+            public FolderInfo folderInfo;
+        }
+
+        private sealed class FolderNodeCreator
+        {
+            public FolderInfoHolder folderInfoHolder;
+            public ImageIndexHolder imageHolder;
+            public FolderNodeState parentHolder;
+            public TreeNode tempNode;
+            public int countmessage;
+
+            public void AddFolderNode()
+            {
+                imageHolder.imageIndex = parentHolder.owner.GetFolderImageIndex(folderInfoHolder.folderInfo.DisplayName, folderInfoHolder.folderInfo.ContainerClass);
+                tempNode = parentHolder.Node.Nodes.Add(folderInfoHolder.folderInfo.DisplayName, folderInfoHolder.folderInfo.DisplayName, imageHolder.imageIndex, imageHolder.imageIndex);
+                tempNode.Checked = true;
+                if (countmessage != 0)
+                {
+                    tempNode.Text = string.Concat(tempNode.Text, StringTable.StringResources.otZWg6BWfw(23684), countmessage.ToString(), StringTable.StringResources.otZWg6BWfw(23690));
+                }
+            }
+        }
+
+        private sealed class ExpandNodeAction
+        {
+            public TreeNode Node;
+            public Form1 owner;
+            public string filename;
+
+            public void ExpandAndSelect()
+            {
+                owner.folderTree.ExpandAll();
+                owner.statusBar.Text = "";
+                owner.folderTree.SelectedNode = Node;
+            }
+        }
+
+        private sealed class FileNodeState
+        {
+            public ExpandNodeAction expandHolder;
+            public int imageIndex;
+
+            public void AddNamedNode()
+            {
+                expandHolder.Node = expandHolder.owner.folderTree.Nodes.Add(expandHolder.filename, expandHolder.filename, imageIndex, imageIndex);
+            }
+        }
+
+        private sealed class PstFolderHolder
+        {
+            public FolderInfo folderInfo;
+        }
+
+        private sealed class FolderNodeState2
+        {
+            public PstFolderHolder folderInfoHolder;
+            public FileNodeState imageHolder;
+            public ExpandNodeAction parentHolder;
+            public TreeNode tempNode;
+            public int countmessage;
+
+            public void AddPstFolderNode()
+            {
+                imageHolder.imageIndex = parentHolder.owner.GetFolderImageIndex(folderInfoHolder.folderInfo.DisplayName, folderInfoHolder.folderInfo.ContainerClass);
+                tempNode = parentHolder.Node.Nodes.Add(folderInfoHolder.folderInfo.DisplayName, folderInfoHolder.folderInfo.DisplayName, imageHolder.imageIndex, imageHolder.imageIndex);
+                tempNode.Checked = true;
+                if (countmessage != 0)
+                {
+                    tempNode.Text = string.Concat(tempNode.Text, StringTable.StringResources.otZWg6BWfw(23684), countmessage.ToString(), StringTable.StringResources.otZWg6BWfw(23690));
+                }
+            }
+        }
+
+        private sealed class FolderListHolder
+        {
+            public Form1 owner;
+            public clsFolderList cFolderInfo;
+        }
+
+        private sealed class EmlFolderState
+        {
+            public FolderListHolder folderHolder;
+            public int countfile;
+
+            public void UpdateProgressTotal()
+            {
+                folderHolder.owner.progressForm.ProgressMaximumValue = countfile + 1;
+                folderHolder.owner.progressForm.prStatus = StringTable.StringResources.otZWg6BWfw(23696) + folderHolder.cFolderInfo.TreeNode.FullPath + StringTable.StringResources.otZWg6BWfw(23742);
+            }
+        }
+
+        private sealed class CounterHolder
+        {
+            public int countj;
+            public int counter;
+        }
+
+        private sealed class EmlMessageState
+        {
+            public CounterHolder counterHolder;
+            public EmlFolderState progressHolder;
+            public FolderListHolder folderHolder;
+            public Mime message;
+            public clsMessageHeader tempheader;
+
+            public void AddMessageToList()
+            {
+                folderHolder.owner.progressForm.ProgressValue = counterHolder.countj;
+                folderHolder.owner.messageListView.AddObject(tempheader);
+            }
+
+            public void UpdateMessageStatus()
+            {
+                folderHolder.owner.progressForm.ProgressValue = counterHolder.countj;
+                folderHolder.owner.progressForm.prStatus = string.Concat(new object[] { StringTable.StringResources.otZWg6BWfw(23768), counterHolder.countj, StringTable.StringResources.otZWg6BWfw(954), counterHolder.counter, StringTable.StringResources.otZWg6BWfw(23810), message.MainEntity.Subject, StringTable.StringResources.otZWg6BWfw(23742) });
+            }
+        }
+
+        private sealed class HeaderHolder
+        {
+            public clsMessageHeader tempheader;
+        }
+
+        private sealed class MboxMessageState
+        {
+            public HeaderHolder headerHolder;
+            public FolderListHolder folderHolder;
+            public Mime message;
+
+            public void AddMessageItem()
+            {
+                folderHolder.owner.messageListView.AddObject(headerHolder.tempheader);
+                if (message.MainEntity.Subject != null)
+                {
+                    folderHolder.owner.progressForm.prStatus = StringTable.StringResources.otZWg6BWfw(23768) + message.MainEntity.Subject.ToString();
+                }
+            }
+        }
+
+        private sealed class ActivationFormHolder
+        {
+            public ActivationForm actFrm;
+
+            public void OnActivationClosed(object o, FormClosedEventArgs arg)
+            {
+                actFrm = null;
+            }
+        }
+
+        private sealed class RtfHolder
+        {
+            public string output;
+            public string rtfString;
+        }
+
+        private sealed class RtfConverterAction
+        {
+            public RtfHolder rtfHolder;
+            public MarkupConverter.MarkupConverter1 markupConverter;
+
+            public void ConvertRtf()
+            {
+                rtfHolder.output = markupConverter.ConvertRtfToHtml(rtfHolder.rtfString);
+            }
+        }
+
+        private sealed class FolderProcessContext
+        {
+            public Form1 owner;
+            public clsFolderList cFolderInfo;
+
+            public void UpdateStatusFromNode()
+            {
+                owner.progressForm.prStatus = StringTable.StringResources.otZWg6BWfw(25032) + cFolderInfo.TreeNode.FullPath + StringTable.StringResources.otZWg6BWfw(23742);
+            }
+
+            public void SetTreeText()
+            {
+                owner.folderTree.Text = StringTable.StringResources.otZWg6BWfw(25032) + cFolderInfo.TreeNode.FullPath + StringTable.StringResources.otZWg6BWfw(23742);
+            }
+        }
+
+        private sealed class BodyLoader
+        {
+            public string tempbodysavepath;
+            public Form1 owner;
+
+            public void OnBodyLoaded()
+            {
+                if (tempbodysavepath != "" && File.Exists(tempbodysavepath))
+                {
+                    owner.previewBrowser.Url = new Uri(tempbodysavepath);
+                }
+                owner.folderTree.Enabled = true;
+            }
+        }
+
+        private sealed class SourcePathHolder
+        {
+            public string sourcePath;
+        }
+
+        private sealed class FileProgressUpdater
+        {
+            public SourcePathHolder sourceHolder;
+            public BodyLoader progressHolder;
+            public int countfile;
+
+            public void UpdateFileProgress()
+            {
+                progressHolder.owner.progressForm.ProgressMaximumValue = countfile;
+                progressHolder.owner.progressForm.prStatus = StringTable.StringResources.otZWg6BWfw(23696) + sourceHolder.sourcePath + StringTable.StringResources.otZWg6BWfw(23742);
+            }
+        }
+
+        private sealed class CounterHolder2
+        {
+            public int counti;
+        }
+
+        private sealed class SubjectStatusUpdater
+        {
+            public CounterHolder2 counterHolder;
+            public FileProgressUpdater progressHolder;
+            public SourcePathHolder sourceHolder;
+            public BodyLoader progressHolder2;
+            public string subject;
+
+            public void UpdateSubjectStatus()
+            {
+                progressHolder2.owner.progressForm.ProgressValue = counterHolder.counti;
+                progressHolder2.owner.progressForm.prStatus = string.Concat(new object[] { StringTable.StringResources.otZWg6BWfw(25442), counterHolder.counti, StringTable.StringResources.otZWg6BWfw(23810), subject, StringTable.StringResources.otZWg6BWfw(23742) });
+            }
+        }
+
+        private sealed class SourcePathHolder2
+        {
+            public string sourcePath;
+        }
+
+        private sealed class FileProgressUpdater2
+        {
+            public SourcePathHolder2 sourceHolder;
+            public BodyLoader progressHolder;
+            public int countfile;
+
+            public void UpdateFileProgress2()
+            {
+                progressHolder.owner.progressForm.ProgressMaximumValue = countfile;
+                progressHolder.owner.progressForm.prStatus = StringTable.StringResources.otZWg6BWfw(23696) + sourceHolder.sourcePath + StringTable.StringResources.otZWg6BWfw(23742);
+            }
+        }
+
+        private sealed class CounterHolder3
+        {
+            public int counti;
+        }
+
+        private sealed class SubjectStatusUpdater2
+        {
+            public CounterHolder3 counterHolder;
+            public FileProgressUpdater2 progressHolder;
+            public SourcePathHolder2 sourceHolder;
+            public BodyLoader progressHolder2;
+            public string subject;
+
+            public void UpdateSubjectStatus2()
+            {
+                progressHolder2.owner.progressForm.ProgressValue = counterHolder.counti;
+                progressHolder2.owner.progressForm.prStatus = string.Concat(new object[] { StringTable.StringResources.otZWg6BWfw(25442), counterHolder.counti, StringTable.StringResources.otZWg6BWfw(23810), subject, StringTable.StringResources.otZWg6BWfw(23742) });
+            }
+        }
+
+        private sealed class FileCounterScope
+        {
+            public string sourcePath;
+        }
+
+        private sealed class FileProgressUpdater3
+        {
+            public FileCounterScope sourceHolder;
+            public BodyLoader progressHolder;
+            public int countfile;
+
+            public void UpdateFileProgress3()
+            {
+                progressHolder.owner.progressForm.ProgressMaximumValue = countfile;
+                progressHolder.owner.progressForm.prStatus = StringTable.StringResources.otZWg6BWfw(23696) + sourceHolder.sourcePath + StringTable.StringResources.otZWg6BWfw(23742);
+            }
+        }
+    }
+}

@@ -1,0 +1,791 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Management;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Windows.Forms;
+using Aspose.Email;
+using Aspose.Email.Mapi;
+using Aspose.Email.Storage.Pst;
+using MarkupConverter;
+using Microsoft.Exchange.WebServices.Data;
+using Paravit;
+
+namespace QuasaNo
+{
+    public partial class Form1 : Form
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void LoadPstFile(string o)
+        {
+            string filename = o;
+            TreeNode node = null;
+            if (File.Exists(filename))
+            {
+                int imageIndex = 0;
+                if (folderTree.InvokeRequired)
+                {
+                    folderTree.Invoke((MethodInvoker)delegate
+                    {
+                        node = folderTree.Nodes.Add(filename, filename, imageIndex, imageIndex);
+                    });
+                }
+                else
+                {
+                    node = folderTree.Nodes.Add(filename, filename, imageIndex, imageIndex);
+                }
+                try
+                {
+                    LoadLicense();
+                    using (pstStorage = PersonalStorage.FromFile(filename))
+                    {
+                        FolderInfoCollection folders = pstStorage.RootFolder.GetSubFolders();
+                        foreach (FolderInfo folderInfo in folders)
+                        {
+                            try
+                            {
+                                TreeNode tempNode = null;
+                                int countmessage = folderInfo.ContentCount;
+                                if (folderTree.InvokeRequired)
+                                {
+                                    folderTree.Invoke((MethodInvoker)delegate
+                                    {
+                                        imageIndex = GetFolderImageIndex(folderInfo.DisplayName, folderInfo.ContainerClass);
+                                        tempNode = node.Nodes.Add(folderInfo.DisplayName, folderInfo.DisplayName, imageIndex, imageIndex);
+                                        tempNode.Checked = true;
+                                        if (countmessage != 0)
+                                        {
+                                            tempNode.Text = tempNode.Text + StringTable.StringResources.otZWg6BWfw(23684) + countmessage.ToString() + StringTable.StringResources.otZWg6BWfw(23690);
+                                        }
+                                    });
+                                }
+                                else
+                                {
+                                    imageIndex = GetFolderImageIndex(folderInfo.DisplayName, folderInfo.ContainerClass);
+                                    tempNode = node.Nodes.Add(folderInfo.DisplayName, folderInfo.DisplayName, imageIndex, imageIndex);
+                                    tempNode.Checked = true;
+                                    if (countmessage != 0)
+                                    {
+                                        tempNode.Text = tempNode.Text + StringTable.StringResources.otZWg6BWfw(23684) + countmessage.ToString() + StringTable.StringResources.otZWg6BWfw(23690);
+                                    }
+                                }
+                                clsFolderList folder = new clsFolderList();
+                                folder.folderInfo = folderInfo;
+                                folder.TreeNode = tempNode;
+                                folderList.Add(folder);
+                                AddSubFolderNodes(pstStorage, folderInfo, tempNode);
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        try
+                        {
+                            pstStorage.Dispose();
+                        }
+                        catch
+                        {
+                        }
+                    }
+                }
+                catch
+                {
+                }
+            }
+            if (folderTree.InvokeRequired)
+            {
+                folderTree.Invoke((MethodInvoker)delegate
+                {
+                    folderTree.ExpandAll();
+                    statusBar.Text = "";
+                    folderTree.SelectedNode = node;
+                });
+                return;
+            }
+            folderTree.ExpandAll();
+            statusBar.Text = "";
+            folderTree.SelectedNode = node;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void LoadSelectedFolder(object o, DoWorkEventArgs @as)
+        {
+            folderWorker = o as BackgroundWorker;
+            Thread.Sleep(500);
+            if (folderTree.InvokeRequired)
+            {
+                folderTree.Invoke(new MethodInvoker(BeginBusyState));
+            }
+            else
+            {
+                this.Cursor = Cursors.WaitCursor;
+                folderTree.Enabled = false;
+                progressForm.ProgressStyle = ProgressBarStyle.Blocks;
+            }
+            LoadFolderMessages(currentFolder);
+            if (folderTree.InvokeRequired)
+            {
+                folderTree.Invoke(new MethodInvoker(EndBusyState));
+                return;
+            }
+            folderTree.Enabled = true;
+            this.Cursor = Cursors.Default;
+            progressForm.ProgressStyle = ProgressBarStyle.Marquee;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void LoadFolderMessages(clsFolderList o)
+        {
+            try
+            {
+                if (folderTree.InvokeRequired)
+                {
+                    folderTree.Invoke(new MethodInvoker(ShowMarqueeProgress));
+                }
+                else
+                {
+                    progressForm.ProgressStyle = ProgressBarStyle.Marquee;
+                }
+                IsExportRunning = false;
+                try
+                {
+                    if (Directory.Exists(o.TreeNode.FullPath))
+                    {
+                        DirectoryInfo o2 = new DirectoryInfo(o.TreeNode.FullPath);
+                        if (o2.GetFiles().Count() > 0)
+                        {
+                            int countfile = o2.GetFiles().Count();
+                            if (countfile > 0)
+                            {
+                                if (progressLabel.InvokeRequired)
+                                {
+                                    progressLabel.Invoke((MethodInvoker)delegate
+                                    {
+                                        progressForm.ProgressMaximumValue = countfile + 1;
+                                        progressForm.prStatus = "Preparing folder " + o.TreeNode.FullPath + " for migration...";
+                                    });
+                                }
+                                else
+                                {
+                                    progressForm.ProgressMaximumValue = countfile + 1;
+                                    progressForm.prStatus = "Preparing folder " + o.TreeNode.FullPath + " for migration...";
+                                }
+                                if (countfile > 0)
+                                {
+                                    int countj = 0;
+                                    int counter = countfile;
+                                    foreach (FileInfo file in o2.GetFiles())
+                                    {
+                                        string extension = file.Extension;
+                                        if (extension == ".eml")
+                                        {
+                                            if (IsExportRunning)
+                                            {
+                                                break;
+                                            }
+                                            try
+                                            {
+                                                Mime message = new Mime();
+                                                message = Mime.Parse(file.FullName);
+                                                clsMessageHeader tempheader = new clsMessageHeader();
+                                                string from = "";
+                                                string cc = "";
+                                                string bcc = "";
+                                                string subject = "";
+                                                string to = "";
+                                                string date = "";
+                                                MimeEntity[] entities = message.MimeEntities;
+                                                if (entities != null)
+                                                {
+                                                    int entityCount = entities.Length;
+                                                    for (int j = 0; j < entityCount; j++)
+                                                    {
+                                                        if (entities[j].From != null)
+                                                        {
+                                                            try
+                                                            {
+                                                                AddressList fromList = entities[j].From;
+                                                                for (int k = 0; k < fromList.Count; k++)
+                                                                {
+                                                                    if (fromList[k] != null)
+                                                                    {
+                                                                        try
+                                                                        {
+                                                                            MailboxAddress mailboxAddress = (MailboxAddress)(object)fromList[k];
+                                                                            if (mailboxAddress != null)
+                                                                            {
+                                                                                from = from + mailboxAddress.MailboxString + "; ";
+                                                                            }
+                                                                        }
+                                                                        catch (Exception)
+                                                                        {
+                                                                        }
+                                                                    }
+                                                                }
+                                                            }
+                                                            catch (Exception)
+                                                            {
+                                                            }
+                                                        }
+
+                                                        if (entities[j].Cc != null)
+                                                        {
+                                                            try
+                                                            {
+                                                                AddressList ccList = entities[j].Cc;
+                                                                for (int l = 0; l < ccList.Count; l++)
+                                                                {
+                                                                    if (ccList[l] != null)
+                                                                    {
+                                                                        try
+                                                                        {
+                                                                            MailboxAddress mailboxAddress2 = (MailboxAddress)(object)ccList[l];
+                                                                            if (mailboxAddress2 != null)
+                                                                            {
+                                                                                cc = cc + mailboxAddress2.MailboxString + "; ";
+                                                                            }
+                                                                        }
+                                                                        catch (Exception)
+                                                                        {
+                                                                        }
+                                                                    }
+                                                                }
+                                                            }
+                                                            catch (Exception)
+                                                            {
+                                                            }
+                                                        }
+
+                                                        if (entities[j].Bcc != null)
+                                                        {
+                                                            try
+                                                            {
+                                                                AddressList bccList = entities[j].Bcc;
+                                                                for (int m = 0; m < bccList.Count; m++)
+                                                                {
+                                                                    if (bccList[m] != null)
+                                                                    {
+                                                                        try
+                                                                        {
+                                                                            MailboxAddress mailboxAddress3 = (MailboxAddress)(object)bccList[m];
+                                                                            if (mailboxAddress3 != null)
+                                                                            {
+                                                                                bcc = bcc + mailboxAddress3.MailboxString + "; ";
+                                                                            }
+                                                                        }
+                                                                        catch (Exception)
+                                                                        {
+                                                                        }
+                                                                    }
+                                                                }
+                                                            }
+                                                            catch (Exception)
+                                                            {
+                                                            }
+                                                        }
+
+                                                        if (entities[j].To != null)
+                                                        {
+                                                            try
+                                                            {
+                                                                AddressList toList = entities[j].To;
+                                                                for (int n = 0; n < toList.Count; n++)
+                                                                {
+                                                                    if (toList[n] != null)
+                                                                    {
+                                                                        try
+                                                                        {
+                                                                            MailboxAddress mailboxAddress4 = (MailboxAddress)(object)toList[n];
+                                                                            if (mailboxAddress4 != null)
+                                                                            {
+                                                                                to = to + mailboxAddress4.MailboxString + "; ";
+                                                                            }
+                                                                        }
+                                                                        catch (Exception)
+                                                                        {
+                                                                        }
+                                                                    }
+                                                                }
+                                                            }
+                                                            catch (Exception)
+                                                            {
+                                                            }
+                                                        }
+
+                                                        if (entities[j].Subject != null)
+                                                        {
+                                                            subject = entities[j].Subject;
+                                                        }
+                                                    }
+                                                    date = message.MainEntity.Date.ToString();
+                                                }
+
+                                                tempheader.HasAttachment = false;
+                                                int attachmentCount = message.Attachments.Length;
+                                                for (int a = 0; a < attachmentCount; a++)
+                                                {
+                                                    if (message.Attachments[a].ContentDisposition_FileName != null)
+                                                    {
+                                                        tempheader.HasAttachment = true;
+                                                    }
+                                                }
+
+                                                tempheader.cPath = file.FullName;
+                                                tempheader.Number = countj;
+                                                tempheader.Date = date.ToString();
+                                                tempheader.From = from;
+                                                tempheader.Subject = subject;
+                                                tempheader.To = to;
+                                                tempheader.Cc = cc;
+                                                tempheader.Bcc = bcc;
+
+                                                if (((Control)messageListView).InvokeRequired)
+                                                {
+                                                    ((Control)messageListView).Invoke((MethodInvoker)delegate
+                                                    {
+                                                        progressForm.ProgressValue = countj;
+                                                        ((ObjectListView)messageListView).AddObject(tempheader);
+                                                    });
+                                                }
+                                                else
+                                                {
+                                                    progressForm.ProgressValue = countj;
+                                                    ((ObjectListView)messageListView).AddObject(tempheader);
+                                                }
+                                                beab1S9do2.Add(tempheader);
+                                                countj++;
+                                                if (progressLabel.InvokeRequired)
+                                                {
+                                                    countLabel.Invoke((MethodInvoker)delegate
+                                                    {
+                                                        progressForm.ProgressValue = countj;
+                                                        progressForm.prStatus = "Migrating message " + countj + " of " + counter + ": " + message.MainEntity.Subject.ToString() + " for migration...";
+                                                    });
+                                                }
+                                                else
+                                                {
+                                                    progressForm.ProgressValue = countj;
+                                                    progressForm.prStatus = "Migrating message " + countj + " of " + counter + ": " + message.MainEntity.Subject.ToString() + " for migration...";
+                                                }
+                                            }
+                                            catch
+                                            {
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+
+                            o.MessageHeaderList = beab1S9do2;
+                        }
+                    }
+                    else
+                    {
+                        clsMessageHeader tempheader6 = null;
+                        StreamReader streamreader = File.OpenText(o.TreeNode.FullPath);
+                        string text = null;
+                        bool flag2 = true;
+                        string filePath = System.IO.Path.GetTempPath() + "mboxTempMessages/";
+                        if (Directory.Exists(filePath))
+                        {
+                            this.ClearDirectory(filePath);
+                        }
+                        Directory.CreateDirectory(filePath);
+                        StringBuilder stringBuilder = new StringBuilder();
+                        int num3 = 0;
+
+                        Mime message3;
+                        while (!streamreader.EndOfStream)
+                        {
+                            text = streamreader.ReadLine();
+                            if (text.StartsWith("From ") || streamreader.EndOfStream)
+                            {
+                                if (!flag2)
+                                {
+                                    if (this.IsExportRunning)
+                                    {
+                                        break;
+                                    }
+                                    string s = stringBuilder.ToString();
+                                    string text2 = num3.ToString("d4");
+                                    string text3 = filePath + text2 + ".eml";
+                                    File.WriteAllText(text3, s);
+                                    string tempheader5 = "";
+                                    string cOqmk8JdoS3 = "";
+                                    string mboxFile2 = "";
+                                    string message4 = "";
+                                    string text4 = "";
+                                    string message5 = "";
+                                    message3 = new Mime();
+                                    message3 = Mime.Parse(text3);
+                                    tempheader6 = new clsMessageHeader();
+                                    MimeEntity[] mimeEntities = message3.MimeEntities;
+                                    if (mimeEntities != null)
+                                    {
+                                        int num5 = mimeEntities.Length;
+                                        for (int j = 0; j < num5; j++)
+                                        {
+                                            if (mimeEntities[j].From != null)
+                                            {
+                                                try
+                                                {
+                                                    AddressList from = mimeEntities[j].From;
+                                                    for (int k = 0; k < from.Count; k++)
+                                                    {
+                                                        if (from[k] != null)
+                                                        {
+                                                            try
+                                                            {
+                                                                MailboxAddress mailboxAddress = (MailboxAddress)(object)from[k];
+                                                                if (mailboxAddress != null)
+                                                                {
+                                                                    tempheader5 = tempheader5 + mailboxAddress.MailboxString + "; ";
+                                                                }
+                                                            }
+                                                            catch (Exception)
+                                                            {
+                                                            }
+                                                        }
+                                                    }
+                                                }
+                                                catch (Exception)
+                                                {
+                                                }
+                                            }
+
+                                            if (mimeEntities[j].Cc != null)
+                                            {
+                                                try
+                                                {
+                                                    AddressList cc = mimeEntities[j].Cc;
+                                                    for (int l = 0; l < cc.Count; l++)
+                                                    {
+                                                        if (cc[l] != null)
+                                                        {
+                                                            try
+                                                            {
+                                                                MailboxAddress mailboxAddress2 = (MailboxAddress)(object)cc[l];
+                                                                if (mailboxAddress2 != null)
+                                                                {
+                                                                    mboxFile2 = mboxFile2 + mailboxAddress2.MailboxString + "; ";
+                                                                }
+                                                            }
+                                                            catch (Exception)
+                                                            {
+                                                            }
+                                                        }
+                                                    }
+                                                }
+                                                catch (Exception)
+                                                {
+                                                }
+                                            }
+
+                                            if (mimeEntities[j].Bcc != null)
+                                            {
+                                                try
+                                                {
+                                                    AddressList bcc = mimeEntities[j].Bcc;
+                                                    for (int m = 0; m < bcc.Count; m++)
+                                                    {
+                                                        if (bcc[m] != null)
+                                                        {
+                                                            try
+                                                            {
+                                                                MailboxAddress mailboxAddress3 = (MailboxAddress)(object)bcc[m];
+                                                                if (mailboxAddress3 != null)
+                                                                {
+                                                                    message4 = message4 + mailboxAddress3.MailboxString + "; ";
+                                                                }
+                                                            }
+                                                            catch (Exception)
+                                                            {
+                                                            }
+                                                        }
+                                                    }
+                                                }
+                                                catch (Exception)
+                                                {
+                                                }
+                                            }
+
+                                            if (mimeEntities[j].To != null)
+                                            {
+                                                try
+                                                {
+                                                    AddressList to = mimeEntities[j].To;
+                                                    for (int n = 0; n < to.Count; n++)
+                                                    {
+                                                        if (to[n] != null)
+                                                        {
+                                                            try
+                                                            {
+                                                                MailboxAddress mailboxAddress4 = (MailboxAddress)(object)to[n];
+                                                                if (mailboxAddress4 != null)
+                                                                {
+                                                                    string mailboxString = mailboxAddress4.MailboxString;
+                                                                    mailboxString = mailboxString.Replace(",", "");
+                                                                    if (to.Count == 1)
+                                                                    {
+                                                                        cOqmk8JdoS3 = mailboxString;
+                                                                    }
+                                                                    else
+                                                                    {
+                                                                        cOqmk8JdoS3 = cOqmk8JdoS3 + mailboxString + "; ";
+                                                                    }
+                                                                }
+                                                            }
+                                                            catch (Exception)
+                                                            {
+                                                            }
+                                                        }
+                                                    }
+                                                }
+                                                catch (Exception)
+                                                {
+                                                }
+                                            }
+
+                                            if (mimeEntities[j].Subject != null)
+                                            {
+                                                text4 = mimeEntities[j].Subject;
+                                            }
+                                        }
+                                        message5 = message3.MainEntity.Date.ToString();
+                                        DateTime dateTime = default(DateTime);
+                                        if (message5.ToString() == dateTime.ToString())
+                                        {
+                                            message5 = this.ParseHeaderDate(s).ToString();
+                                        }
+                                    }
+
+                                    tempheader6.HasAttachment = false;
+                                    int num6 = message3.Attachments.Length;
+                                    for (int num7 = 0; num7 < num6; num7++)
+                                    {
+                                        if (message3.Attachments[num7].ContentDisposition_FileName != null || message3.Attachments[num7].ContentType_Name != null)
+                                        {
+                                            tempheader6.HasAttachment = true;
+                                        }
+                                    }
+
+                                    tempheader6.cPath = text3;
+                                    tempheader6.Number = num3;
+                                    tempheader6.Date = message5.ToString();
+                                    tempheader6.From = tempheader5;
+                                    tempheader6.Subject = text4;
+                                    tempheader6.To = cOqmk8JdoS3;
+                                    tempheader6.Cc = mboxFile2;
+                                    tempheader6.Bcc = message4;
+                                    try
+                                    {
+                                        if (((Control)messageListView).InvokeRequired)
+                                        {
+                                            ((Control)messageListView).Invoke((MethodInvoker)delegate
+                                            {
+                                                ((ObjectListView)messageListView).AddObject(tempheader6);
+                                                if (message3.MainEntity.Subject != null)
+                                                {
+                                                    progressForm.prStatus = "Migrating message " + message3.MainEntity.Subject.ToString();
+                                                }
+                                            });
+                                        }
+                                        else
+                                        {
+                                            ((ObjectListView)messageListView).AddObject(tempheader6);
+                                            if (message3.MainEntity.Subject != null)
+                                            {
+                                                progressForm.prStatus = "Migrating message " + message3.MainEntity.Subject.ToString();
+                                            }
+                                        }
+                                    }
+                                    catch
+                                    {
+                                    }
+                                    beab1S9do2.Add(tempheader6);
+                                    stringBuilder.Remove(0, stringBuilder.Length);
+                                    num3++;
+                                    continue;
+                                }
+                            }
+                            stringBuilder.AppendLine(text);
+                            flag2 = false;
+                        }
+
+                        o.MessageHeaderList = beab1S9do2;
+                    }
+                }
+                catch (Exception ex17)
+                {
+                    MessageBox.Show(ex17.Message);
+                }
+            }
+            catch (Exception ex18)
+            {
+                MessageBox.Show(ex18.Message);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private DateTime ParseHeaderDate(string o)
+        {
+            string pattern = @"\b(?:\d{1,4}[-/])(?:\d{1,2}[-/])(?:\d{2}|\d{4})\b|\b(?:\d{2}|\d{4})(?:[-/]\d{2})(?:[-/]\d{1,2})\b";
+            Match match = Regex.Match(o, pattern, RegexOptions.IgnoreCase);
+            if (match.Success)
+            {
+                string text = match.Value.ToString();
+                DateTime result;
+                if (DateTime.TryParse(text, out result))
+                {
+                    return result;
+                }
+                return DateTime.Now;
+            }
+            else
+            {
+                return DateTime.Now;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ClearDirectory(string o)
+        {
+            try
+            {
+                DirectoryInfo directoryInfo = new DirectoryInfo(o);
+                foreach (FileInfo fileInfo in directoryInfo.GetFiles())
+                {
+                    fileInfo.Delete();
+                }
+                foreach (DirectoryInfo directoryInfo2 in directoryInfo.GetDirectories())
+                {
+                    this.ClearDirectory(directoryInfo2.FullName);
+                    directoryInfo2.Delete();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void FolderTreeAfterSelect(object o, TreeViewEventArgs @as)
+        {
+            this.IsExportRunning = false;
+            try
+            {
+                if (this.isPaused)
+                {
+                    TreeNode selectedNode = this.folderTree.SelectedNode;
+                    this.domainName = "";
+                    this.currentFolder = null;
+                    foreach (clsFolderList clsFolderList in this.folderList)
+                    {
+                        if (clsFolderList.TreeNode == selectedNode)
+                        {
+                            this.currentFolder = clsFolderList;
+                            break;
+                        }
+                    }
+                    if (this.currentFolder != null)
+                    {
+                        ((ObjectListView)this.messageListView).ClearObjects();
+                        this.beab1S9do2 = new List<clsMessageHeader>();
+                        this.mimeList = new List<Mime>();
+                        if (this.currentFolder.MessageHeaderList == null)
+                        {
+                            this.exportWorker = new BackgroundWorker();
+                            this.exportWorker.WorkerReportsProgress = true;
+                            this.exportWorker.WorkerSupportsCancellation = true;
+                            this.exportWorker.DoWork += new DoWorkEventHandler(this.LoadSelectedFolder);
+                            this.exportWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.OnTreeWorkerCompleted);
+                            this.exportWorker.ProgressChanged += new ProgressChangedEventHandler(this.OnWorkerProgressChanged);
+                            if (!this.exportWorker.IsBusy)
+                            {
+                                this.progressForm = new AlertForm();
+                                this.progressForm.StartPosition = FormStartPosition.CenterScreen;
+                                this.progressForm.Canceled += new EventHandler<EventArgs>(this.OnCancelClicked);
+                                this.progressForm.Show();
+                                this.exportWorker.RunWorkerAsync();
+                            }
+                        }
+                        else
+                        {
+                            this.folderTree.Enabled = false;
+                            ((ObjectListView)this.messageListView).AddObjects((ICollection)this.currentFolder.MessageHeaderList);
+                            this.folderTree.Enabled = true;
+                        }
+                    }
+                }
+            }
+            catch (Exception ex21)
+            {
+                MessageBox.Show(ex21.Message.ToString());
+            }
+            this.isConnected = true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void InitializeForm(object o, EventArgs @as)
+        {
+            this.InitializeColumnImages();
+            this.smallImages.ColorDepth = ColorDepth.Depth32Bit;
+            this.largeImages.ColorDepth = ColorDepth.Depth32Bit;
+            this.smallImages.ImageSize = new Size(16, 16);
+            this.largeImages.ImageSize = new Size(16, 16);
+            this.iconManager = new IconListManager(this.smallImages, this.largeImages);
+            this.g0wIRHOroj.SmallImageList = this.smallImages;
+            this.g0wIRHOroj.LargeImageList = this.largeImages;
+            this.dateLabel.Text = "";
+            this.destinationLabel.Text = "";
+            this.dateLabel2.Text = "";
+            this.ccLabel.Text = "";
+            this.bccLabel.Text = "";
+            this.StartActivationCheck();
+            this.OnBrowseClicked(null, null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void StartActivationCheck()
+        {
+            BackgroundWorker backgroundWorker = new BackgroundWorker();
+            backgroundWorker.DoWork += new DoWorkEventHandler(this.CheckActivation);
+            backgroundWorker.RunWorkerAsync();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CheckActivation(object o, DoWorkEventArgs @as)
+        {
+            if (base.InvokeRequired)
+            {
+                base.Invoke(new MethodInvoker(this.UpdateActivationState));
+                return;
+            }
+            if (!this.software_activation())
+            {
+                this.ActivationStatus = "Trial";
+                this.Text = this.product.pd_title + " - Trial";
+                this.BuyToolButton.Visible = true;
+                this.FirstToolSeparator.Visible = true;
+                this.FileMenuItem.Visible = true;
+                this.SecondToolSeparator.Visible = true;
+                this.ExportToolButton.Visible = true;
+                return;
+            }
+            this.ActivationStatus = "Full";
+            this.Text = this.product.pd_title + " - Licensed";
+            this.BuyToolButton.Visible = false;
+            this.FileMenuItem.Visible = false;
+            this.FirstToolSeparator.Visible = false;
+            this.SecondToolSeparator.Visible = false;
+            this.ExportToolButton.Visible = false;
+        }
+    }
+}

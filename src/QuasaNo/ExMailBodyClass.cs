@@ -1,0 +1,9 @@
+namespace QuasaNo
+{
+    public class ExMailBodyClass
+    {
+        public string MessageBody { get; set; }
+
+        public string MessageType { get; set; }
+    }
+}

@@ -1,0 +1,157 @@
+namespace QuasaNo {
+    public partial class Form1 : System.Windows.Forms.Form {
+        /// <summary> 
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+        
+        private System.Windows.Forms.MenuStrip menuStrip;
+        
+        private System.Windows.Forms.ToolStrip toolStrip;
+        
+        private System.Windows.Forms.SplitContainer mainSplitContainer;
+        
+        private System.Windows.Forms.SplitContainer folderSplitContainer;
+        
+        private System.Windows.Forms.ToolStripMenuItem fileMenu;
+        
+        private System.Windows.Forms.ToolStripMenuItem editMenu;
+        
+        private System.Windows.Forms.ToolStripMenuItem viewMenu;
+        
+        private System.Windows.Forms.ToolStripMenuItem exportMenu;
+        
+        private System.Windows.Forms.ToolStripMenuItem accountMenu;
+        
+        private System.Windows.Forms.ToolStripMenuItem helpMenu;
+        
+        private System.Windows.Forms.ToolStripMenuItem FileMenuItem;
+        
+        private System.Windows.Forms.ToolStripMenuItem aboutMenuItem;
+        
+        private System.Windows.Forms.ToolStripButton convertSelectedFolderToolStripButton;
+        
+        private System.Windows.Forms.ToolStripSeparator toolSeparator1;
+        
+        private System.Windows.Forms.ToolStripSeparator toolSeparator2;
+        
+        private System.Windows.Forms.ToolStripButton stopToolButton;
+        
+        private System.Windows.Forms.ToolStripSeparator toolSeparator3;
+        
+        private System.Windows.Forms.ToolStripButton exportToolButton;
+        
+        private System.Windows.Forms.ToolStripSeparator toolSeparator4;
+        
+        private System.Windows.Forms.StatusStrip statusBar;
+        
+        private System.Windows.Forms.ToolStripButton ExportToolButton;
+        
+        private System.Windows.Forms.TreeView folderTree;
+        
+        private System.Windows.Forms.ToolStripButton saveToolButton;
+        
+        private System.Windows.Forms.ToolStripButton helpToolButton;
+        
+        private System.Windows.Forms.ToolStripSeparator FirstToolSeparator;
+        
+        private System.Windows.Forms.ColumnHeader folderHeader;
+        
+        private System.Windows.Forms.ColumnHeader sizeColumn;
+        
+        private System.Windows.Forms.ColumnHeader dateColumn;
+        private Paravit.FastObjectListView messageListView;
+        
+        private Paravit.OLVColumn subjectColumn;
+        
+        private Paravit.OLVColumn messageImageColumn;
+        
+        private Paravit.OLVColumn recipientColumn;
+        
+        private Paravit.OLVColumn sentDateColumn;
+        
+        private Paravit.OLVColumn attachmentColumn;
+        
+        private System.Windows.Forms.ImageList folderImageList;
+        
+        private System.Windows.Forms.WebBrowser previewBrowser;
+        
+        private System.Windows.Forms.ListView listViewLogFile;
+        
+        private System.Windows.Forms.Label dateLabel;
+        
+        private System.Windows.Forms.Label dateLabel2;
+        
+        private System.Windows.Forms.Label destinationLabel;
+        
+        private System.Windows.Forms.Label ccLabel;
+        
+        private System.Windows.Forms.Label bccLabel;
+        
+        private System.Windows.Forms.Label elapsedLabel;
+        
+        private System.Windows.Forms.Label progressLabel;
+        
+        private System.Windows.Forms.Label messageCountLabel;
+        
+        private System.Windows.Forms.Label countLabel;
+        
+        private System.Windows.Forms.Panel detailPanel;
+        
+        private System.Windows.Forms.ToolStripButton BuyToolButton;
+        
+        private System.Windows.Forms.ToolStripSeparator SecondToolSeparator;
+        private System.Windows.Forms.PictureBox logoPictureBox;
+        private System.Windows.Forms.ImageList iconImageList;
+
+        private string outputFolder;
+        private string SourceFilePath;
+        private string SourceFileName;
+        private string appVersionText;
+        private string pstFolder;
+        private string domainName;
+        private string outputPath;
+        private string lastError;
+        private Microsoft.Exchange.WebServices.Data.Folder selectedFolder;
+        private bool isExporting;
+        private bool isConnected;
+        private string ActivationStatus;
+        private string licenseText;
+        private bool isPaused;
+        private Aspose.Email.Storage.Pst.PersonalStorage personalStorage;
+        private string currentFolderPath;
+        private Aspose.Email.Storage.Pst.FolderInfo currentFolderInfo;
+        private System.ComponentModel.BackgroundWorker exportWorker;
+        private System.ComponentModel.BackgroundWorker messageWorker;
+        private System.ComponentModel.BackgroundWorker folderWorker;
+        private Lisense license;
+        private Product product;
+        private Aspose.Email.Storage.Pst.PersonalStorage pstStorage;
+        private Aspose.Email.Storage.Pst.PersonalStorage backupStorage;
+        private System.Collections.Generic.List<clsFolderList> folderList;
+        private System.Collections.Generic.List<Mime> mimeList;
+        private System.Collections.Generic.List<string> emlFilePaths;
+        private System.Collections.Generic.List<clsMessageHeader> messageHeaders;
+        private clsFolderList currentFolder;
+        private AlertForm progressForm;
+        private System.Windows.Forms.ImageList smallImages;
+        private System.Windows.Forms.ImageList largeImages;
+        private IconListManager iconManager;
+        private Microsoft.Exchange.WebServices.Data.ExchangeService exchangeService;
+        private bool isLoggedIn;
+        private bool IsExportRunning;
+        private string tempFolderPath;
+        private string activationKey;
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing) {
+            if (disposing && (components != null)) {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+    }
+}
