@@ -8,6 +8,8 @@ using System.Threading;
 using System.Windows.Forms;
 using Aspose.Email;
 using Aspose.Email.Mapi;
+using Aspose.Email.Storage.Pst;
+using LumiSoft.Net.Mime;
 
 namespace QuasaNo
 {
@@ -50,7 +52,7 @@ namespace QuasaNo
 
                             emlFilePaths = new List<string>();
                             mimeList = new List<Mime>();
-                            MessageHeaderList = new List<clsMessageHeader>();
+                            messageHeaders = new List<clsMessageHeader>();
                             ProcessFolder(fd);
 
                             string parentfoldername;
@@ -239,7 +241,7 @@ namespace QuasaNo
 
                             emlFilePaths = new List<string>();
                             mimeList = new List<Mime>();
-                            MessageHeaderList = new List<clsMessageHeader>();
+                            messageHeaders = new List<clsMessageHeader>();
                             ProcessFolder(fd);
 
                             string pparent = "";
@@ -428,7 +430,7 @@ namespace QuasaNo
 
                             emlFilePaths = new List<string>();
                             mimeList = new List<Mime>();
-                            MessageHeaderList = new List<clsMessageHeader>();
+                            messageHeaders = new List<clsMessageHeader>();
                             ProcessFolder(fd);
 
                             string pparent = "";
@@ -614,7 +616,7 @@ namespace QuasaNo
 
                             emlFilePaths = new List<string>();
                             mimeList = new List<Mime>();
-                            MessageHeaderList = new List<clsMessageHeader>();
+                            messageHeaders = new List<clsMessageHeader>();
                             ProcessFolder(fd);
 
                             string pparent = "";
@@ -803,7 +805,7 @@ namespace QuasaNo
 
                             emlFilePaths = new List<string>();
                             mimeList = new List<Mime>();
-                            MessageHeaderList = new List<clsMessageHeader>();
+                            messageHeaders = new List<clsMessageHeader>();
                             ProcessFolder(fd);
 
                             string pparent = "";
@@ -1007,6 +1009,23 @@ namespace QuasaNo
                     folderTree.Enabled = true;
                 }
             }
+        }
+
+        private string getPSTPath(string folder)
+        {
+            string separator = StringTable.StringResources.GetString(17586);
+            return folder.EndsWith(separator) ? folder : folder + separator;
+        }
+
+        private void OpenOrCreatePst(string folder, string fileName)
+        {
+            string pstPath = folder + fileName + ".pst";
+            personalStorage = File.Exists(pstPath) ? PersonalStorage.FromFile(pstPath) : PersonalStorage.Create(pstPath, FileFormatVersion.Unicode);
+        }
+
+        private void ClosePst()
+        {
+            personalStorage.Dispose();
         }
     }
 }

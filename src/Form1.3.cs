@@ -5,12 +5,12 @@ using System.ComponentModel;
 using System.Text;
 using System.Linq;
 using System.Windows.Forms;
-using System.Xml.Linq;
 using Microsoft.Exchange.WebServices.Data;
 using Aspose.Email;
 using Aspose.Email.Mapi;
 using System.Runtime.CompilerServices;
 using Migration.Dialogs;
+using LumiSoft.Net.Mime;
 
 namespace QuasaNo
 {
@@ -87,14 +87,14 @@ namespace QuasaNo
 
         private void frmExportOption_FormClosed(object sender, FormClosedEventArgs  e)
         {
-                ThreadAction();
+                ThreadAction((ExportOption)sender, e);
             
         }
 
         private void frmExportToOffice365_FormClosed(object sender, FormClosedEventArgs e)
         { 
 
-            ThreadActionExchangeOnline();
+            ThreadActionExchangeOnline((ExportToOffice365)sender, e);
 
         }
 
@@ -249,7 +249,7 @@ namespace QuasaNo
                      
                         mimeList = new List<Mime>();
                         emlFilePaths = new List<string>();
-                        messageHeaderList = new List<clsMessageHeader>();
+                        messageHeaders = new List<clsMessageHeader>();
                         ProcessFolder(fl);
 
                         string pathseat = "";
@@ -453,7 +453,7 @@ namespace QuasaNo
                         }
                         else if (fclass == "IPF.StickyNote")
                         {
-                            SaveStickyNoteItem(selectedFolder.Id,newmessage);
+                            SaveNoteItem(selectedFolder.Id,newmessage);
                         }
                         else
                         {

@@ -15,14 +15,6 @@ namespace QuasaNo
     
     public partial class Form1 : Form
     {
-        private string SourceFilePath;
-        private string SourceFileName;
-        private string ActivationStatus;
-        private Product product;
-        private AlertForm progressForm;
-        private ExchangeService exchangeService;
-        private bool IsExportRunning;
-        
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SaveContactItem(FolderId folderId, MapiMessage message)
         {
@@ -562,18 +554,6 @@ namespace QuasaNo
             }
         }
         
-        private ToolStripMenuItem FileMenuItem;
-        
-        private ToolStripButton ExportToolButton;
-        
-        private TreeView folderTree;
-        
-        private ToolStripSeparator FirstToolSeparator;
-        
-        private ToolStripButton BuyToolButton;
-        
-        private ToolStripSeparator SecondToolSeparator;
-        
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnExportClick(Object sender, EventArgs e)
         {
@@ -620,6 +600,37 @@ namespace QuasaNo
         private void OnRegisterClick(Object sender, EventArgs e)
         {
             ShowActivationForm();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnActivateClick(Object sender, EventArgs e)
+        {
+            ShowActivationForm();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnCloseClick(Object sender, EventArgs e)
+        {
+            Close();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnExitMenuClick(Object sender, EventArgs e)
+        {
+            Close();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void LoadLicense()
+        {
+            license = Lisense.Load();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool software_activation()
+        {
+            LoadLicense();
+            return license != null && license.Fits(Lisense.GetMachineId());
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,8 +1,13 @@
 using Aspose.Email.Storage.Pst;
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
+using LumiSoft.Net.Mime;
 
 namespace QuasaNo
 {
@@ -21,6 +26,17 @@ namespace QuasaNo
         private void FinishTreeUpdate()
         {
             folderTree.EndUpdate();
+        }
+
+        private void OnBrowseClicked(object sender, EventArgs e)
+        {
+            BrowseDialogState state = new BrowseDialogState();
+            state.owner = this;
+            state.browseDialog = new BrowseLoadDialog();
+            state.browseDialog.StartPosition = FormStartPosition.CenterParent;
+            state.browseDialog.ProductInfo = product;
+            state.browseDialog.FormClosed += state.OnDialogClosed;
+            state.browseDialog.ShowDialog();
         }
 
         private sealed class BrowseDialogState
@@ -61,6 +77,89 @@ namespace QuasaNo
                     }
                 }
             }
+        }
+
+        private void DoLoadFolders(object sender, DoWorkEventArgs e)
+        {
+            folderTree.Invoke((MethodInvoker)delegate
+            {
+                folderTree.Nodes.Clear();
+                folderList.Clear();
+            });
+            FolderLoadState loadState = new FolderLoadState();
+            loadState.owner = this;
+            loadState.SourceFolderPath = currentFolderPath;
+            FolderImageState imageState = new FolderImageState();
+            imageState.nodeInfo = loadState;
+            imageState.imageIndex = 0;
+            folderTree.Invoke(new MethodInvoker(imageState.AddSourceNode));
+            DirectoryInfo source = new DirectoryInfo(loadState.SourceFolderPath);
+
+            // .eml files right in the source folder: the source's own node is their folder.
+            FileInfo[] sourceMessages = source.GetFiles("*.eml");
+            if (sourceMessages.Length > 0)
+            {
+                FileListBuilder builder = new FileListBuilder();
+                builder.nodeAdder = imageState;
+                builder.nodeHolder = loadState;
+                builder.theFile = sourceMessages[0];
+                folderTree.Invoke(new MethodInvoker(builder.AddFileToList));
+                folderList[folderList.Count - 1].TreeNode = loadState.Node;
+            }
+
+            // A node for each folder of .eml files and each MBOX file below the source, parents first.
+            List<string> items = new List<string>();
+            foreach (DirectoryInfo directory in source.GetDirectories("*", SearchOption.AllDirectories))
+            {
+                if (directory.GetFiles("*.eml").Length > 0)
+                {
+                    items.Add(directory.FullName);
+                }
+            }
+            foreach (FileInfo file in source.GetFiles("*", SearchOption.AllDirectories))
+            {
+                if (file.Extension == ".eml")
+                {
+                    continue;
+                }
+                using (StreamReader reader = file.OpenText())
+                {
+                    string firstLine = reader.ReadLine();
+                    if (firstLine != null && firstLine.StartsWith("From "))
+                    {
+                        items.Add(file.FullName);
+                    }
+                }
+            }
+            items.Sort(StringComparer.Ordinal);
+            foreach (string item in items)
+            {
+                TempFolderHolder holder = new TempFolderHolder();
+                holder.owner = this;
+                DirectoryFileState fileState = new DirectoryFileState();
+                fileState.holder = holder;
+                fileState.theFile = File.Exists(item) ? new FileInfo(item) : new DirectoryInfo(item).GetFiles("*.eml")[0];
+                folderTree.Invoke(new MethodInvoker(fileState.AddFileEntry));
+
+                PathNodeState treeState = new PathNodeState();
+                treeState.RootNode = loadState.Node;
+                treeState.temp = holder.temp;
+                AggregatePathHolder aggregatePath = new AggregatePathHolder();
+                aggregatePath.subPathAgg = "";
+                foreach (string segment in item.Substring(source.FullName.Length).Split(new char[] { Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    PathHolder pathHolder = new PathHolder();
+                    pathHolder.subPath = segment;
+                    aggregatePath.subPathAgg = aggregatePath.subPathAgg + Path.DirectorySeparatorChar + segment;
+                    SegmentNodeState segmentState = new SegmentNodeState();
+                    segmentState.subPathHolder = pathHolder;
+                    segmentState.aggregatePathHolder = aggregatePath;
+                    segmentState.treeState = treeState;
+                    segmentState.imageIndex = GetFolderImageIndex(segment, "");
+                    folderTree.Invoke(new MethodInvoker(segmentState.ResolveSubFolder));
+                }
+            }
+            folderTree.Invoke(new MethodInvoker(loadState.ResetAndExpand));
         }
 
         private sealed class FolderLoadState
@@ -176,6 +275,36 @@ namespace QuasaNo
                 holder.temp.FolderType = StringTable.StringResources.otZWg6BWfw(13966);
                 holder.owner.folderList.Add(holder.temp);
                 holder.owner.progressForm.prStatus = theFile.Name;
+            }
+        }
+
+        private void AddSubFolderNodes(PersonalStorage pst, FolderInfo folderInfo, TreeNode node)
+        {
+            FolderNodeState parentHolder = new FolderNodeState();
+            parentHolder.owner = this;
+            parentHolder.Node = node;
+            foreach (FolderInfo subFolder in folderInfo.GetSubFolders())
+            {
+                FolderInfoHolder folderInfoHolder = new FolderInfoHolder();
+                folderInfoHolder.folderInfo = subFolder;
+                FolderNodeCreator creator = new FolderNodeCreator();
+                creator.folderInfoHolder = folderInfoHolder;
+                creator.imageHolder = new ImageIndexHolder();
+                creator.parentHolder = parentHolder;
+                creator.countmessage = subFolder.ContentCount;
+                if (folderTree.InvokeRequired)
+                {
+                    folderTree.Invoke(new MethodInvoker(creator.AddFolderNode));
+                }
+                else
+                {
+                    creator.AddFolderNode();
+                }
+                clsFolderList folder = new clsFolderList();
+                folder.folderInfo = subFolder;
+                folder.TreeNode = creator.tempNode;
+                folderList.Add(folder);
+                AddSubFolderNodes(pst, subFolder, creator.tempNode);
             }
         }
 
@@ -331,6 +460,16 @@ namespace QuasaNo
             }
         }
 
+        private void ShowActivationForm()
+        {
+            ActivationFormHolder holder = new ActivationFormHolder();
+            holder.actFrm = new ActivationForm();
+            holder.actFrm.StartPosition = FormStartPosition.CenterParent;
+            holder.actFrm.FormClosed += holder.OnActivationClosed;
+            holder.actFrm.ShowDialog();
+            UpdateActivationState();
+        }
+
         private sealed class ActivationFormHolder
         {
             public ActivationForm actFrm;
@@ -338,6 +477,67 @@ namespace QuasaNo
             public void OnActivationClosed(object o, FormClosedEventArgs arg)
             {
                 actFrm = null;
+            }
+        }
+
+        private void OnMessageSelected(object sender, EventArgs e)
+        {
+            clsMessageHeader header = messageListView.SelectedObject as clsMessageHeader;
+            if (header == null)
+            {
+                return;
+            }
+            dateLabel.Text = header.From;
+            destinationLabel.Text = header.Subject;
+            ccLabel.Text = header.Cc;
+            bccLabel.Text = header.Bcc;
+            dateLabel2.Text = header.Date;
+            attachmentListView.Items.Clear();
+            try
+            {
+                Mime message = Mime.Parse(header.cPath);
+                string body;
+                if (message.BodyHtml != null)
+                {
+                    body = message.BodyHtml;
+                }
+                else if (message.BodyText != null)
+                {
+                    body = "<pre>" + WebUtility.HtmlEncode(message.BodyText) + "</pre>";
+                }
+                else
+                {
+                    // No text part: the body is the RTF data of the message's entities, as ExportCheckedFolders reads it.
+                    RtfHolder rtfHolder = new RtfHolder();
+                    rtfHolder.rtfString = "";
+                    foreach (MimeEntity entity in message.MimeEntities)
+                    {
+                        if (entity.Data != null)
+                        {
+                            rtfHolder.rtfString = BytesToText(entity.Data);
+                        }
+                    }
+                    RtfConverterAction converter = new RtfConverterAction();
+                    converter.rtfHolder = rtfHolder;
+                    converter.markupConverter = new MarkupConverter.MarkupConverter1();
+                    Thread thread = new Thread(converter.ConvertRtf);
+                    thread.SetApartmentState(ApartmentState.STA);
+                    thread.Start();
+                    thread.Join();
+                    body = rtfHolder.output;
+                }
+                string bodyPath = outputFolder + "message.html";
+                File.WriteAllText(bodyPath, body, Encoding.UTF8);
+                previewBrowser.Url = new Uri(bodyPath);
+                foreach (MimeEntity attachment in message.Attachments)
+                {
+                    string name = attachment.ContentDisposition_FileName ?? attachment.ContentType_Name;
+                    attachmentListView.Items.Add(name, iconManager.AddFileIcon(name));
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
             }
         }
 

@@ -106,6 +106,14 @@ namespace QuasaNo
             }
         }
 
+        private void ThreadAction(ExportOption exportOption, FormClosedEventArgs e)
+        {
+            ExportOptionState state = new ExportOptionState();
+            state.ExportOptions = exportOption;
+            state.Owner = this;
+            state.OnExportOptionsClosed(exportOption, e);
+        }
+
         private sealed class ExportOptionState
         {
             public ExportOption ExportOptions;
@@ -142,6 +150,14 @@ namespace QuasaNo
                 }
                 ExportOptions = null;
             }
+        }
+
+        private void ThreadActionExchangeOnline(ExportToOffice365 exporter, FormClosedEventArgs e)
+        {
+            ExportToOffice365ClosedScope scope = new ExportToOffice365ClosedScope();
+            scope.Exporter = exporter;
+            scope.Owner = this;
+            scope.OnExportToOffice365Closed(exporter, e);
         }
 
         private sealed class ExportToOffice365ClosedScope

@@ -17,11 +17,22 @@ using Aspose.Email.Storage.Pst;
 using MarkupConverter;
 using Microsoft.Exchange.WebServices.Data;
 using Paravit;
+using LumiSoft.Net.Mime;
 
 namespace QuasaNo
 {
     public partial class Form1 : Form
     {
+        public Form1()
+        {
+            BuildMainWindowControls();
+            folderList = new List<clsFolderList>();
+            smallImages = new ImageList();
+            largeImages = new ImageList();
+            product = new Product();
+            folderTree.PathSeparator = Path.DirectorySeparatorChar.ToString();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void LoadPstFile(string o)
         {
@@ -359,7 +370,7 @@ namespace QuasaNo
                                                     progressForm.ProgressValue = countj;
                                                     ((ObjectListView)messageListView).AddObject(tempheader);
                                                 }
-                                                beab1S9do2.Add(tempheader);
+                                                messageHeaders.Add(tempheader);
                                                 countj++;
                                                 if (progressLabel.InvokeRequired)
                                                 {
@@ -383,7 +394,7 @@ namespace QuasaNo
                                 }
                             }
 
-                            o.MessageHeaderList = beab1S9do2;
+                            o.MessageHeaderList = messageHeaders;
                         }
                     }
                     else
@@ -609,7 +620,7 @@ namespace QuasaNo
                                     catch
                                     {
                                     }
-                                    beab1S9do2.Add(tempheader6);
+                                    messageHeaders.Add(tempheader6);
                                     stringBuilder.Remove(0, stringBuilder.Length);
                                     num3++;
                                     continue;
@@ -619,7 +630,7 @@ namespace QuasaNo
                             flag2 = false;
                         }
 
-                        o.MessageHeaderList = beab1S9do2;
+                        o.MessageHeaderList = messageHeaders;
                     }
                 }
                 catch (Exception ex17)
@@ -697,7 +708,7 @@ namespace QuasaNo
                     if (this.currentFolder != null)
                     {
                         ((ObjectListView)this.messageListView).ClearObjects();
-                        this.beab1S9do2 = new List<clsMessageHeader>();
+                        this.messageHeaders = new List<clsMessageHeader>();
                         this.mimeList = new List<Mime>();
                         if (this.currentFolder.MessageHeaderList == null)
                         {
@@ -741,8 +752,8 @@ namespace QuasaNo
             this.smallImages.ImageSize = new Size(16, 16);
             this.largeImages.ImageSize = new Size(16, 16);
             this.iconManager = new IconListManager(this.smallImages, this.largeImages);
-            this.g0wIRHOroj.SmallImageList = this.smallImages;
-            this.g0wIRHOroj.LargeImageList = this.largeImages;
+            this.attachmentListView.SmallImageList = this.smallImages;
+            this.attachmentListView.LargeImageList = this.largeImages;
             this.dateLabel.Text = "";
             this.destinationLabel.Text = "";
             this.dateLabel2.Text = "";
@@ -786,6 +797,60 @@ namespace QuasaNo
             this.FirstToolSeparator.Visible = false;
             this.SecondToolSeparator.Visible = false;
             this.ExportToolButton.Visible = false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnTreeWorkerCompleted(object o, RunWorkerCompletedEventArgs @as)
+        {
+            this.progressForm.Close();
+            this.folderTree.Enabled = true;
+            this.Cursor = Cursors.Default;
+            this.isPaused = true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnWorkerProgressChanged(object o, ProgressChangedEventArgs @as)
+        {
+            this.progressForm.ProgressValue = @as.ProgressPercentage;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnCancelClicked(object o, EventArgs @as)
+        {
+            this.IsExportRunning = true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnFolderWorkerCompleted(object o, RunWorkerCompletedEventArgs @as)
+        {
+            this.progressForm.Close();
+            this.folderTree.Enabled = true;
+            MessageBox.Show("Migration completed.", this.product.pd_title);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private int GetFolderImageIndex(string o, string @as)
+        {
+            string name = (o + " " + @as).ToLower();
+            string[][] kinds = { new[] { "inbox" }, new[] { "sent" }, new[] { "draft" }, new[] { "deleted", "trash" }, new[] { "outbox" },
+                new[] { "contact" }, new[] { "task" }, new[] { "stickynote" }, new[] { "calendar", "appointment" } };
+            for (int i = 0; i < kinds.Length; i++)
+            {
+                if (kinds[i].Any(name.Contains))
+                {
+                    return i + 2;
+                }
+            }
+            return 1;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void InitializeColumnImages()
+        {
+            this.subjectColumn.ImageGetter = delegate (object row)
+            {
+                return ((clsMessageHeader)row).HasAttachment ? StringTable.StringResources.otZWg6BWfw(16606) : null;
+            };
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Aspose.Email.Storage.Pst;
 using System.Windows.Forms;
 using Aspose.Email;
+using LumiSoft.Net.Mime;
 
 namespace QuasaNo
 {
@@ -18,7 +19,7 @@ namespace QuasaNo
         private List<Mime> _CSVMessageList = new List<Mime>();
         private List<string> _MessageEMLList = new List<string>();
         private List<clsMessageHeader> _CSVMessageHeaderList = new List<clsMessageHeader>();
-        private List<clsMessageHeader> _MessageHeaderList = new List<clsMessageHeader>();
+        private List<clsMessageHeader> _MessageHeaderList;
 
         #endregion
 

@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Linq;
 using System.Windows.Forms;
 using System.Management;
+using LumiSoft.Net.Mime;
 
 namespace QuasaNo
 {
@@ -448,7 +449,7 @@ namespace QuasaNo
                         }
                         cFolderInfo.MessageEMLList = emlFilePaths;
                         cFolderInfo.MessageList = mimeList;
-                        cFolderInfo.MessageHeaderList = beab1S9do2;
+                        cFolderInfo.MessageHeaderList = messageHeaders;
                     }
                 }
                 else
@@ -506,7 +507,7 @@ namespace QuasaNo
                     }
                     cFolderInfo.MessageEMLList = emlFilePaths;
                     cFolderInfo.MessageList = mimeList;
-                    cFolderInfo.MessageHeaderList = beab1S9do2;
+                    cFolderInfo.MessageHeaderList = messageHeaders;
                 }
             }
             catch (Exception ex)

@@ -1,3 +1,5 @@
+using LumiSoft.Net.Mime;
+
 namespace QuasaNo {
     public partial class Form1 : System.Windows.Forms.Form {
         /// <summary> 
@@ -29,7 +31,7 @@ namespace QuasaNo {
         
         private System.Windows.Forms.ToolStripMenuItem aboutMenuItem;
         
-        private System.Windows.Forms.ToolStripButton convertSelectedFolderToolStripButton;
+        private System.Windows.Forms.ToolStripButton browseToolButton;
         
         private System.Windows.Forms.ToolStripSeparator toolSeparator1;
         
@@ -76,7 +78,7 @@ namespace QuasaNo {
         
         private System.Windows.Forms.WebBrowser previewBrowser;
         
-        private System.Windows.Forms.ListView listViewLogFile;
+        private System.Windows.Forms.ListView attachmentListView;
         
         private System.Windows.Forms.Label dateLabel;
         

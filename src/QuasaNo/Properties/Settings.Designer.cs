@@ -16,5 +16,15 @@ namespace QuasaNo.Properties
 				return Settings.defaultInstance;
 			}
 		}
+
+		[System.Configuration.ApplicationScopedSetting]
+		[System.Configuration.DefaultSettingValue("https://outlook.office365.com/EWS/Exchange.asmx")]
+		public string ExchangeUrl
+		{
+			get
+			{
+				return (string)this["ExchangeUrl"];
+			}
+		}
 	}
 }

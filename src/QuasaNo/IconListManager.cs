@@ -1,0 +1,53 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+
+namespace QuasaNo
+{
+    // Gives each file extension one icon, at the same index in a small and a large image list.
+    public class IconListManager
+    {
+        private readonly Hashtable extensionList = new Hashtable();
+
+        private readonly ImageList smallImageList;
+
+        private readonly ImageList largeImageList;
+
+        public IconListManager(ImageList smallImageList, ImageList largeImageList)
+        {
+            this.smallImageList = smallImageList;
+            this.largeImageList = largeImageList;
+        }
+
+        public int AddFileIcon(string fileName)
+        {
+            string extension = Path.GetExtension(fileName ?? "").ToLowerInvariant();
+            if (extensionList.ContainsKey(extension))
+            {
+                return (int)extensionList[extension];
+            }
+            Icon icon = null;
+            try
+            {
+                if (File.Exists(fileName))
+                {
+                    icon = Icon.ExtractAssociatedIcon(fileName);
+                }
+            }
+            catch (Exception)
+            {
+            }
+            if (icon == null)
+            {
+                icon = SystemIcons.WinLogo;
+            }
+            int index = smallImageList.Images.Count;
+            smallImageList.Images.Add(new Icon(icon, smallImageList.ImageSize).ToBitmap());
+            largeImageList.Images.Add(new Icon(icon, largeImageList.ImageSize).ToBitmap());
+            extensionList.Add(extension, index);
+            return index;
+        }
+    }
+}
