@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Drawing;
 using System.IO;
@@ -28,21 +27,8 @@ namespace QuasaNo
             {
                 return (int)extensionList[extension];
             }
-            Icon icon = null;
-            try
-            {
-                if (File.Exists(fileName))
-                {
-                    icon = Icon.ExtractAssociatedIcon(fileName);
-                }
-            }
-            catch (Exception)
-            {
-            }
-            if (icon == null)
-            {
-                icon = SystemIcons.WinLogo;
-            }
+            // The shell's icons for file types can't be had here: each extension shows a placeholder icon.
+            Icon icon = SystemIcons.WinLogo;
             int index = smallImageList.Images.Count;
             smallImageList.Images.Add(new Icon(icon, smallImageList.ImageSize).ToBitmap());
             largeImageList.Images.Add(new Icon(icon, largeImageList.ImageSize).ToBitmap());
