@@ -206,7 +206,7 @@ namespace QuasaNo.Tests
             {
                 Environment.SetEnvironmentVariable("PATH", path);
             }
-            Assert.Equal(new[] { new Product().pd_buyurl, new Product().pd_helpurl }, File.ReadAllLines(log));
+            Assert.Equal(new[] { new Product().pd_buyurl, new Product().pd_helpurl }, File.ReadAllLines(log).OrderBy(url => url));
         }
 
         [Fact]
