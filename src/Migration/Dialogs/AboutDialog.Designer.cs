@@ -45,12 +45,12 @@ namespace Migration.Dialogs
 			this.lbl_license.Name = "lbl_license";
 			this.lbl_license.Size = new Size(360, 18);
 			this.lbl_license.TabIndex = 1;
-			this.lbl_license.Text = "No licence";
+			this.lbl_license.Text = "";
 			this.lbl_registration.Location = new Point(12, 76);
 			this.lbl_registration.Name = "lbl_registration";
 			this.lbl_registration.Size = new Size(360, 18);
 			this.lbl_registration.TabIndex = 2;
-			this.lbl_registration.Text = "Trial";
+			this.lbl_registration.Text = "";
 			this.btn_ok.Location = new Point(287, 104);
 			this.btn_ok.Name = "btn_ok";
 			this.btn_ok.Size = new Size(85, 32);
