@@ -131,6 +131,7 @@ namespace QuasaNo.Tests
         [Fact]
         public void ActivateRefusesEmptyAndWrongKeys()
         {
+            string saved = File.Exists(Lisense.FilePath) ? File.ReadAllText(Lisense.FilePath) : null;
             Ui.Run(ui =>
             {
                 string machineId = null;
@@ -150,7 +151,7 @@ namespace QuasaNo.Tests
                 Assert.Equal(Lisense.GetMachineId(), machineId);
                 Assert.Equal(new[] { "Please Enter the Activation Key", "This Activation Key is not valid for this machine." }, ui.Messages);
                 Assert.EndsWith("Trial", form.Text);
-                Assert.False(File.Exists(Lisense.FilePath));
+                Assert.Equal(saved, File.Exists(Lisense.FilePath) ? File.ReadAllText(Lisense.FilePath) : null);
             });
         }
 
