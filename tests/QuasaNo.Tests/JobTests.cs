@@ -115,14 +115,7 @@ namespace QuasaNo.Tests
             {
                 Form1 form = ui.Start(source, Samples.Folder());
                 Ui.Node(form, Path.Combine(source, "Projects")).Checked = false;
-                ui.When<ExportToOffice365>(dialog =>
-                {
-                    Ui.Field<TextBox>(dialog, "txt_account").Text = "bob@contoso.com";
-                    Ui.Field<TextBox>(dialog, "txt_password").Text = "secret";
-                    Ui.Field<Button>(dialog, "btn_connect").PerformClick();
-                });
-                Ui.Field<ToolStripButton>(form, "helpToolButton").PerformClick();
-                ui.Until(() => ui.Messages.Contains("Migration completed."));
+                ui.Migrate(form);
             });
             Assert.Equal(new[] { "Lunch on Friday?", "Photos from the trip", "Quarterly report" }, Samples.Subjects(Path.Combine(mailbox, "Archive", "inbox.mbox")));
             Assert.False(Directory.Exists(Path.Combine(mailbox, "Projects")));

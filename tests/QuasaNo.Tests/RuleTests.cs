@@ -81,7 +81,7 @@ namespace QuasaNo.Tests
             File.WriteAllText(Path.Combine(source, "many.mbox"), Samples.Mbox(Enumerable.Range(1, 35).Select(i => Samples.Message("a@example.com", "Message " + i, "Mon, 06 Jan 2025 09:15:00 +0000"))));
             string mailbox = Samples.Folder();
             Ui.UseMailbox(mailbox);
-            Ui.Run(ui => Migrate(ui, ui.Start(source, Samples.Folder())));
+            Ui.Run(ui => ui.Migrate(ui.Start(source, Samples.Folder())));
             Assert.Equal(30, Directory.GetFiles(Path.Combine(mailbox, "many.mbox"), "*.eml").Length);
         }
 
@@ -94,9 +94,9 @@ namespace QuasaNo.Tests
             Ui.Run(ui =>
             {
                 Form1 form = ui.Start(source, Samples.Folder());
-                Migrate(ui, form);
+                ui.Migrate(form);
                 ui.Messages.Clear();
-                Migrate(ui, form);
+                ui.Migrate(form);
             });
             Assert.Equal(new[] { "inbox.mbox" }, Directory.GetDirectories(Path.Combine(mailbox, "Archive")).Select(Path.GetFileName));
             Assert.Equal(6, Directory.GetFiles(Path.Combine(mailbox, "Archive", "inbox.mbox"), "*.eml").Length);
@@ -121,18 +121,6 @@ namespace QuasaNo.Tests
                 FolderInfo archive = pst.RootFolder.GetSubFolders().Single(folder => folder.DisplayName == "Archive");
                 Assert.Equal(3, archive.GetSubFolders().Single(folder => folder.DisplayName == "inbox.mbox").ContentCount);
             }
-        }
-
-        private static void Migrate(Ui ui, Form1 form)
-        {
-            ui.When<ExportToOffice365>(dialog =>
-            {
-                Ui.Field<TextBox>(dialog, "txt_account").Text = "bob@contoso.com";
-                Ui.Field<TextBox>(dialog, "txt_password").Text = "secret";
-                Ui.Field<Button>(dialog, "btn_connect").PerformClick();
-            });
-            Ui.Field<ToolStripButton>(form, "helpToolButton").PerformClick();
-            ui.Until(() => ui.Messages.Contains("Migration completed."));
         }
 
         // The Export Option dialog is hidden in the toolbar: its closing is played as the program handles it.

@@ -137,6 +137,19 @@ namespace QuasaNo.Tests
             return form;
         }
 
+        // Migrates the checked folders as a user does: the Office 365 button, an account, Connect.
+        public void Migrate(Form1 form)
+        {
+            When<ExportToOffice365>(dialog =>
+            {
+                Field<TextBox>(dialog, "txt_account").Text = "bob@contoso.com";
+                Field<TextBox>(dialog, "txt_password").Text = "secret";
+                Field<Button>(dialog, "btn_connect").PerformClick();
+            });
+            Field<ToolStripButton>(form, "helpToolButton").PerformClick();
+            Until(() => Messages.Contains("Migration completed."));
+        }
+
         public ListView Open(Form1 form, TreeNode node, int count)
         {
             Field<TreeView>(form, "folderTree").SelectedNode = node;
