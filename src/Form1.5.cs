@@ -7,6 +7,7 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using Ganss.Xss;
 using LumiSoft.Net.Mime;
 
 namespace QuasaNo
@@ -32,11 +33,13 @@ namespace QuasaNo
         {
             BrowseDialogState state = new BrowseDialogState();
             state.owner = this;
-            state.browseDialog = new BrowseLoadDialog();
-            state.browseDialog.StartPosition = FormStartPosition.CenterParent;
-            state.browseDialog.ProductInfo = product;
-            state.browseDialog.FormClosed += state.OnDialogClosed;
-            state.browseDialog.ShowDialog();
+            using (state.browseDialog = new BrowseLoadDialog())
+            {
+                state.browseDialog.StartPosition = FormStartPosition.CenterParent;
+                state.browseDialog.ProductInfo = product;
+                state.browseDialog.FormClosed += state.OnDialogClosed;
+                state.browseDialog.ShowDialog();
+            }
         }
 
         private sealed class BrowseDialogState
@@ -52,6 +55,7 @@ namespace QuasaNo
                     owner.currentFolderPath = browseDialog.SourceFolderPath;
                     owner.isExporting = false;
                     owner.isPaused = false;
+                    owner.IsExportRunning = false;
                     try
                     {
                         owner.isConnected = false;
@@ -118,17 +122,31 @@ namespace QuasaNo
             }
             foreach (FileInfo file in source.GetFiles("*", SearchOption.AllDirectories))
             {
+                if (IsExportRunning)
+                {
+                    break;
+                }
                 if (file.Extension == ".eml")
                 {
                     continue;
                 }
-                using (StreamReader reader = file.OpenText())
+                // Only the first characters tell an MBOX file; a file that can't be read is not one.
+                try
                 {
-                    string firstLine = reader.ReadLine();
-                    if (firstLine != null && firstLine.StartsWith("From "))
+                    using (StreamReader reader = file.OpenText())
                     {
-                        items.Add(file.FullName);
+                        char[] start = new char[5];
+                        if (reader.ReadBlock(start, 0, start.Length) == start.Length && new string(start) == "From ")
+                        {
+                            items.Add(file.FullName);
+                        }
                     }
+                }
+                catch (IOException)
+                {
+                }
+                catch (UnauthorizedAccessException)
+                {
                 }
             }
             items.Sort(StringComparer.Ordinal);
@@ -507,12 +525,12 @@ namespace QuasaNo
                 }
                 else
                 {
-                    // No text part: the body is the RTF data of the message's entities, as ExportCheckedFolders reads it.
+                    // No text part: the body is the RTF data of the message's entities (its attachments aside), as ExportCheckedFolders reads it.
                     RtfHolder rtfHolder = new RtfHolder();
                     rtfHolder.rtfString = "";
                     foreach (MimeEntity entity in message.MimeEntities)
                     {
-                        if (entity.Data != null)
+                        if (entity.Data != null && Array.IndexOf(message.Attachments, entity) < 0)
                         {
                             rtfHolder.rtfString = BytesToText(entity.Data);
                         }
@@ -527,7 +545,7 @@ namespace QuasaNo
                     body = rtfHolder.output;
                 }
                 string bodyPath = outputFolder + "message.html";
-                File.WriteAllText(bodyPath, body, Encoding.UTF8);
+                File.WriteAllText(bodyPath, new HtmlSanitizer().SanitizeDocument(body), Encoding.UTF8);
                 previewBrowser.Url = new Uri(bodyPath);
                 foreach (MimeEntity attachment in message.Attachments)
                 {

@@ -106,8 +106,9 @@ namespace QuasaNo
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message);
                 }
             }
             if (folderTree.InvokeRequired)
@@ -394,243 +395,256 @@ namespace QuasaNo
                                 }
                             }
 
-                            o.MessageHeaderList = messageHeaders;
+                            if (!IsExportRunning)
+                            {
+                                o.MessageHeaderList = messageHeaders;
+                            }
                         }
                     }
                     else
                     {
                         clsMessageHeader tempheader6 = null;
-                        StreamReader streamreader = File.OpenText(o.TreeNode.FullPath);
-                        string text = null;
-                        bool flag2 = true;
-                        string filePath = System.IO.Path.GetTempPath() + "mboxTempMessages/";
-                        if (Directory.Exists(filePath))
+                        using (StreamReader streamreader = File.OpenText(o.TreeNode.FullPath))
                         {
-                            this.ClearDirectory(filePath);
-                        }
-                        Directory.CreateDirectory(filePath);
-                        StringBuilder stringBuilder = new StringBuilder();
-                        int num3 = 0;
-
-                        Mime message3;
-                        while (!streamreader.EndOfStream)
-                        {
-                            text = streamreader.ReadLine();
-                            if (text.StartsWith("From ") || streamreader.EndOfStream)
+                            string text = null;
+                            bool flag2 = true;
+                            // Each folder's messages have a directory of their own: the headers of a folder already listed point there.
+                            string filePath = System.IO.Path.GetTempPath() + "mboxTempMessages/" + folderList.IndexOf(o) + "/";
+                            if (Directory.Exists(filePath))
                             {
-                                if (!flag2)
+                                this.ClearDirectory(filePath);
+                            }
+                            Directory.CreateDirectory(filePath);
+                            StringBuilder stringBuilder = new StringBuilder();
+                            int num3 = 0;
+
+                            Mime message3;
+                            while (!streamreader.EndOfStream)
+                            {
+                                text = streamreader.ReadLine();
+                                if (text.StartsWith("From ") || streamreader.EndOfStream)
                                 {
-                                    if (this.IsExportRunning)
+                                    if (!flag2)
                                     {
-                                        break;
-                                    }
-                                    string s = stringBuilder.ToString();
-                                    string text2 = num3.ToString("d4");
-                                    string text3 = filePath + text2 + ".eml";
-                                    File.WriteAllText(text3, s);
-                                    string tempheader5 = "";
-                                    string cOqmk8JdoS3 = "";
-                                    string mboxFile2 = "";
-                                    string message4 = "";
-                                    string text4 = "";
-                                    string message5 = "";
-                                    message3 = new Mime();
-                                    message3 = Mime.Parse(text3);
-                                    tempheader6 = new clsMessageHeader();
-                                    MimeEntity[] mimeEntities = message3.MimeEntities;
-                                    if (mimeEntities != null)
-                                    {
-                                        int num5 = mimeEntities.Length;
-                                        for (int j = 0; j < num5; j++)
+                                        if (this.IsExportRunning)
                                         {
-                                            if (mimeEntities[j].From != null)
+                                            break;
+                                        }
+                                        if (streamreader.EndOfStream && !text.StartsWith("From "))
+                                        {
+                                            stringBuilder.AppendLine(text);
+                                        }
+                                        string s = stringBuilder.ToString();
+                                        string text2 = num3.ToString("d4");
+                                        string text3 = filePath + text2 + ".eml";
+                                        File.WriteAllText(text3, s);
+                                        string tempheader5 = "";
+                                        string cOqmk8JdoS3 = "";
+                                        string mboxFile2 = "";
+                                        string message4 = "";
+                                        string text4 = "";
+                                        string message5 = "";
+                                        message3 = new Mime();
+                                        message3 = Mime.Parse(text3);
+                                        tempheader6 = new clsMessageHeader();
+                                        MimeEntity[] mimeEntities = message3.MimeEntities;
+                                        if (mimeEntities != null)
+                                        {
+                                            int num5 = mimeEntities.Length;
+                                            for (int j = 0; j < num5; j++)
                                             {
-                                                try
+                                                if (mimeEntities[j].From != null)
                                                 {
-                                                    AddressList from = mimeEntities[j].From;
-                                                    for (int k = 0; k < from.Count; k++)
+                                                    try
                                                     {
-                                                        if (from[k] != null)
+                                                        AddressList from = mimeEntities[j].From;
+                                                        for (int k = 0; k < from.Count; k++)
                                                         {
-                                                            try
+                                                            if (from[k] != null)
                                                             {
-                                                                MailboxAddress mailboxAddress = (MailboxAddress)(object)from[k];
-                                                                if (mailboxAddress != null)
+                                                                try
                                                                 {
-                                                                    tempheader5 = tempheader5 + mailboxAddress.MailboxString + "; ";
-                                                                }
-                                                            }
-                                                            catch (Exception)
-                                                            {
-                                                            }
-                                                        }
-                                                    }
-                                                }
-                                                catch (Exception)
-                                                {
-                                                }
-                                            }
-
-                                            if (mimeEntities[j].Cc != null)
-                                            {
-                                                try
-                                                {
-                                                    AddressList cc = mimeEntities[j].Cc;
-                                                    for (int l = 0; l < cc.Count; l++)
-                                                    {
-                                                        if (cc[l] != null)
-                                                        {
-                                                            try
-                                                            {
-                                                                MailboxAddress mailboxAddress2 = (MailboxAddress)(object)cc[l];
-                                                                if (mailboxAddress2 != null)
-                                                                {
-                                                                    mboxFile2 = mboxFile2 + mailboxAddress2.MailboxString + "; ";
-                                                                }
-                                                            }
-                                                            catch (Exception)
-                                                            {
-                                                            }
-                                                        }
-                                                    }
-                                                }
-                                                catch (Exception)
-                                                {
-                                                }
-                                            }
-
-                                            if (mimeEntities[j].Bcc != null)
-                                            {
-                                                try
-                                                {
-                                                    AddressList bcc = mimeEntities[j].Bcc;
-                                                    for (int m = 0; m < bcc.Count; m++)
-                                                    {
-                                                        if (bcc[m] != null)
-                                                        {
-                                                            try
-                                                            {
-                                                                MailboxAddress mailboxAddress3 = (MailboxAddress)(object)bcc[m];
-                                                                if (mailboxAddress3 != null)
-                                                                {
-                                                                    message4 = message4 + mailboxAddress3.MailboxString + "; ";
-                                                                }
-                                                            }
-                                                            catch (Exception)
-                                                            {
-                                                            }
-                                                        }
-                                                    }
-                                                }
-                                                catch (Exception)
-                                                {
-                                                }
-                                            }
-
-                                            if (mimeEntities[j].To != null)
-                                            {
-                                                try
-                                                {
-                                                    AddressList to = mimeEntities[j].To;
-                                                    for (int n = 0; n < to.Count; n++)
-                                                    {
-                                                        if (to[n] != null)
-                                                        {
-                                                            try
-                                                            {
-                                                                MailboxAddress mailboxAddress4 = (MailboxAddress)(object)to[n];
-                                                                if (mailboxAddress4 != null)
-                                                                {
-                                                                    string mailboxString = mailboxAddress4.MailboxString;
-                                                                    mailboxString = mailboxString.Replace(",", "");
-                                                                    if (to.Count == 1)
+                                                                    MailboxAddress mailboxAddress = (MailboxAddress)(object)from[k];
+                                                                    if (mailboxAddress != null)
                                                                     {
-                                                                        cOqmk8JdoS3 = mailboxString;
-                                                                    }
-                                                                    else
-                                                                    {
-                                                                        cOqmk8JdoS3 = cOqmk8JdoS3 + mailboxString + "; ";
+                                                                        tempheader5 = tempheader5 + mailboxAddress.MailboxString + "; ";
                                                                     }
                                                                 }
-                                                            }
-                                                            catch (Exception)
-                                                            {
+                                                                catch (Exception)
+                                                                {
+                                                                }
                                                             }
                                                         }
                                                     }
+                                                    catch (Exception)
+                                                    {
+                                                    }
                                                 }
-                                                catch (Exception)
+
+                                                if (mimeEntities[j].Cc != null)
                                                 {
+                                                    try
+                                                    {
+                                                        AddressList cc = mimeEntities[j].Cc;
+                                                        for (int l = 0; l < cc.Count; l++)
+                                                        {
+                                                            if (cc[l] != null)
+                                                            {
+                                                                try
+                                                                {
+                                                                    MailboxAddress mailboxAddress2 = (MailboxAddress)(object)cc[l];
+                                                                    if (mailboxAddress2 != null)
+                                                                    {
+                                                                        mboxFile2 = mboxFile2 + mailboxAddress2.MailboxString + "; ";
+                                                                    }
+                                                                }
+                                                                catch (Exception)
+                                                                {
+                                                                }
+                                                            }
+                                                        }
+                                                    }
+                                                    catch (Exception)
+                                                    {
+                                                    }
+                                                }
+
+                                                if (mimeEntities[j].Bcc != null)
+                                                {
+                                                    try
+                                                    {
+                                                        AddressList bcc = mimeEntities[j].Bcc;
+                                                        for (int m = 0; m < bcc.Count; m++)
+                                                        {
+                                                            if (bcc[m] != null)
+                                                            {
+                                                                try
+                                                                {
+                                                                    MailboxAddress mailboxAddress3 = (MailboxAddress)(object)bcc[m];
+                                                                    if (mailboxAddress3 != null)
+                                                                    {
+                                                                        message4 = message4 + mailboxAddress3.MailboxString + "; ";
+                                                                    }
+                                                                }
+                                                                catch (Exception)
+                                                                {
+                                                                }
+                                                            }
+                                                        }
+                                                    }
+                                                    catch (Exception)
+                                                    {
+                                                    }
+                                                }
+
+                                                if (mimeEntities[j].To != null)
+                                                {
+                                                    try
+                                                    {
+                                                        AddressList to = mimeEntities[j].To;
+                                                        for (int n = 0; n < to.Count; n++)
+                                                        {
+                                                            if (to[n] != null)
+                                                            {
+                                                                try
+                                                                {
+                                                                    MailboxAddress mailboxAddress4 = (MailboxAddress)(object)to[n];
+                                                                    if (mailboxAddress4 != null)
+                                                                    {
+                                                                        string mailboxString = mailboxAddress4.MailboxString;
+                                                                        mailboxString = mailboxString.Replace(",", "");
+                                                                        if (to.Count == 1)
+                                                                        {
+                                                                            cOqmk8JdoS3 = mailboxString;
+                                                                        }
+                                                                        else
+                                                                        {
+                                                                            cOqmk8JdoS3 = cOqmk8JdoS3 + mailboxString + "; ";
+                                                                        }
+                                                                    }
+                                                                }
+                                                                catch (Exception)
+                                                                {
+                                                                }
+                                                            }
+                                                        }
+                                                    }
+                                                    catch (Exception)
+                                                    {
+                                                    }
+                                                }
+
+                                                if (mimeEntities[j].Subject != null)
+                                                {
+                                                    text4 = mimeEntities[j].Subject;
                                                 }
                                             }
-
-                                            if (mimeEntities[j].Subject != null)
+                                            message5 = message3.MainEntity.Date.ToString();
+                                            DateTime dateTime = default(DateTime);
+                                            if (message5.ToString() == dateTime.ToString())
                                             {
-                                                text4 = mimeEntities[j].Subject;
+                                                message5 = this.ParseHeaderDate(s).ToString();
                                             }
                                         }
-                                        message5 = message3.MainEntity.Date.ToString();
-                                        DateTime dateTime = default(DateTime);
-                                        if (message5.ToString() == dateTime.ToString())
-                                        {
-                                            message5 = this.ParseHeaderDate(s).ToString();
-                                        }
-                                    }
 
-                                    tempheader6.HasAttachment = false;
-                                    int num6 = message3.Attachments.Length;
-                                    for (int num7 = 0; num7 < num6; num7++)
-                                    {
-                                        if (message3.Attachments[num7].ContentDisposition_FileName != null || message3.Attachments[num7].ContentType_Name != null)
+                                        tempheader6.HasAttachment = false;
+                                        int num6 = message3.Attachments.Length;
+                                        for (int num7 = 0; num7 < num6; num7++)
                                         {
-                                            tempheader6.HasAttachment = true;
+                                            if (message3.Attachments[num7].ContentDisposition_FileName != null || message3.Attachments[num7].ContentType_Name != null)
+                                            {
+                                                tempheader6.HasAttachment = true;
+                                            }
                                         }
-                                    }
 
-                                    tempheader6.cPath = text3;
-                                    tempheader6.Number = num3;
-                                    tempheader6.Date = message5.ToString();
-                                    tempheader6.From = tempheader5;
-                                    tempheader6.Subject = text4;
-                                    tempheader6.To = cOqmk8JdoS3;
-                                    tempheader6.Cc = mboxFile2;
-                                    tempheader6.Bcc = message4;
-                                    try
-                                    {
-                                        if (((Control)messageListView).InvokeRequired)
+                                        tempheader6.cPath = text3;
+                                        tempheader6.Number = num3;
+                                        tempheader6.Date = message5.ToString();
+                                        tempheader6.From = tempheader5;
+                                        tempheader6.Subject = text4;
+                                        tempheader6.To = cOqmk8JdoS3;
+                                        tempheader6.Cc = mboxFile2;
+                                        tempheader6.Bcc = message4;
+                                        try
                                         {
-                                            ((Control)messageListView).Invoke((MethodInvoker)delegate
+                                            if (((Control)messageListView).InvokeRequired)
+                                            {
+                                                ((Control)messageListView).Invoke((MethodInvoker)delegate
+                                                {
+                                                    ((ObjectListView)messageListView).AddObject(tempheader6);
+                                                    if (message3.MainEntity.Subject != null)
+                                                    {
+                                                        progressForm.prStatus = "Migrating message " + message3.MainEntity.Subject.ToString();
+                                                    }
+                                                });
+                                            }
+                                            else
                                             {
                                                 ((ObjectListView)messageListView).AddObject(tempheader6);
                                                 if (message3.MainEntity.Subject != null)
                                                 {
                                                     progressForm.prStatus = "Migrating message " + message3.MainEntity.Subject.ToString();
                                                 }
-                                            });
-                                        }
-                                        else
-                                        {
-                                            ((ObjectListView)messageListView).AddObject(tempheader6);
-                                            if (message3.MainEntity.Subject != null)
-                                            {
-                                                progressForm.prStatus = "Migrating message " + message3.MainEntity.Subject.ToString();
                                             }
                                         }
+                                        catch
+                                        {
+                                        }
+                                        messageHeaders.Add(tempheader6);
+                                        stringBuilder.Remove(0, stringBuilder.Length);
+                                        num3++;
+                                        continue;
                                     }
-                                    catch
-                                    {
-                                    }
-                                    messageHeaders.Add(tempheader6);
-                                    stringBuilder.Remove(0, stringBuilder.Length);
-                                    num3++;
-                                    continue;
                                 }
+                                stringBuilder.AppendLine(text);
+                                flag2 = false;
                             }
-                            stringBuilder.AppendLine(text);
-                            flag2 = false;
                         }
 
-                        o.MessageHeaderList = messageHeaders;
+                        if (!IsExportRunning)
+                        {
+                            o.MessageHeaderList = messageHeaders;
+                        }
                     }
                 }
                 catch (Exception ex17)

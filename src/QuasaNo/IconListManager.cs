@@ -30,8 +30,11 @@ namespace QuasaNo
             // The shell's icons for file types can't be had here: each extension shows a placeholder icon.
             Icon icon = SystemIcons.WinLogo;
             int index = smallImageList.Images.Count;
-            smallImageList.Images.Add(new Icon(icon, smallImageList.ImageSize).ToBitmap());
-            largeImageList.Images.Add(new Icon(icon, largeImageList.ImageSize).ToBitmap());
+            using (Icon small = new Icon(icon, smallImageList.ImageSize), large = new Icon(icon, largeImageList.ImageSize))
+            {
+                smallImageList.Images.Add(small.ToBitmap());
+                largeImageList.Images.Add(large.ToBitmap());
+            }
             extensionList.Add(extension, index);
             return index;
         }

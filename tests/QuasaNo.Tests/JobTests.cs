@@ -36,17 +36,21 @@ namespace QuasaNo.Tests
         public void LoadSourceBuildsCheckedFolderTree()
         {
             string source = Samples.Source();
-            Ui.Run(ui =>
+            // A file that another program holds open is not read, and the rest of the source loads.
+            using (new FileStream(Path.Combine(source, "Archive", "locked.bin"), FileMode.Create, FileAccess.ReadWrite, FileShare.None))
             {
-                Form1 form = ui.Start(source, Samples.Folder());
-                string separator = Path.DirectorySeparatorChar.ToString();
-                TreeNode mbox = Ui.Node(form, source + separator + "Archive" + separator + "inbox.mbox");
-                TreeNode emlFolder = Ui.Node(form, source + separator + "Projects");
-                Assert.True(mbox.Checked && emlFolder.Checked);
-                List<clsFolderList> folders = Ui.Field<List<clsFolderList>>(form, "folderList");
-                Assert.Equal(new[] { mbox, emlFolder }, folders.Select(folder => folder.TreeNode).OrderBy(node => node.FullPath));
-                Assert.True(Ui.Field<Form>(form, "progressForm").IsDisposed);
-            });
+                Ui.Run(ui =>
+                {
+                    Form1 form = ui.Start(source, Samples.Folder());
+                    string separator = Path.DirectorySeparatorChar.ToString();
+                    TreeNode mbox = Ui.Node(form, source + separator + "Archive" + separator + "inbox.mbox");
+                    TreeNode emlFolder = Ui.Node(form, source + separator + "Projects");
+                    Assert.True(mbox.Checked && emlFolder.Checked);
+                    List<clsFolderList> folders = Ui.Field<List<clsFolderList>>(form, "folderList");
+                    Assert.Equal(new[] { mbox, emlFolder }, folders.Select(folder => folder.TreeNode).OrderBy(node => node.FullPath));
+                    Assert.True(Ui.Field<Form>(form, "progressForm").IsDisposed);
+                });
+            }
         }
 
         [Fact]
@@ -70,6 +74,7 @@ namespace QuasaNo.Tests
         {
             string source = Samples.Source();
             string work = Samples.Folder();
+            File.WriteAllText(Path.Combine(source, "Archive", "old.mbox"), Samples.Mbox(new[] { Samples.Message("a@example.com", "Old news", "Mon, 06 Jan 2025 09:15:00 +0000") }));
             Ui.Run(ui =>
             {
                 Form1 form = ui.Start(source, work);
@@ -80,6 +85,7 @@ namespace QuasaNo.Tests
                 Assert.Equal("dave@example.com; ", Ui.Field<Label>(form, "dateLabel").Text);
                 Assert.Equal("notes.txt", Ui.Field<ListView>(form, "attachmentListView").Items[0].Text);
                 Assert.Contains("<b>attached</b>", File.ReadAllText(Path.Combine(work, "message.html")));
+                Assert.DoesNotContain("<script", File.ReadAllText(Path.Combine(work, "message.html")));
 
                 list.SelectedIndices.Clear();
                 list.SelectedIndices.Add(0);
@@ -87,6 +93,14 @@ namespace QuasaNo.Tests
                 Assert.Equal("\"Carol White\" <carol@example.com>; ", Ui.Field<Label>(form, "ccLabel").Text);
                 Assert.Equal(Samples.Local("Mon, 06 Jan 2025 09:15:00 +0000"), Ui.Field<Label>(form, "dateLabel2").Text);
                 Assert.Empty(Ui.Field<ListView>(form, "attachmentListView").Items);
+
+                // Back from another MBOX file, the folder's messages are still its own.
+                ui.Open(form, Ui.Node(form, Path.Combine(source, "Archive", "old.mbox")), 1);
+                list = ui.Open(form, Ui.Node(form, Path.Combine(source, "Archive", "inbox.mbox")), 3);
+                list.SelectedIndices.Add(1);
+                ui.Until(() => Ui.Field<ListView>(form, "attachmentListView").Items.Count == 1 || ui.Messages.Count > 0);
+                Assert.Empty(ui.Messages);
+                Assert.Contains("<b>attached</b>", File.ReadAllText(Path.Combine(work, "message.html")));
             });
         }
 
@@ -244,6 +258,11 @@ namespace QuasaNo.Tests
                 Ui.Field<TreeView>(form, "folderTree").SelectedNode = Ui.Node(form, Path.Combine(source, "big.mbox"));
                 ui.Until(() => progress != null && progress.IsDisposed);
                 Assert.InRange(list.Items.Count, 6, 399);
+
+                // Opened again, the folder lists all of its messages.
+                ui.When<AlertForm>(alert => { });
+                Ui.Field<TreeView>(form, "folderTree").SelectedNode = Ui.Node(form, source);
+                ui.Open(form, Ui.Node(form, Path.Combine(source, "big.mbox")), 400);
             });
         }
     }

@@ -208,8 +208,8 @@ namespace QuasaNo.Tests
         }
     }
 
-    // Small sources made for each test: an MBOX file of three messages (the second with an attachment, the first
-    // with a Cc) in Archive, and a folder of two .eml files, Projects.
+    // Small sources made for each test: an MBOX file of three messages (the second in HTML with a script and an
+    // attachment, the first with a Cc) in Archive, and a folder of two .eml files, Projects.
     internal static class Samples
     {
         public static string Folder()
@@ -245,7 +245,7 @@ namespace QuasaNo.Tests
                 Message("Alice Smith <alice@example.com>", "Quarterly report", "Mon, 06 Jan 2025 09:15:00 +0000", "Cc: Carol White <carol@example.com>\n"),
                 "From: dave@example.com\nTo: bob@example.com\nSubject: Photos from the trip\nDate: Tue, 07 Jan 2025 10:30:00 +0000\n" +
                 "MIME-Version: 1.0\nContent-Type: multipart/mixed; boundary=\"XYZ\"\n\n--XYZ\nContent-Type: text/html; charset=utf-8\n\n" +
-                "<p>See the <b>attached</b> notes.</p>\n--XYZ\nContent-Type: text/plain; name=\"notes.txt\"\n" +
+                "<p>See the <b>attached</b> notes.</p><script>document.title = 'Trip';</script>\n--XYZ\nContent-Type: text/plain; name=\"notes.txt\"\n" +
                 "Content-Disposition: attachment; filename=\"notes.txt\"\n\nTrip notes\n--XYZ--\n",
                 Message("\"Erin Black\" <erin@example.com>", "Lunch on Friday?", "Wed, 08 Jan 2025 11:45:00 +0000"),
             }));
