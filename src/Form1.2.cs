@@ -66,7 +66,7 @@ namespace QuasaNo
                                 if (fd.MessageEMLList.Count == 1)
                                 {
                                     sourceHolder.sourcePath = currentFolderPath;
-                                    pparent = fd.TreeNode.Parent.FullPath;
+                                    pparent = fd.TreeNode.FullPath;
                                 }
                                 else
                                 {
@@ -253,7 +253,7 @@ namespace QuasaNo
                                 if (fd.MessageEMLList.Count == 1)
                                 {
                                     sourceHolder.sourcePath = currentFolderPath;
-                                    pparent = fd.TreeNode.Parent.FullPath;
+                                    pparent = fd.TreeNode.FullPath;
                                 }
                                 else
                                 {
@@ -390,6 +390,8 @@ namespace QuasaNo
                                                     }
 
                                                     string s = ((MapiMessageItemBase)pstMessage).Subject.Replace(StringTable.StringResources.GetString(6410), StringTable.StringResources.GetString(16)).Replace(StringTable.StringResources.GetString(17586), StringTable.StringResources.GetString(16)).Replace(StringTable.StringResources.GetString(24722), StringTable.StringResources.GetString(16)).Replace(StringTable.StringResources.GetString(954), StringTable.StringResources.GetString(16));
+                                                    if (File.Exists(folderpath + StringTable.StringResources.GetString(17586) + s + StringTable.StringResources.GetString(25506)))
+                                                        s += StringTable.StringResources.GetString(23684) + LocalsStoreb.counti + StringTable.StringResources.GetString(23690);
                                                     pstMessage.Save(folderpath + StringTable.StringResources.GetString(17586) + s + StringTable.StringResources.GetString(25506));
 
                                                     if (folderTree.InvokeRequired)
@@ -442,7 +444,7 @@ namespace QuasaNo
                                 if (fd.MessageEMLList.Count == 1)
                                 {
                                     sourceHolder.sourcePath = currentFolderPath;
-                                    pparent = fd.TreeNode.Parent.FullPath;
+                                    pparent = fd.TreeNode.FullPath;
                                 }
                                 else
                                 {
@@ -575,6 +577,8 @@ namespace QuasaNo
                                                     }
 
                                                     string s = ((MapiMessageItemBase)pstMessage).Subject.Replace(StringTable.StringResources.GetString(6410), StringTable.StringResources.GetString(16)).Replace(StringTable.StringResources.GetString(17586), StringTable.StringResources.GetString(16)).Replace(StringTable.StringResources.GetString(24722), StringTable.StringResources.GetString(16)).Replace(StringTable.StringResources.GetString(954), StringTable.StringResources.GetString(16));
+                                                    if (File.Exists(folderpath + StringTable.StringResources.GetString(17586) + s + StringTable.StringResources.GetString(23750)))
+                                                        s += StringTable.StringResources.GetString(23684) + LocalsStoreb.counti + StringTable.StringResources.GetString(23690);
 
                                                     pstMessage.Save(folderpath + StringTable.StringResources.GetString(17586) + s + StringTable.StringResources.GetString(23750), SaveOptions.DefaultEml);
 
@@ -628,7 +632,7 @@ namespace QuasaNo
                                 if (fd.MessageEMLList.Count == 1)
                                 {
                                     sourceHolder.sourcePath = currentFolderPath;
-                                    pparent = fd.TreeNode.Parent.FullPath;
+                                    pparent = fd.TreeNode.FullPath;
                                 }
                                 else
                                 {
@@ -765,6 +769,8 @@ namespace QuasaNo
                                                     }
 
                                                     string s = ((MapiMessageItemBase)pstMessage).Subject.Replace(StringTable.StringResources.GetString(6410), StringTable.StringResources.GetString(16)).Replace(StringTable.StringResources.GetString(17586), StringTable.StringResources.GetString(16)).Replace(StringTable.StringResources.GetString(24722), StringTable.StringResources.GetString(16)).Replace(StringTable.StringResources.GetString(954), StringTable.StringResources.GetString(16));
+                                                    if (File.Exists(folderpath + StringTable.StringResources.GetString(17586) + s + StringTable.StringResources.GetString(25540)))
+                                                        s += StringTable.StringResources.GetString(23684) + LocalsStoreb.counti + StringTable.StringResources.GetString(23690);
                                                     pstMessage.Save(folderpath + StringTable.StringResources.GetString(17586) + s + StringTable.StringResources.GetString(25540), SaveOptions.CreateSaveOptions(MailMessageSaveType.EmlxFormat));
 
                                                     if (folderTree.InvokeRequired)
@@ -817,7 +823,7 @@ namespace QuasaNo
                                 if (fd.MessageEMLList.Count == 1)
                                 {
                                     sourceHolder.sourcePath = currentFolderPath;
-                                    pparent = fd.TreeNode.Parent.FullPath;
+                                    pparent = fd.TreeNode.FullPath;
                                 }
                                 else
                                 {
@@ -952,6 +958,8 @@ namespace QuasaNo
                                                     }
 
                                                     string s = ((MapiMessageItemBase)pstMessage).Subject.Replace(StringTable.StringResources.GetString(6410), StringTable.StringResources.GetString(16)).Replace(StringTable.StringResources.GetString(17586), StringTable.StringResources.GetString(16)).Replace(StringTable.StringResources.GetString(24722), StringTable.StringResources.GetString(16)).Replace(StringTable.StringResources.GetString(954), StringTable.StringResources.GetString(16));
+                                                    if (File.Exists(folderpath + StringTable.StringResources.GetString(17586) + s + StringTable.StringResources.GetString(25566)))
+                                                        s += StringTable.StringResources.GetString(23684) + LocalsStoreb.counti + StringTable.StringResources.GetString(23690);
                                                     pstMessage.Save(folderpath + StringTable.StringResources.GetString(17586) + s + StringTable.StringResources.GetString(25566), SaveOptions.CreateSaveOptions(MailMessageSaveType.HtmlFormat));
 
                                                     if (folderTree.InvokeRequired)

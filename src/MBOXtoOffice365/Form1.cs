@@ -484,6 +484,10 @@ namespace QuasaNo
                         {
                             if (!bStart)
                             {
+                                if (!s.StartsWith("From "))
+                                {
+                                    emlContents.AppendLine(s);
+                                }
                                 string contents = emlContents.ToString();
                                 string fileName = value.ToString("D5");
                                 string filePath = destFilePath + fileName + ".eml";

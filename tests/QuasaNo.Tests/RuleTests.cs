@@ -104,32 +104,40 @@ namespace QuasaNo.Tests
         }
 
         [Fact]
-        public void ExportAsEmlMakesSubjectsSafeFileNames()
+        public void ExportAsEmlWritesEachMessageWholeUnderSafeFileNames()
         {
             string source = Samples.Folder();
-            File.WriteAllText(Path.Combine(source, "odd.mbox"), Samples.Mbox(new[] { Samples.Message("a@example.com", "Re: a/b?", "Mon, 06 Jan 2025 09:15:00 +0000"), Samples.Message("a@example.com", "Plain", "Mon, 06 Jan 2025 09:15:00 +0000") }));
+            File.WriteAllText(Path.Combine(source, "odd.mbox"), Samples.Mbox(new[] { "Re: a/b?", "Plain", "Plain" }.Select(subject => Samples.Message("a@example.com", subject, "Mon, 06 Jan 2025 09:15:00 +0000"))).TrimEnd('\n'));
             string destination = Export(source, "EML");
-            Assert.Equal(new[] { "Plain.eml", "Re ab.eml" }, Directory.GetFiles(Path.Combine(destination, "odd.mbox")).Select(Path.GetFileName).OrderBy(name => name));
+            Assert.Equal(new[] { "Plain(3).eml", "Plain.eml", "Re ab.eml" }, Directory.GetFiles(Path.Combine(destination, "odd.mbox")).Select(Path.GetFileName).OrderBy(name => name, System.StringComparer.Ordinal));
+            Assert.Contains("Hello.", File.ReadAllText(Path.Combine(destination, "odd.mbox", "Plain(3).eml")));
         }
 
         [Fact]
         public void ExportAsPstStoresFoldersAndMessages()
         {
-            string destination = Export(Samples.Source(), "PST");
+            string source = Samples.Source();
+            File.WriteAllText(Path.Combine(source, "note.eml"), Samples.Message("a@example.com", "Note", "Mon, 06 Jan 2025 09:15:00 +0000"));
+            File.WriteAllText(Path.Combine(source, "Archive", "sent.mbox"), Samples.Mbox(new[] { Samples.Message("a@example.com", "Sent", "Mon, 06 Jan 2025 09:15:00 +0000") }));
+            string destination = Export(source, "PST");
             using (PersonalStorage pst = PersonalStorage.FromFile(Path.Combine(destination, "MailExport.pst")))
             {
                 FolderInfo archive = pst.RootFolder.GetSubFolders().Single(folder => folder.DisplayName == "Archive");
                 Assert.Equal(3, archive.GetSubFolders().Single(folder => folder.DisplayName == "inbox.mbox").ContentCount);
+                Assert.Equal(1, archive.GetSubFolders().Single(folder => folder.DisplayName == "sent.mbox").ContentCount);
+                Assert.Equal(1, pst.RootFolder.ContentCount);
             }
         }
 
-        // The Export Option dialog is hidden in the toolbar: its closing is played as the program handles it.
+        // The Export Option dialog is hidden in the toolbar: its closing is played as the program handles it, with the
+        // source's own node checked.
         private static string Export(string source, string format)
         {
             string destination = Samples.Folder();
             Ui.Run(ui =>
             {
                 Form1 form = ui.Start(source, Samples.Folder());
+                Ui.Node(form, source).Checked = true;
                 ExportOption option = new ExportOption { export_mode = format, destinationPath = destination };
                 Ui.Call(form, "ThreadAction", option, null);
                 ui.Until(() => ui.Messages.Contains("Migration completed."));
