@@ -44,189 +44,196 @@ namespace QuasaNo
                 if (appVersionText == StringTable.StringResources.GetString(7080))
                 {
                     OpenOrCreatePst(getPSTPath(pstFolder), SourceFileName);
-                    foreach (clsFolderList fd in folderList)
+                    try
                     {
-                        if (fd.TreeNode.Checked == true)
+                        foreach (clsFolderList fd in folderList)
                         {
-                            SourcePathHolder sourceHolder = new SourcePathHolder();
-
-                            emlFilePaths = new List<string>();
-                            mimeList = new List<Mime>();
-                            messageHeaders = new List<clsMessageHeader>();
-                            ProcessFolder(fd);
-
-                            string parentfoldername;
-
-                            string pparent = "";
-
-                            sourceHolder.sourcePath = "";
-
-                            if (fd.MessageEMLList != null)
+                            if (fd.TreeNode.Checked == true)
                             {
-                                if (fd.MessageEMLList.Count == 1)
-                                {
-                                    sourceHolder.sourcePath = currentFolderPath;
-                                    pparent = fd.TreeNode.FullPath;
-                                }
-                                else
-                                {
-                                    sourceHolder.sourcePath = currentFolderPath;
-                                    pparent = fd.TreeNode.FullPath;
-                                }
-                                parentfoldername = pparent.Replace(currentFolderPath, "");
+                                SourcePathHolder sourceHolder = new SourcePathHolder();
 
-                                AddFolder(parentfoldername, StringTable.StringResources.GetString(25410));
+                                emlFilePaths = new List<string>();
+                                mimeList = new List<Mime>();
+                                messageHeaders = new List<clsMessageHeader>();
+                                ProcessFolder(fd);
 
-                                CreateFolderPath(parentfoldername);
+                                string parentfoldername;
 
-                                try
+                                string pparent = "";
+
+                                sourceHolder.sourcePath = "";
+
+                                if (fd.MessageEMLList != null)
                                 {
-                                    if (fd.MessageEMLList.Count() > 0)
+                                    if (fd.MessageEMLList.Count == 1)
                                     {
-                                        MethodInvoker methodInvoker4 = null;
-                                        FileProgressUpdater LocalsStorea = new FileProgressUpdater();
-                                        LocalsStorea.sourceHolder = sourceHolder;
-                                        LocalsStorea.progressHolder = bodyLoader;
-                                        LocalsStorea.countfile = fd.MessageEMLList.Count();
-                                        if (folderTree.InvokeRequired)
-                                            folderTree.Invoke(methodInvoker4 ?? (methodInvoker4 = LocalsStorea.UpdateFileProgress));
-                                        else
-                                        {
-                                            progressForm.ProgressMaximumValue = LocalsStorea.countfile;
-                                            progressForm.prStatus = StringTable.StringResources.GetString(23696) + sourceHolder.sourcePath + StringTable.StringResources.GetString(23742);
-                                        }
+                                        sourceHolder.sourcePath = currentFolderPath;
+                                        pparent = fd.TreeNode.FullPath;
+                                    }
+                                    else
+                                    {
+                                        sourceHolder.sourcePath = currentFolderPath;
+                                        pparent = fd.TreeNode.FullPath;
+                                    }
+                                    parentfoldername = pparent.Replace(currentFolderPath, "");
 
-                                        if (LocalsStorea.countfile > 0)
+                                    AddFolder(parentfoldername, StringTable.StringResources.GetString(25410));
+
+                                    CreateFolderPath(parentfoldername);
+
+                                    try
+                                    {
+                                        if (fd.MessageEMLList.Count() > 0)
                                         {
-                                            CounterHolder2 LocalsStoreb = new CounterHolder2();
-                                            LocalsStoreb.counti = 0;
-                                            foreach (string Message in fd.MessageEMLList)
+                                            MethodInvoker methodInvoker4 = null;
+                                            FileProgressUpdater LocalsStorea = new FileProgressUpdater();
+                                            LocalsStorea.sourceHolder = sourceHolder;
+                                            LocalsStorea.progressHolder = bodyLoader;
+                                            LocalsStorea.countfile = fd.MessageEMLList.Count();
+                                            if (folderTree.InvokeRequired)
+                                                folderTree.Invoke(methodInvoker4 ?? (methodInvoker4 = LocalsStorea.UpdateFileProgress));
+                                            else
                                             {
-                                                LocalsStoreb.counti += 1;
-                                                if (ActivationStatus != StringTable.StringResources.GetString(24022) && (LocalsStoreb.counti > 30))
-                                                    break;
-                                                try
+                                                progressForm.ProgressMaximumValue = LocalsStorea.countfile;
+                                                progressForm.prStatus = StringTable.StringResources.GetString(23696) + sourceHolder.sourcePath + StringTable.StringResources.GetString(23742);
+                                            }
+
+                                            if (LocalsStorea.countfile > 0)
+                                            {
+                                                CounterHolder2 LocalsStoreb = new CounterHolder2();
+                                                LocalsStoreb.counti = 0;
+                                                foreach (string Message in fd.MessageEMLList)
                                                 {
-                                                    MethodInvoker methodInvoker2 = null;
-                                                    SubjectStatusUpdater LocalsStorec = new SubjectStatusUpdater();
-                                                    LocalsStorec.counterHolder = LocalsStoreb;
-                                                    LocalsStorec.progressHolder = LocalsStorea;
-                                                    LocalsStorec.sourceHolder = sourceHolder;
-                                                    LocalsStorec.progressHolder2 = bodyLoader;
-
-                                                    Mime myMessage = Mime.Parse(Message);
-
-                                                    MimeEntity[] eml = myMessage.MimeEntities;
-
-                                                    MapiMessage pstMessage = new MapiMessage();
-
-                                                    LocalsStorec.subject = "";
-
-                                                    if (eml != null)
+                                                    LocalsStoreb.counti += 1;
+                                                    if (ActivationStatus != StringTable.StringResources.GetString(24022) && (LocalsStoreb.counti > 30))
+                                                        break;
+                                                    try
                                                     {
-                                                        try
-                                                        {
-                                                            GetMessageHeader(myMessage, pstMessage);
-                                                            LocalsStorec.subject = myMessage.MainEntity.Subject;
-                                                            ((MapiMessageItemBase)pstMessage).SetMessageFlags(MapiMessageFlags.MSGFLAG_READ);
-                                                        }
-                                                        catch
-                                                        {
+                                                        MethodInvoker methodInvoker2 = null;
+                                                        SubjectStatusUpdater LocalsStorec = new SubjectStatusUpdater();
+                                                        LocalsStorec.counterHolder = LocalsStoreb;
+                                                        LocalsStorec.progressHolder = LocalsStorea;
+                                                        LocalsStorec.sourceHolder = sourceHolder;
+                                                        LocalsStorec.progressHolder2 = bodyLoader;
 
-                                                        }
+                                                        Mime myMessage = Mime.Parse(Message);
 
-                                                        int Attachments = myMessage.Attachments.Length;
-                                                        for (int i = 0; i < Attachments; i++)
+                                                        MimeEntity[] eml = myMessage.MimeEntities;
+
+                                                        MapiMessage pstMessage = new MapiMessage();
+
+                                                        LocalsStorec.subject = "";
+
+                                                        if (eml != null)
                                                         {
-                                                            if (myMessage.Attachments[i].ContentDisposition_FileName != null)
+                                                            try
                                                             {
-                                                                try
-                                                                {
-                                                                    ((MapiMessageItemBase)pstMessage).Attachments.Add(myMessage.Attachments[i].ContentDisposition_FileName, myMessage.Attachments[i].Data);
-                                                                }
-                                                                catch
+                                                                GetMessageHeader(myMessage, pstMessage);
+                                                                LocalsStorec.subject = myMessage.MainEntity.Subject;
+                                                                ((MapiMessageItemBase)pstMessage).SetMessageFlags(MapiMessageFlags.MSGFLAG_READ);
+                                                            }
+                                                            catch
+                                                            {
+
+                                                            }
+
+                                                            int Attachments = myMessage.Attachments.Length;
+                                                            for (int i = 0; i < Attachments; i++)
+                                                            {
+                                                                if (myMessage.Attachments[i].ContentDisposition_FileName != null)
                                                                 {
                                                                     try
                                                                     {
-                                                                        ((MapiMessageItemBase)pstMessage).Attachments.Add(myMessage.Attachments[i].ContentDisposition_FileName, myMessage.Attachments[i].DataEncoded);
+                                                                        ((MapiMessageItemBase)pstMessage).Attachments.Add(myMessage.Attachments[i].ContentDisposition_FileName, myMessage.Attachments[i].Data);
                                                                     }
                                                                     catch
                                                                     {
+                                                                        try
+                                                                        {
+                                                                            ((MapiMessageItemBase)pstMessage).Attachments.Add(myMessage.Attachments[i].ContentDisposition_FileName, myMessage.Attachments[i].DataEncoded);
+                                                                        }
+                                                                        catch
+                                                                        {
+                                                                        }
+                                                                    }
+
+
+
+                                                                }
+                                                            }
+
+                                                            try
+                                                            {
+                                                                if (myMessage.BodyHtml != null)
+                                                                {
+                                                                    ((MapiMessageItemBase)pstMessage).SetBodyContent(myMessage.BodyHtml, BodyContentType.Html);
+                                                                }
+                                                                else if (myMessage.BodyText != null)
+                                                                {
+                                                                    if (myMessage.BodyText.Contains(StringTable.StringResources.GetString(25426)))
+                                                                    {
+                                                                        ((MapiMessageItemBase)pstMessage).SetBodyContent(myMessage.BodyText, BodyContentType.Rtf);
+                                                                    }
+                                                                    else
+                                                                    {
+                                                                        ((MapiMessageItemBase)pstMessage).SetBodyContent(myMessage.BodyText, BodyContentType.PlainText);
                                                                     }
                                                                 }
 
-
-
-                                                            }
-                                                        }
-
-                                                        try
-                                                        {
-                                                            if (myMessage.BodyHtml != null)
-                                                            {
-                                                                ((MapiMessageItemBase)pstMessage).SetBodyContent(myMessage.BodyHtml, BodyContentType.Html);
-                                                            }
-                                                            else if (myMessage.BodyText != null)
-                                                            {
-                                                                if (myMessage.BodyText.Contains(StringTable.StringResources.GetString(25426)))
-                                                                {
-                                                                    ((MapiMessageItemBase)pstMessage).SetBodyContent(myMessage.BodyText, BodyContentType.Rtf);
-                                                                }
                                                                 else
                                                                 {
-                                                                    ((MapiMessageItemBase)pstMessage).SetBodyContent(myMessage.BodyText, BodyContentType.PlainText);
-                                                                }
-                                                            }
-
-                                                            else
-                                                            {
-                                                                int messageCount = myMessage.MimeEntities.Length;
-                                                                if (messageCount > 0)
-                                                                {
-
-                                                                    for (int i = 0; i < messageCount; i++)
+                                                                    int messageCount = myMessage.MimeEntities.Length;
+                                                                    if (messageCount > 0)
                                                                     {
-                                                                        MimeEntity item = myMessage.MimeEntities[i];
-                                                                        if (item.Data != null)
+
+                                                                        for (int i = 0; i < messageCount; i++)
                                                                         {
-                                                                            byte[] a = item.Data;
-                                                                            ((MapiMessageItemBase)pstMessage).SetBodyContent(BytesToText(a), BodyContentType.Rtf);
+                                                                            MimeEntity item = myMessage.MimeEntities[i];
+                                                                            if (item.Data != null)
+                                                                            {
+                                                                                byte[] a = item.Data;
+                                                                                ((MapiMessageItemBase)pstMessage).SetBodyContent(BytesToText(a), BodyContentType.Rtf);
+                                                                            }
                                                                         }
                                                                     }
                                                                 }
                                                             }
+                                                            catch
+                                                            {
+                                                            }
                                                         }
-                                                        catch
+
+                                                        currentFolderInfo.AddMessage(pstMessage);
+
+                                                        if (folderTree.InvokeRequired)
+                                                            folderTree.Invoke(methodInvoker2 ?? (methodInvoker2 = LocalsStorec.UpdateSubjectStatus));
+                                                        else
                                                         {
+                                                            progressForm.ProgressValue = LocalsStoreb.counti;
+
+                                                            progressForm.prStatus = StringTable.StringResources.GetString(25442) + LocalsStoreb.counti + StringTable.StringResources.GetString(23810) + LocalsStorec.subject + StringTable.StringResources.GetString(23742);
                                                         }
                                                     }
-
-                                                    currentFolderInfo.AddMessage(pstMessage);
-
-                                                    if (folderTree.InvokeRequired)
-                                                        folderTree.Invoke(methodInvoker2 ?? (methodInvoker2 = LocalsStorec.UpdateSubjectStatus));
-                                                    else
+                                                    catch
                                                     {
-                                                        progressForm.ProgressValue = LocalsStoreb.counti;
-
-                                                        progressForm.prStatus = StringTable.StringResources.GetString(25442) + LocalsStoreb.counti + StringTable.StringResources.GetString(23810) + LocalsStorec.subject + StringTable.StringResources.GetString(23742);
                                                     }
-                                                }
-                                                catch
-                                                {
                                                 }
                                             }
                                         }
                                     }
-                                }
-                                catch
-                                { }
+                                    catch
+                                    { }
 
-                                fd.MessageEMLList = null;
-                                fd.MessageList = null;
-                                fd.MessageHeaderList = null;
+                                    fd.MessageEMLList = null;
+                                    fd.MessageList = null;
+                                    fd.MessageHeaderList = null;
+                                }
                             }
                         }
+                    }
+                    finally
+                    {
+                        ClosePst();
                     }
 
 
@@ -989,11 +996,6 @@ namespace QuasaNo
                             }
                         }
                     }
-                }
-
-                if (appVersionText == StringTable.StringResources.GetString(7080))// PST file
-                {
-                    ClosePst();
                 }
             }
             catch (Exception ex)
