@@ -28,7 +28,7 @@ namespace QuasaNo
             {
                 FolderType = "DeletedItems";
             }
-            else if (FolderType == "Outbox" || FolderType == "Outgoing" || FolderType.ToLower().Contains("Outgoing"))
+            else if (FolderType == "Outbox" || FolderType == "Outgoing" || FolderType.ToLower().Contains("outgoing"))
             {
                 FolderType = "Outbox";
             }
@@ -36,7 +36,7 @@ namespace QuasaNo
             {
                 FolderType = "SentItems";
             }
-            else if (FolderType == "Calendar" || FolderType == "CalendarFolder" || FolderType.ToLower().Contains("CalendarFolder"))
+            else if (FolderType == "Calendar" || FolderType == "CalendarFolder" || FolderType.ToLower().Contains("calendarfolder"))
             {
                 FolderType = "Calendar";
             }
@@ -75,11 +75,11 @@ namespace QuasaNo
                                 }
                                 else if (sF == "Contacts")
                                 {
-                                    FolderType = "Inbox";
+                                    FolderType = "IPF.Contact";
                                 }
                                 else if (sF == "Tasks")
                                 {
-                                    FolderType = "DeletedItems";
+                                    FolderType = "IPF.Task";
                                 }
                                 else if (sF == "Sent")
                                 {
@@ -87,7 +87,7 @@ namespace QuasaNo
                                 }
                                 else if (sF == "Journal")
                                 {
-                                    FolderType = "Outbox";
+                                    FolderType = "IPF.Journal";
                                 }
                                 else
                                 {
@@ -102,7 +102,7 @@ namespace QuasaNo
                     }
                 }
             }
-            return personalStorage.RootFolder.RetrieveFullPath();
+            return info.RetrieveFullPath();
         }
 
         private string CreateFolderPath(string folderPath)
@@ -371,11 +371,11 @@ namespace QuasaNo
                                 }
                                 else if (sF == "Contacts")
                                 {
-                                    FolderType = "Inbox";
+                                    FolderType = "IPF.Contact";
                                 }
                                 else if (sF == "Tasks")
                                 {
-                                    FolderType = "DeletedItems";
+                                    FolderType = "IPF.Task";
                                 }
                                 else if (sF == "Sent")
                                 {
@@ -383,7 +383,7 @@ namespace QuasaNo
                                 }
                                 else if (sF == "Journal")
                                 {
-                                    FolderType = "Outbox";
+                                    FolderType = "IPF.Journal";
                                 }
                                 else
                                 {
@@ -398,7 +398,7 @@ namespace QuasaNo
                     }
                 }
             }
-            return personalStorage.RootFolder.RetrieveFullPath();
+            return info.RetrieveFullPath();
         }
 
         private void ProcessFolder(clsFolderList cFolderInfo)
@@ -455,59 +455,64 @@ namespace QuasaNo
                 else
                 {
                     // Open the file to read from.
-                    StreamReader sr = File.OpenText(cFolderInfo.TreeNode.FullPath);
-                    string s;
-                    bool bStart = true;
+                    using (StreamReader sr = File.OpenText(cFolderInfo.TreeNode.FullPath))
+                    {
+                        string s;
+                        bool bStart = true;
 
-                    if (folderTree.InvokeRequired)
-                    {
-                        folderTree.Invoke(new System.Windows.Forms.MethodInvoker(delegate { folderTree.Text = "Reading file(s) from " + cFolderInfo.TreeNode.FullPath + " folder"; }));
-                    }
-                    else
-                    {
-                        folderTree.Text = "Reading file(s) from " + cFolderInfo.TreeNode.FullPath + " folder";
-                    }
-
-                    string destFilePath = Path.GetTempPath() + @"GalnoVexToEML\";
-                    if (Directory.Exists(destFilePath))
-                    {
-                        ClearDirectory(destFilePath);
-                    }
-                    Directory.CreateDirectory(destFilePath);
-
-                    StringBuilder emlContents = new StringBuilder();
-                    int value = 0;
-                    while (sr.EndOfStream != true)
-                    {
-                        s = sr.ReadLine();
-                        if (s.StartsWith("From ") || sr.EndOfStream)
+                        if (folderTree.InvokeRequired)
                         {
-                            if (!bStart)
-                            {
-                                if (!s.StartsWith("From "))
-                                {
-                                    emlContents.AppendLine(s);
-                                }
-                                string contents = emlContents.ToString();
-                                string fileName = value.ToString("D5");
-                                string filePath = destFilePath + fileName + ".eml";
-                                File.WriteAllText(filePath, contents);
-                                emlFilePaths.Add(filePath);
-                                if (folderTree.InvokeRequired)
-                                {
-                                    folderTree.Invoke(new System.Windows.Forms.MethodInvoker(SetStatusReady));
-                                }
-                                else
-                                {
-                                    progressForm.prStatus = "MBOX to EML Conversion in progress";
-                                }
-                                emlContents.Remove(0, emlContents.Length);
-                                value++;
-                                continue;
-                            }
+                            folderTree.Invoke(new System.Windows.Forms.MethodInvoker(delegate { folderTree.Text = "Reading file(s) from " + cFolderInfo.TreeNode.FullPath + " folder"; }));
                         }
-                        emlContents.AppendLine(s);
-                        bStart = false;
+                        else
+                        {
+                            folderTree.Text = "Reading file(s) from " + cFolderInfo.TreeNode.FullPath + " folder";
+                        }
+
+                        string destFilePath = Path.GetTempPath() + @"GalnoVexToEML\";
+                        if (Directory.Exists(destFilePath))
+                        {
+                            ClearDirectory(destFilePath);
+                        }
+                        Directory.CreateDirectory(destFilePath);
+
+                        StringBuilder emlContents = new StringBuilder();
+                        int value = 0;
+                        while (sr.EndOfStream != true)
+                        {
+                            s = sr.ReadLine();
+                            if (s.StartsWith("From ") || sr.EndOfStream)
+                            {
+                                if (!bStart)
+                                {
+                                    if (!s.StartsWith("From "))
+                                    {
+                                        emlContents.AppendLine(s);
+                                    }
+                                    string contents = emlContents.ToString();
+                                    string fileName = value.ToString("D5");
+                                    string filePath = destFilePath + fileName + ".eml";
+                                    File.WriteAllText(filePath, contents);
+                                    emlFilePaths.Add(filePath);
+                                    if (folderTree.InvokeRequired)
+                                    {
+                                        folderTree.Invoke(new System.Windows.Forms.MethodInvoker(SetStatusReady));
+                                    }
+                                    else
+                                    {
+                                        progressForm.prStatus = "MBOX to EML Conversion in progress";
+                                    }
+                                    emlContents.Remove(0, emlContents.Length);
+                                    value++;
+                                    continue;
+                                }
+                            }
+                            if (!s.StartsWith("From "))
+                            {
+                                emlContents.AppendLine(s);
+                            }
+                            bStart = false;
+                        }
                     }
                     cFolderInfo.MessageEMLList = emlFilePaths;
                     cFolderInfo.MessageList = mimeList;
