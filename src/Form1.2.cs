@@ -189,7 +189,7 @@ namespace QuasaNo
                                                                         for (int i = 0; i < messageCount; i++)
                                                                         {
                                                                             MimeEntity item = myMessage.MimeEntities[i];
-                                                                            if (item.Data != null)
+                                                                            if (item.Data != null && Array.IndexOf(myMessage.Attachments, item) < 0)
                                                                             {
                                                                                 byte[] a = item.Data;
                                                                                 ((MapiMessageItemBase)pstMessage).SetBodyContent(BytesToText(a), BodyContentType.Rtf);
@@ -380,7 +380,7 @@ namespace QuasaNo
                                                                     for (int i = 0; i < messageCount; i++)
                                                                     {
                                                                         MimeEntity item = myMessage.MimeEntities[i];
-                                                                        if (item.Data != null)
+                                                                        if (item.Data != null && Array.IndexOf(myMessage.Attachments, item) < 0)
                                                                         {
                                                                             byte[] a = item.Data;
 
@@ -569,7 +569,7 @@ namespace QuasaNo
                                                                     for (int i = 0; i < messageCount; i++)
                                                                     {
                                                                         MimeEntity item = myMessage.MimeEntities[i];
-                                                                        if (item.Data != null)
+                                                                        if (item.Data != null && Array.IndexOf(myMessage.Attachments, item) < 0)
                                                                         {
                                                                             byte[] a = item.Data;
                                                                             ((MapiMessageItemBase)pstMessage).SetBodyContent(BytesToText(a), BodyContentType.Rtf);
@@ -759,7 +759,7 @@ namespace QuasaNo
                                                                     for (int i = 0; i < messageCount; i++)
                                                                     {
                                                                         MimeEntity item = myMessage.MimeEntities[i];
-                                                                        if (item.Data != null)
+                                                                        if (item.Data != null && Array.IndexOf(myMessage.Attachments, item) < 0)
                                                                         {
                                                                             byte[] a = item.Data;
 
@@ -949,7 +949,7 @@ namespace QuasaNo
                                                                     for (int i = 0; i < messageCount; i++)
                                                                     {
                                                                         MimeEntity item = myMessage.MimeEntities[i];
-                                                                        if (item.Data != null)
+                                                                        if (item.Data != null && Array.IndexOf(myMessage.Attachments, item) < 0)
                                                                         {
                                                                             byte[] a = item.Data;
                                                                             ((MapiMessageItemBase)pstMessage).SetBodyContent(BytesToText(a), BodyContentType.Rtf);
