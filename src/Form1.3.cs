@@ -259,7 +259,7 @@ namespace QuasaNo
                             if (fl.MessageEMLList.Count == 1)
                             {
                                 pathseat = currentFolderPath;
-                                pathresult = fl.TreeNode.Parent.FullPath;
+                                pathresult = fl.TreeNode.FullPath;
                             }
                             else
                             {

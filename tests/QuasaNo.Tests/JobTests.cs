@@ -123,6 +123,7 @@ namespace QuasaNo.Tests
         public void MigrateUploadsCheckedFoldersIntoMailbox()
         {
             string source = Samples.Source();
+            File.WriteAllText(Path.Combine(source, "Archive", "notes.mbox"), Samples.Mbox(new[] { Samples.Message("ivan@example.com", "Welcome", "Sat, 11 Jan 2025 07:00:00 +0000") }));
             string mailbox = Samples.Folder();
             Ui.UseMailbox(mailbox);
             Ui.Run(ui =>
@@ -132,6 +133,7 @@ namespace QuasaNo.Tests
                 ui.Migrate(form);
             });
             Assert.Equal(new[] { "Lunch on Friday?", "Photos from the trip", "Quarterly report" }, Samples.Subjects(Path.Combine(mailbox, "Archive", "inbox.mbox")));
+            Assert.Equal(new[] { "Welcome" }, Samples.Subjects(Path.Combine(mailbox, "Archive", "notes.mbox")));
             Assert.False(Directory.Exists(Path.Combine(mailbox, "Projects")));
         }
 
