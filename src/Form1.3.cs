@@ -424,7 +424,10 @@ namespace QuasaNo
                 }
 
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SaveMessageByClass(string fclass, MapiMessage newmessage)

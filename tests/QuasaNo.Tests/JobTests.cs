@@ -125,12 +125,19 @@ namespace QuasaNo.Tests
             string source = Samples.Source();
             File.WriteAllText(Path.Combine(source, "Archive", "notes.mbox"), Samples.Mbox(new[] { Samples.Message("ivan@example.com", "Welcome", "Sat, 11 Jan 2025 07:00:00 +0000") }));
             string mailbox = Samples.Folder();
+            string work = Samples.Folder();
             Ui.UseMailbox(mailbox);
             Ui.Run(ui =>
             {
-                Form1 form = ui.Start(source, Samples.Folder());
+                Form1 form = ui.Start(source, work);
                 Ui.Node(form, Path.Combine(source, "Projects")).Checked = false;
                 ui.Migrate(form);
+
+                // A working folder that is gone: the failure is reported.
+                Directory.Delete(work, true);
+                ui.Messages.Clear();
+                ui.Migrate(form);
+                Assert.Contains(ui.Messages, message => message.Contains("sourcepath.html"));
             });
             Assert.Equal(new[] { "Lunch on Friday?", "Photos from the trip", "Quarterly report" }, Samples.Subjects(Path.Combine(mailbox, "Archive", "inbox.mbox")));
             Assert.Equal(new[] { "Welcome" }, Samples.Subjects(Path.Combine(mailbox, "Archive", "notes.mbox")));
