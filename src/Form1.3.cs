@@ -519,11 +519,10 @@ namespace QuasaNo
                 try
                 {
                     email.Save(folder);
-                    File.Delete(smcfilename);
                 }
-                catch (Exception)
+                finally
                 {
- 
+                    File.Delete(smcfilename);
                 }  
                email = null; 
             }
