@@ -383,8 +383,9 @@ namespace QuasaNo
                 {
                     contact.Save(folderId);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message);
                 }
             }
             catch (Exception ex)
@@ -422,19 +423,23 @@ namespace QuasaNo
                     appointment.Location = calendar.Location;
                     appointment.End = calendar.EndDate;
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message);
+                    return;
                 }
                 try
                 {
                     appointment.Save(folderId);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
         
@@ -457,12 +462,14 @@ namespace QuasaNo
                 {
                     email.Save(folderId);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
         
@@ -501,12 +508,14 @@ namespace QuasaNo
                 {
                     task.Save(folderId);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
         
@@ -545,12 +554,14 @@ namespace QuasaNo
                 {
                     task.Save(folderId);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
         
