@@ -115,7 +115,7 @@ namespace QuasaNo
                         homeAddress.CountryOrRegion = homeCountry;
                     }
                     string homeCountryCode = mapiContact.PhysicalAddresses.HomeAddress.CountryCode;
-                    if (!String.IsNullOrEmpty(homeCountryCode))
+                    if (!String.IsNullOrEmpty(homeCountryCode) && String.IsNullOrEmpty(homeCountry))
                     {
                         homeAddress.CountryOrRegion += homeCountryCode;
                     }
