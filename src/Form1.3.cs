@@ -186,9 +186,9 @@ namespace QuasaNo
                                 }
 
                             }
-                            catch (Exception ee)
+                            catch (Exception)
                             {
-                                MessageBox.Show(ee.Message); 
+                                throw;
                             }
 
                         }
@@ -197,10 +197,9 @@ namespace QuasaNo
                 Folder folderreturn = folderparent;
                 return folderreturn;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                MessageBox.Show(e.Message);
-                return null;
+                throw;
             }
             
 
