@@ -339,7 +339,7 @@ namespace QuasaNo
                                                         {
                                                             if (miMime.BodyText.Contains("</div>"))
                                                             {
-                                                                MailMessage.SetBodyContent(miMime.BodyText, Aspose.Email.Mapi.BodyContentType.Rtf);
+                                                                MailMessage.SetBodyContent(miMime.BodyText, Aspose.Email.Mapi.BodyContentType.Html);
                                                             }
                                                             else
                                                             {
@@ -381,7 +381,10 @@ namespace QuasaNo
                                                 }
 
                                             }
-                                            catch { }
+                                            catch (Exception ex)
+                                            {
+                                                MessageBox.Show(ex.Message);
+                                            }
                                         }
                                     }
                                 }
