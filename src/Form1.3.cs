@@ -21,15 +21,17 @@ namespace QuasaNo
             if (folderTree.Nodes.Count == 0)
                 return;
             IsExportRunning = false;
-            ExportOption frm = new ExportOption();
-            frm.StartPosition = FormStartPosition.CenterParent;
+            using (ExportOption frm = new ExportOption())
+            {
+                frm.StartPosition = FormStartPosition.CenterParent;
 
-            SourceFileName = Path.GetFileNameWithoutExtension(SourceFilePath);
+                SourceFileName = Path.GetFileNameWithoutExtension(SourceFilePath);
 
-            frm.ProductInfo = product;
-            frm.FormClosed += new FormClosedEventHandler(frmExportOption_FormClosed);
+                frm.ProductInfo = product;
+                frm.FormClosed += new FormClosedEventHandler(frmExportOption_FormClosed);
 
-            frm.ShowDialog();
+                frm.ShowDialog();
+            }
 
         }
 
@@ -70,16 +72,18 @@ namespace QuasaNo
             if (folderTree.Nodes.Count == 0)
                 return;
             IsExportRunning = false;
-            ExportToOffice365 frm = new ExportToOffice365();
-            frm.StartPosition = FormStartPosition.CenterParent;
+            using (ExportToOffice365 frm = new ExportToOffice365())
+            {
+                frm.StartPosition = FormStartPosition.CenterParent;
 
-            SourceFileName = Path.GetFileNameWithoutExtension(SourceFilePath);
-            frm.server_type = "office365";
+                SourceFileName = Path.GetFileNameWithoutExtension(SourceFilePath);
+                frm.server_type = "office365";
 
-            frm.ProductInfo = product;
-            frm.FormClosed += new FormClosedEventHandler(frmExportToOffice365_FormClosed);
+                frm.ProductInfo = product;
+                frm.FormClosed += new FormClosedEventHandler(frmExportToOffice365_FormClosed);
 
-            frm.ShowDialog();
+                frm.ShowDialog();
+            }
 
         }
 

@@ -574,19 +574,21 @@ namespace QuasaNo
             }
 
             IsExportRunning = false;
-            ExportToOffice365 exportForm = new ExportToOffice365();
-            exportForm.StartPosition = FormStartPosition.CenterParent;
-            SourceFileName = Path.GetFileNameWithoutExtension(SourceFilePath);
-            exportForm.server_type = "Office365";
-            exportForm.ProductInfo = product;
-            exportForm.FormClosed += delegate (Object closedSender, FormClosedEventArgs closedArgs)
+            using (ExportToOffice365 exportForm = new ExportToOffice365())
             {
-                if (exportForm.finished)
+                exportForm.StartPosition = FormStartPosition.CenterParent;
+                SourceFileName = Path.GetFileNameWithoutExtension(SourceFilePath);
+                exportForm.server_type = "Office365";
+                exportForm.ProductInfo = product;
+                exportForm.FormClosed += delegate (Object closedSender, FormClosedEventArgs closedArgs)
                 {
-                    IsExportRunning = true;
-                }
-            };
-            exportForm.ShowDialog();
+                    if (exportForm.finished)
+                    {
+                        IsExportRunning = true;
+                    }
+                };
+                exportForm.ShowDialog();
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
