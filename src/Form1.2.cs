@@ -172,7 +172,7 @@ namespace QuasaNo
                                                                 {
                                                                     if (myMessage.BodyText.Contains(StringTable.StringResources.GetString(25426)))
                                                                     {
-                                                                        ((MapiMessageItemBase)pstMessage).SetBodyContent(myMessage.BodyText, BodyContentType.Rtf);
+                                                                        ((MapiMessageItemBase)pstMessage).SetBodyContent(myMessage.BodyText, BodyContentType.Html);
                                                                     }
                                                                     else
                                                                     {
@@ -362,7 +362,7 @@ namespace QuasaNo
                                                             {
                                                                 if (myMessage.BodyText.Contains(StringTable.StringResources.GetString(25426)))
                                                                 {
-                                                                    ((MapiMessageItemBase)pstMessage).SetBodyContent(myMessage.BodyText, BodyContentType.Rtf);
+                                                                    ((MapiMessageItemBase)pstMessage).SetBodyContent(myMessage.BodyText, BodyContentType.Html);
                                                                 }
                                                                 else
                                                                 {
@@ -552,7 +552,7 @@ namespace QuasaNo
                                                             {
                                                                 if (myMessage.BodyText.Contains(StringTable.StringResources.GetString(25426)))
                                                                 {
-                                                                    ((MapiMessageItemBase)pstMessage).SetBodyContent(myMessage.BodyText, BodyContentType.Rtf);
+                                                                    ((MapiMessageItemBase)pstMessage).SetBodyContent(myMessage.BodyText, BodyContentType.Html);
                                                                 }
                                                                 else
                                                                 {
@@ -741,7 +741,7 @@ namespace QuasaNo
                                                             {
                                                                 if (myMessage.BodyText.Contains(StringTable.StringResources.GetString(25426)))
                                                                 {
-                                                                    ((MapiMessageItemBase)pstMessage).SetBodyContent(myMessage.BodyText, BodyContentType.Rtf);
+                                                                    ((MapiMessageItemBase)pstMessage).SetBodyContent(myMessage.BodyText, BodyContentType.Html);
                                                                 }
                                                                 else
                                                                 {
@@ -932,7 +932,7 @@ namespace QuasaNo
                                                             {
                                                                 if (myMessage.BodyText.Contains(StringTable.StringResources.GetString(25426)))
                                                                 {
-                                                                    ((MapiMessageItemBase)pstMessage).SetBodyContent(myMessage.BodyText, BodyContentType.Rtf);
+                                                                    ((MapiMessageItemBase)pstMessage).SetBodyContent(myMessage.BodyText, BodyContentType.Html);
                                                                 }
                                                                 else
                                                                 {

@@ -358,7 +358,7 @@ namespace QuasaNo
                                                                 for (int mi1 = 0; mi1 < mcCount; mi1++)
                                                                 {
                                                                     var miMimeEntity = miMime.MimeEntities[mi1];
-                                                                    if (miMimeEntity.Data != null)
+                                                                    if (miMimeEntity.Data != null && Array.IndexOf(miMime.Attachments, miMimeEntity) < 0)
                                                                     {
                                                                         byte[] bytes = miMimeEntity.Data;
                                                                         MailMessage.SetBodyContent(BytesToText(bytes), Aspose.Email.Mapi.BodyContentType.Rtf);
