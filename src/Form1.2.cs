@@ -214,8 +214,9 @@ namespace QuasaNo
                                                             progressForm.prStatus = StringTable.StringResources.GetString(25442) + LocalsStoreb.counti + StringTable.StringResources.GetString(23810) + LocalsStorec.subject + StringTable.StringResources.GetString(23742);
                                                         }
                                                     }
-                                                    catch
+                                                    catch (Exception ex)
                                                     {
+                                                        MessageBox.Show(ex.Message);
                                                     }
                                                 }
                                             }
@@ -411,8 +412,9 @@ namespace QuasaNo
                                                         progressForm.prStatus = StringTable.StringResources.GetString(25442) + LocalsStoreb.counti + StringTable.StringResources.GetString(23810) + LocalsStorec.subject + StringTable.StringResources.GetString(23742);
                                                     }
                                                 }
-                                                catch
+                                                catch (Exception ex)
                                                 {
+                                                    MessageBox.Show(ex.Message);
                                                 }
                                             }
                                         }
@@ -599,8 +601,9 @@ namespace QuasaNo
                                                         progressForm.prStatus = StringTable.StringResources.GetString(25442) + LocalsStoreb.counti + StringTable.StringResources.GetString(23810) + LocalsStorec.subject + StringTable.StringResources.GetString(23742);
                                                     }
                                                 }
-                                                catch
+                                                catch (Exception ex)
                                                 {
+                                                    MessageBox.Show(ex.Message);
                                                 }
                                             }
                                         }
@@ -790,8 +793,9 @@ namespace QuasaNo
                                                         progressForm.prStatus = StringTable.StringResources.GetString(25442) + LocalsStoreb.counti + StringTable.StringResources.GetString(23810) + LocalsStorec.subject + StringTable.StringResources.GetString(23742);
                                                     }
                                                 }
-                                                catch
+                                                catch (Exception ex)
                                                 {
+                                                    MessageBox.Show(ex.Message);
                                                 }
                                             }
                                         }
@@ -979,8 +983,9 @@ namespace QuasaNo
                                                         progressForm.prStatus = StringTable.StringResources.GetString(25442) + LocalsStoreb.counti + StringTable.StringResources.GetString(23810) + LocalsStorec.subject + StringTable.StringResources.GetString(23742);
                                                     }
                                                 }
-                                                catch
+                                                catch (Exception ex)
                                                 {
+                                                    MessageBox.Show(ex.Message);
                                                 }
                                             }
                                         }
