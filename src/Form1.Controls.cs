@@ -78,62 +78,62 @@ namespace QuasaNo
       menuStrip.BackColor = Color.DodgerBlue;
       menuStrip.Items.AddRange(new ToolStripItem[] { fileMenu, accountMenu });
       menuStrip.Location = new Point(0, 0);
-      menuStrip.Name = StringTable.StringResources.otZWg6BWfw(13896);
+      menuStrip.Name = StringTable.StringResources.GetString(13896);
       menuStrip.Size = new Size(1183, 24);
       menuStrip.TabIndex = 0;
-      menuStrip.Text = StringTable.StringResources.otZWg6BWfw(13896);
+      menuStrip.Text = StringTable.StringResources.GetString(13896);
 
       // fileMenu
       fileMenu.DropDownItems.AddRange(new ToolStripItem[] { editMenu, viewMenu, exportMenu });
-      fileMenu.Name = StringTable.StringResources.otZWg6BWfw(13920);
+      fileMenu.Name = StringTable.StringResources.GetString(13920);
       fileMenu.Size = new Size(37, 20);
-      fileMenu.Text = StringTable.StringResources.otZWg6BWfw(13966);
+      fileMenu.Text = StringTable.StringResources.GetString(13966);
 
       // editMenu
-      editMenu.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(13978));
-      editMenu.Name = StringTable.StringResources.otZWg6BWfw(14036);
+      editMenu.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(13978));
+      editMenu.Name = StringTable.StringResources.GetString(14036);
       editMenu.Size = new Size(108, 22);
-      editMenu.Text = StringTable.StringResources.otZWg6BWfw(14082);
+      editMenu.Text = StringTable.StringResources.GetString(14082);
       editMenu.Click += OnActivateClick;
 
       // viewMenu
-      viewMenu.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(14094));
-      viewMenu.Name = StringTable.StringResources.otZWg6BWfw(14156);
+      viewMenu.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(14094));
+      viewMenu.Name = StringTable.StringResources.GetString(14156);
       viewMenu.Size = new Size(108, 22);
-      viewMenu.Text = StringTable.StringResources.otZWg6BWfw(14206);
+      viewMenu.Text = StringTable.StringResources.GetString(14206);
 
       // exportMenu
-      exportMenu.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(14222));
-      exportMenu.Name = StringTable.StringResources.otZWg6BWfw(14280);
+      exportMenu.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(14222));
+      exportMenu.Name = StringTable.StringResources.GetString(14280);
       exportMenu.Size = new Size(108, 22);
-      exportMenu.Text = StringTable.StringResources.otZWg6BWfw(14326);
+      exportMenu.Text = StringTable.StringResources.GetString(14326);
       exportMenu.Click += OnCloseClick;
 
       // accountMenu
       accountMenu.DropDownItems.AddRange(new ToolStripItem[] { helpMenu, FileMenuItem, aboutMenuItem });
-      accountMenu.Name = StringTable.StringResources.otZWg6BWfw(14338);
+      accountMenu.Name = StringTable.StringResources.GetString(14338);
       accountMenu.Size = new Size(44, 20);
-      accountMenu.Text = StringTable.StringResources.otZWg6BWfw(14384);
+      accountMenu.Text = StringTable.StringResources.GetString(14384);
 
       // helpMenu
-      helpMenu.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(14396));
-      helpMenu.Name = StringTable.StringResources.otZWg6BWfw(14456);
+      helpMenu.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(14396));
+      helpMenu.Name = StringTable.StringResources.GetString(14456);
       helpMenu.Size = new Size(148, 22);
-      helpMenu.Text = StringTable.StringResources.otZWg6BWfw(14504);
+      helpMenu.Text = StringTable.StringResources.GetString(14504);
       helpMenu.Click += ShowMigrationForm;
 
       // FileMenuItem
-      FileMenuItem.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(14518));
-      FileMenuItem.Name = StringTable.StringResources.otZWg6BWfw(14580);
+      FileMenuItem.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(14518));
+      FileMenuItem.Name = StringTable.StringResources.GetString(14580);
       FileMenuItem.Size = new Size(148, 22);
-      FileMenuItem.Text = StringTable.StringResources.otZWg6BWfw(14630);
+      FileMenuItem.Text = StringTable.StringResources.GetString(14630);
       FileMenuItem.Click += OnPurchaseClick;
 
       // aboutMenuItem
-      aboutMenuItem.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(14648));
-      aboutMenuItem.Name = StringTable.StringResources.otZWg6BWfw(14722);
+      aboutMenuItem.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(14648));
+      aboutMenuItem.Name = StringTable.StringResources.GetString(14722);
       aboutMenuItem.Size = new Size(148, 22);
-      aboutMenuItem.Text = StringTable.StringResources.otZWg6BWfw(14784);
+      aboutMenuItem.Text = StringTable.StringResources.GetString(14784);
       aboutMenuItem.Click += OnHelpClick;
 
       // toolStrip
@@ -144,106 +144,106 @@ namespace QuasaNo
         BuyToolButton, SecondToolSeparator, ExportToolButton, toolSeparator3, stopToolButton, toolSeparator4,
         exportToolButton });
       toolStrip.Location = new Point(0, 24);
-      toolStrip.Name = StringTable.StringResources.otZWg6BWfw(14814);
+      toolStrip.Name = StringTable.StringResources.GetString(14814);
       toolStrip.Size = new Size(1183, 65);
       toolStrip.TabIndex = 1;
-      toolStrip.Text = StringTable.StringResources.otZWg6BWfw(14814);
+      toolStrip.Text = StringTable.StringResources.GetString(14814);
 
       // browseToolButton
-      browseToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(14838));
+      browseToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(14838));
       browseToolButton.ImageScaling = ToolStripItemImageScaling.None;
       browseToolButton.ImageTransparentColor = Color.Magenta;
-      browseToolButton.Name = StringTable.StringResources.otZWg6BWfw(14880);
+      browseToolButton.Name = StringTable.StringResources.GetString(14880);
       browseToolButton.Size = new Size(88, 62);
-      browseToolButton.Text = StringTable.StringResources.otZWg6BWfw(14910);
+      browseToolButton.Text = StringTable.StringResources.GetString(14910);
       browseToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
       browseToolButton.Click += OnBrowseClicked;
 
       // toolSeparator1
-      toolSeparator1.Name = StringTable.StringResources.otZWg6BWfw(14954);
+      toolSeparator1.Name = StringTable.StringResources.GetString(14954);
       toolSeparator1.Size = new Size(6, 65);
 
       // saveToolButton
-      saveToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(14996));
+      saveToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(14996));
       saveToolButton.ImageScaling = ToolStripItemImageScaling.None;
       saveToolButton.ImageTransparentColor = Color.Magenta;
-      saveToolButton.Name = StringTable.StringResources.otZWg6BWfw(15042);
+      saveToolButton.Name = StringTable.StringResources.GetString(15042);
       saveToolButton.Size = new Size(93, 62);
-      saveToolButton.Text = StringTable.StringResources.otZWg6BWfw(15076);
+      saveToolButton.Text = StringTable.StringResources.GetString(15076);
       saveToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
-      saveToolButton.ToolTipText = StringTable.StringResources.otZWg6BWfw(15124);
+      saveToolButton.ToolTipText = StringTable.StringResources.GetString(15124);
       saveToolButton.Visible = false;
       saveToolButton.Click += OnExportOptionClick;
 
       // toolSeparator2
-      toolSeparator2.Name = StringTable.StringResources.otZWg6BWfw(15238);
+      toolSeparator2.Name = StringTable.StringResources.GetString(15238);
       toolSeparator2.Size = new Size(6, 65);
       toolSeparator2.Visible = false;
 
       // helpToolButton
-      helpToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(15274));
+      helpToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(15274));
       helpToolButton.ImageScaling = ToolStripItemImageScaling.None;
       helpToolButton.ImageTransparentColor = Color.Magenta;
-      helpToolButton.Name = StringTable.StringResources.otZWg6BWfw(15322);
+      helpToolButton.Name = StringTable.StringResources.GetString(15322);
       helpToolButton.Size = new Size(112, 62);
-      helpToolButton.Text = StringTable.StringResources.otZWg6BWfw(15358);
+      helpToolButton.Text = StringTable.StringResources.GetString(15358);
       helpToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
-      helpToolButton.ToolTipText = StringTable.StringResources.otZWg6BWfw(15414);
+      helpToolButton.ToolTipText = StringTable.StringResources.GetString(15414);
       helpToolButton.Click += OnExportToOffice365Click;
 
       // FirstToolSeparator
-      FirstToolSeparator.Name = StringTable.StringResources.otZWg6BWfw(15476);
+      FirstToolSeparator.Name = StringTable.StringResources.GetString(15476);
       FirstToolSeparator.Size = new Size(6, 65);
 
       // BuyToolButton
-      BuyToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(15518));
+      BuyToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(15518));
       BuyToolButton.ImageScaling = ToolStripItemImageScaling.None;
       BuyToolButton.ImageTransparentColor = Color.Magenta;
-      BuyToolButton.Name = StringTable.StringResources.otZWg6BWfw(15566);
+      BuyToolButton.Name = StringTable.StringResources.GetString(15566);
       BuyToolButton.Size = new Size(84, 62);
-      BuyToolButton.Text = StringTable.StringResources.otZWg6BWfw(15602);
+      BuyToolButton.Text = StringTable.StringResources.GetString(15602);
       BuyToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
       BuyToolButton.Click += OnRegisterClick;
 
       // SecondToolSeparator
-      SecondToolSeparator.Name = StringTable.StringResources.otZWg6BWfw(15642);
+      SecondToolSeparator.Name = StringTable.StringResources.GetString(15642);
       SecondToolSeparator.Size = new Size(6, 65);
 
       // ExportToolButton
-      ExportToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(15684));
+      ExportToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(15684));
       ExportToolButton.ImageScaling = ToolStripItemImageScaling.None;
       ExportToolButton.ImageTransparentColor = Color.Magenta;
-      ExportToolButton.Name = StringTable.StringResources.otZWg6BWfw(15730);
+      ExportToolButton.Name = StringTable.StringResources.GetString(15730);
       ExportToolButton.Size = new Size(107, 62);
-      ExportToolButton.Text = StringTable.StringResources.otZWg6BWfw(15764);
+      ExportToolButton.Text = StringTable.StringResources.GetString(15764);
       ExportToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
       ExportToolButton.Click += OnBuyClick;
 
       // toolSeparator3
-      toolSeparator3.Name = StringTable.StringResources.otZWg6BWfw(15814);
+      toolSeparator3.Name = StringTable.StringResources.GetString(15814);
       toolSeparator3.Size = new Size(6, 65);
 
       // stopToolButton
-      stopToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(15856));
+      stopToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(15856));
       stopToolButton.ImageScaling = ToolStripItemImageScaling.None;
       stopToolButton.ImageTransparentColor = Color.Magenta;
-      stopToolButton.Name = StringTable.StringResources.otZWg6BWfw(15898);
+      stopToolButton.Name = StringTable.StringResources.GetString(15898);
       stopToolButton.Size = new Size(92, 62);
-      stopToolButton.Text = StringTable.StringResources.otZWg6BWfw(15928);
+      stopToolButton.Text = StringTable.StringResources.GetString(15928);
       stopToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
       stopToolButton.Click += ShowMigrationFormAlt;
 
       // toolSeparator4
-      toolSeparator4.Name = StringTable.StringResources.otZWg6BWfw(15974);
+      toolSeparator4.Name = StringTable.StringResources.GetString(15974);
       toolSeparator4.Size = new Size(6, 65);
 
       // exportToolButton
-      exportToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(16016));
+      exportToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(16016));
       exportToolButton.ImageScaling = ToolStripItemImageScaling.None;
       exportToolButton.ImageTransparentColor = Color.Magenta;
-      exportToolButton.Name = StringTable.StringResources.otZWg6BWfw(16058);
+      exportToolButton.Name = StringTable.StringResources.GetString(16058);
       exportToolButton.Size = new Size(78, 62);
-      exportToolButton.Text = StringTable.StringResources.otZWg6BWfw(16088);
+      exportToolButton.Text = StringTable.StringResources.GetString(16088);
       exportToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
       exportToolButton.Click += OnExitMenuClick;
 
@@ -252,7 +252,7 @@ namespace QuasaNo
       mainSplitContainer.BorderStyle = BorderStyle.FixedSingle;
       mainSplitContainer.FixedPanel = FixedPanel.Panel1;
       mainSplitContainer.Location = new Point(3, 91);
-      mainSplitContainer.Name = StringTable.StringResources.otZWg6BWfw(16132);
+      mainSplitContainer.Name = StringTable.StringResources.GetString(16132);
       mainSplitContainer.Panel1.BackColor = Color.White;
       mainSplitContainer.Panel1.Controls.Add(folderTree);
       mainSplitContainer.Panel2.Controls.Add(logoPictureBox);
@@ -269,7 +269,7 @@ namespace QuasaNo
       folderTree.ImageIndex = 0;
       folderTree.ImageList = iconImageList;
       folderTree.Location = new Point(0, 0);
-      folderTree.Name = StringTable.StringResources.otZWg6BWfw(16166);
+      folderTree.Name = StringTable.StringResources.GetString(16166);
       folderTree.SelectedImageIndex = 0;
       folderTree.Size = new Size(216, 600);
       folderTree.TabIndex = 0;
@@ -278,25 +278,25 @@ namespace QuasaNo
       folderTree.BeforeCheck += OnNodeCheckChanging;
 
       // iconImageList
-      iconImageList.ImageStream = (ImageListStreamer)resources.GetObject(StringTable.StringResources.otZWg6BWfw(16188));
+      iconImageList.ImageStream = (ImageListStreamer)resources.GetObject(StringTable.StringResources.GetString(16188));
       iconImageList.TransparentColor = Color.Transparent;
-      iconImageList.Images.SetKeyName(0, StringTable.StringResources.otZWg6BWfw(16236));
-      iconImageList.Images.SetKeyName(1, StringTable.StringResources.otZWg6BWfw(16258));
-      iconImageList.Images.SetKeyName(2, StringTable.StringResources.otZWg6BWfw(16286));
-      iconImageList.Images.SetKeyName(3, StringTable.StringResources.otZWg6BWfw(16314));
-      iconImageList.Images.SetKeyName(4, StringTable.StringResources.otZWg6BWfw(16340));
-      iconImageList.Images.SetKeyName(5, StringTable.StringResources.otZWg6BWfw(16362));
-      iconImageList.Images.SetKeyName(6, StringTable.StringResources.otZWg6BWfw(16384));
-      iconImageList.Images.SetKeyName(7, StringTable.StringResources.otZWg6BWfw(16410));
-      iconImageList.Images.SetKeyName(8, StringTable.StringResources.otZWg6BWfw(16438));
-      iconImageList.Images.SetKeyName(9, StringTable.StringResources.otZWg6BWfw(16460));
-      iconImageList.Images.SetKeyName(10, StringTable.StringResources.otZWg6BWfw(16480));
+      iconImageList.Images.SetKeyName(0, StringTable.StringResources.GetString(16236));
+      iconImageList.Images.SetKeyName(1, StringTable.StringResources.GetString(16258));
+      iconImageList.Images.SetKeyName(2, StringTable.StringResources.GetString(16286));
+      iconImageList.Images.SetKeyName(3, StringTable.StringResources.GetString(16314));
+      iconImageList.Images.SetKeyName(4, StringTable.StringResources.GetString(16340));
+      iconImageList.Images.SetKeyName(5, StringTable.StringResources.GetString(16362));
+      iconImageList.Images.SetKeyName(6, StringTable.StringResources.GetString(16384));
+      iconImageList.Images.SetKeyName(7, StringTable.StringResources.GetString(16410));
+      iconImageList.Images.SetKeyName(8, StringTable.StringResources.GetString(16438));
+      iconImageList.Images.SetKeyName(9, StringTable.StringResources.GetString(16460));
+      iconImageList.Images.SetKeyName(10, StringTable.StringResources.GetString(16480));
 
       // logoPictureBox
       logoPictureBox.Dock = DockStyle.Top;
-      logoPictureBox.Image = (Image)resources.GetObject(StringTable.StringResources.otZWg6BWfw(8362));
+      logoPictureBox.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(8362));
       logoPictureBox.Location = new Point(0, 0);
-      logoPictureBox.Name = StringTable.StringResources.otZWg6BWfw(8400);
+      logoPictureBox.Name = StringTable.StringResources.GetString(8400);
       logoPictureBox.Size = new Size(952, 68);
       logoPictureBox.SizeMode = PictureBoxSizeMode.CenterImage;
       logoPictureBox.TabIndex = 1;
@@ -308,7 +308,7 @@ namespace QuasaNo
       attachmentListView.Dock = DockStyle.Bottom;
       attachmentListView.GridLines = true;
       attachmentListView.Location = new Point(0, 559);
-      attachmentListView.Name = StringTable.StringResources.otZWg6BWfw(16508);
+      attachmentListView.Name = StringTable.StringResources.GetString(16508);
       attachmentListView.Size = new Size(952, 41);
       attachmentListView.TabIndex = 0;
       attachmentListView.UseCompatibleStateImageBehavior = false;
@@ -319,7 +319,7 @@ namespace QuasaNo
       folderSplitContainer.BorderStyle = BorderStyle.FixedSingle;
       folderSplitContainer.FixedPanel = FixedPanel.Panel1;
       folderSplitContainer.Location = new Point(0, 72);
-      folderSplitContainer.Name = StringTable.StringResources.otZWg6BWfw(16530);
+      folderSplitContainer.Name = StringTable.StringResources.GetString(16530);
       folderSplitContainer.Orientation = Orientation.Horizontal;
       folderSplitContainer.Panel1.BackColor = Color.White;
       folderSplitContainer.Panel1.Controls.Add(messageListView);
@@ -366,7 +366,7 @@ namespace QuasaNo
       messageListView.IncludeColumnHeadersInCopy = true;
       messageListView.LargeImageList = folderImageList;
       messageListView.Location = new Point(0, 0);
-      messageListView.Name = StringTable.StringResources.otZWg6BWfw(16564);
+      messageListView.Name = StringTable.StringResources.GetString(16564);
       messageListView.RowHeight = 20;
       messageListView.SelectColumnsOnRightClickBehaviour = ObjectListView.ColumnSelectBehaviour.Submenu;
       messageListView.ShowGroups = false;
@@ -385,56 +385,56 @@ namespace QuasaNo
       // subjectColumn
       subjectColumn.AspectName = "";
       subjectColumn.ButtonMaxWidth = 80;
-      subjectColumn.HeaderImageKey = StringTable.StringResources.otZWg6BWfw(16606);
+      subjectColumn.HeaderImageKey = StringTable.StringResources.GetString(16606);
       subjectColumn.HeaderTextAlign = HorizontalAlignment.Center;
       subjectColumn.ImageAspectName = "";
       subjectColumn.MaximumWidth = 80;
       subjectColumn.Text = "";
-      subjectColumn.ToolTipText = StringTable.StringResources.otZWg6BWfw(16606);
+      subjectColumn.ToolTipText = StringTable.StringResources.GetString(16606);
       subjectColumn.Width = 42;
 
       // messageImageColumn
       messageImageColumn.AspectName = "";
       messageImageColumn.ButtonMaxWidth = 90;
-      messageImageColumn.HeaderImageKey = StringTable.StringResources.otZWg6BWfw(16630);
+      messageImageColumn.HeaderImageKey = StringTable.StringResources.GetString(16630);
       messageImageColumn.HeaderTextAlign = HorizontalAlignment.Center;
       messageImageColumn.MaximumWidth = 90;
       messageImageColumn.Text = "";
       messageImageColumn.Width = 42;
 
       // recipientColumn
-      recipientColumn.AspectName = StringTable.StringResources.otZWg6BWfw(16646);
-      recipientColumn.Text = StringTable.StringResources.otZWg6BWfw(16646);
+      recipientColumn.AspectName = StringTable.StringResources.GetString(16646);
+      recipientColumn.Text = StringTable.StringResources.GetString(16646);
       recipientColumn.Width = 277;
 
       // sentDateColumn
-      sentDateColumn.AspectName = StringTable.StringResources.otZWg6BWfw(16658);
+      sentDateColumn.AspectName = StringTable.StringResources.GetString(16658);
       sentDateColumn.FillsFreeSpace = true;
-      sentDateColumn.Text = StringTable.StringResources.otZWg6BWfw(16658);
+      sentDateColumn.Text = StringTable.StringResources.GetString(16658);
       sentDateColumn.Width = 277;
 
       // attachmentColumn
-      attachmentColumn.AspectName = StringTable.StringResources.otZWg6BWfw(16676);
-      attachmentColumn.Text = StringTable.StringResources.otZWg6BWfw(16676);
+      attachmentColumn.AspectName = StringTable.StringResources.GetString(16676);
+      attachmentColumn.Text = StringTable.StringResources.GetString(16676);
       attachmentColumn.Width = 200;
 
       // folderImageList
-      folderImageList.ImageStream = (ImageListStreamer)resources.GetObject(StringTable.StringResources.otZWg6BWfw(16688));
+      folderImageList.ImageStream = (ImageListStreamer)resources.GetObject(StringTable.StringResources.GetString(16688));
       folderImageList.TransparentColor = Color.Transparent;
-      folderImageList.Images.SetKeyName(0, StringTable.StringResources.otZWg6BWfw(16736));
-      folderImageList.Images.SetKeyName(1, StringTable.StringResources.otZWg6BWfw(16752));
-      folderImageList.Images.SetKeyName(2, StringTable.StringResources.otZWg6BWfw(16606));
-      folderImageList.Images.SetKeyName(3, StringTable.StringResources.otZWg6BWfw(16764));
-      folderImageList.Images.SetKeyName(4, StringTable.StringResources.otZWg6BWfw(16774));
-      folderImageList.Images.SetKeyName(5, StringTable.StringResources.otZWg6BWfw(16784));
-      folderImageList.Images.SetKeyName(6, StringTable.StringResources.otZWg6BWfw(16794));
-      folderImageList.Images.SetKeyName(7, StringTable.StringResources.otZWg6BWfw(16804));
+      folderImageList.Images.SetKeyName(0, StringTable.StringResources.GetString(16736));
+      folderImageList.Images.SetKeyName(1, StringTable.StringResources.GetString(16752));
+      folderImageList.Images.SetKeyName(2, StringTable.StringResources.GetString(16606));
+      folderImageList.Images.SetKeyName(3, StringTable.StringResources.GetString(16764));
+      folderImageList.Images.SetKeyName(4, StringTable.StringResources.GetString(16774));
+      folderImageList.Images.SetKeyName(5, StringTable.StringResources.GetString(16784));
+      folderImageList.Images.SetKeyName(6, StringTable.StringResources.GetString(16794));
+      folderImageList.Images.SetKeyName(7, StringTable.StringResources.GetString(16804));
 
       // previewBrowser
       previewBrowser.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
       previewBrowser.Location = new Point(-1, 91);
       previewBrowser.MinimumSize = new Size(20, 20);
-      previewBrowser.Name = StringTable.StringResources.otZWg6BWfw(16816);
+      previewBrowser.Name = StringTable.StringResources.GetString(16816);
       previewBrowser.Size = new Size(945, 156);
       previewBrowser.TabIndex = 0;
 
@@ -443,93 +443,93 @@ namespace QuasaNo
       detailPanel.BackColor = Color.WhiteSmoke;
       detailPanel.BorderStyle = BorderStyle.FixedSingle;
       detailPanel.Location = new Point(0, 87);
-      detailPanel.Name = StringTable.StringResources.otZWg6BWfw(13016);
+      detailPanel.Name = StringTable.StringResources.GetString(13016);
       detailPanel.Size = new Size(950, 1);
       detailPanel.TabIndex = 11;
 
       // elapsedLabel
       elapsedLabel.AutoSize = true;
-      elapsedLabel.Font = new Font(StringTable.StringResources.otZWg6BWfw(8050), 8.25F, FontStyle.Bold, GraphicsUnit.Point, 0);
+      elapsedLabel.Font = new Font(StringTable.StringResources.GetString(8050), 8.25F, FontStyle.Bold, GraphicsUnit.Point, 0);
       elapsedLabel.Location = new Point(3, 69);
-      elapsedLabel.Name = StringTable.StringResources.otZWg6BWfw(10998);
+      elapsedLabel.Name = StringTable.StringResources.GetString(10998);
       elapsedLabel.Size = new Size(30, 13);
       elapsedLabel.TabIndex = 10;
-      elapsedLabel.Text = StringTable.StringResources.otZWg6BWfw(16842);
+      elapsedLabel.Text = StringTable.StringResources.GetString(16842);
 
       // progressLabel
       progressLabel.AutoSize = true;
-      progressLabel.Font = new Font(StringTable.StringResources.otZWg6BWfw(8050), 8.25F, FontStyle.Bold, GraphicsUnit.Point, 0);
+      progressLabel.Font = new Font(StringTable.StringResources.GetString(8050), 8.25F, FontStyle.Bold, GraphicsUnit.Point, 0);
       progressLabel.Location = new Point(3, 46);
-      progressLabel.Name = StringTable.StringResources.otZWg6BWfw(13032);
+      progressLabel.Name = StringTable.StringResources.GetString(13032);
       progressLabel.Size = new Size(30, 13);
       progressLabel.TabIndex = 9;
-      progressLabel.Text = StringTable.StringResources.otZWg6BWfw(16854);
+      progressLabel.Text = StringTable.StringResources.GetString(16854);
 
       // messageCountLabel
       messageCountLabel.AutoSize = true;
-      messageCountLabel.Font = new Font(StringTable.StringResources.otZWg6BWfw(8050), 8.25F, FontStyle.Bold, GraphicsUnit.Point, 0);
+      messageCountLabel.Font = new Font(StringTable.StringResources.GetString(8050), 8.25F, FontStyle.Bold, GraphicsUnit.Point, 0);
       messageCountLabel.Location = new Point(2, 24);
-      messageCountLabel.Name = StringTable.StringResources.otZWg6BWfw(8828);
+      messageCountLabel.Name = StringTable.StringResources.GetString(8828);
       messageCountLabel.Size = new Size(58, 13);
       messageCountLabel.TabIndex = 8;
-      messageCountLabel.Text = StringTable.StringResources.otZWg6BWfw(16866);
+      messageCountLabel.Text = StringTable.StringResources.GetString(16866);
 
       // countLabel
       countLabel.AutoSize = true;
-      countLabel.Font = new Font(StringTable.StringResources.otZWg6BWfw(8050), 8.25F, FontStyle.Bold, GraphicsUnit.Point, 0);
+      countLabel.Font = new Font(StringTable.StringResources.GetString(8050), 8.25F, FontStyle.Bold, GraphicsUnit.Point, 0);
       countLabel.Location = new Point(3, 1);
-      countLabel.Name = StringTable.StringResources.otZWg6BWfw(8878);
+      countLabel.Name = StringTable.StringResources.GetString(8878);
       countLabel.Size = new Size(42, 13);
       countLabel.TabIndex = 7;
-      countLabel.Text = StringTable.StringResources.otZWg6BWfw(16888);
+      countLabel.Text = StringTable.StringResources.GetString(16888);
 
       // bccLabel
       bccLabel.AutoSize = true;
       bccLabel.Location = new Point(62, 70);
-      bccLabel.Name = StringTable.StringResources.otZWg6BWfw(11040);
+      bccLabel.Name = StringTable.StringResources.GetString(11040);
       bccLabel.Size = new Size(20, 13);
       bccLabel.TabIndex = 6;
-      bccLabel.Text = StringTable.StringResources.otZWg6BWfw(16904);
+      bccLabel.Text = StringTable.StringResources.GetString(16904);
 
       // ccLabel
       ccLabel.AutoSize = true;
       ccLabel.Location = new Point(62, 46);
-      ccLabel.Name = StringTable.StringResources.otZWg6BWfw(16912);
+      ccLabel.Name = StringTable.StringResources.GetString(16912);
       ccLabel.Size = new Size(20, 13);
       ccLabel.TabIndex = 5;
-      ccLabel.Text = StringTable.StringResources.otZWg6BWfw(16938);
+      ccLabel.Text = StringTable.StringResources.GetString(16938);
 
       // destinationLabel
       destinationLabel.AutoSize = true;
       destinationLabel.Location = new Point(60, 24);
-      destinationLabel.Name = StringTable.StringResources.otZWg6BWfw(16946);
+      destinationLabel.Name = StringTable.StringResources.GetString(16946);
       destinationLabel.Size = new Size(43, 13);
       destinationLabel.TabIndex = 4;
-      destinationLabel.Text = StringTable.StringResources.otZWg6BWfw(16658);
+      destinationLabel.Text = StringTable.StringResources.GetString(16658);
 
       // dateLabel2
       dateLabel2.Anchor = AnchorStyles.Top | AnchorStyles.Right;
       dateLabel2.AutoSize = true;
       dateLabel2.Location = new Point(816, 9);
-      dateLabel2.Name = StringTable.StringResources.otZWg6BWfw(16982);
+      dateLabel2.Name = StringTable.StringResources.GetString(16982);
       dateLabel2.Size = new Size(30, 13);
       dateLabel2.TabIndex = 3;
-      dateLabel2.Text = StringTable.StringResources.otZWg6BWfw(16676);
+      dateLabel2.Text = StringTable.StringResources.GetString(16676);
 
       // dateLabel
       dateLabel.AutoSize = true;
       dateLabel.Location = new Point(62, 3);
-      dateLabel.Name = StringTable.StringResources.otZWg6BWfw(17012);
+      dateLabel.Name = StringTable.StringResources.GetString(17012);
       dateLabel.Size = new Size(30, 13);
       dateLabel.TabIndex = 2;
-      dateLabel.Text = StringTable.StringResources.otZWg6BWfw(16646);
+      dateLabel.Text = StringTable.StringResources.GetString(16646);
 
       // statusBar
       statusBar.Location = new Point(0, 696);
-      statusBar.Name = StringTable.StringResources.otZWg6BWfw(17042);
+      statusBar.Name = StringTable.StringResources.GetString(17042);
       statusBar.Size = new Size(1183, 22);
       statusBar.TabIndex = 3;
-      statusBar.Text = StringTable.StringResources.otZWg6BWfw(17042);
+      statusBar.Text = StringTable.StringResources.GetString(17042);
 
       folderHeader.Text = "";
       sizeColumn.Text = "";
@@ -543,11 +543,11 @@ namespace QuasaNo
       Controls.Add(mainSplitContainer);
       Controls.Add(toolStrip);
       Controls.Add(menuStrip);
-      Icon = (Icon)resources.GetObject(StringTable.StringResources.otZWg6BWfw(8426));
+      Icon = (Icon)resources.GetObject(StringTable.StringResources.GetString(8426));
       MainMenuStrip = menuStrip;
-      Name = StringTable.StringResources.otZWg6BWfw(17070);
+      Name = StringTable.StringResources.GetString(17070);
       StartPosition = FormStartPosition.CenterScreen;
-      Text = StringTable.StringResources.otZWg6BWfw(17084);
+      Text = StringTable.StringResources.GetString(17084);
       WindowState = FormWindowState.Maximized;
       Load += InitializeForm;
       menuStrip.ResumeLayout(false);

@@ -218,7 +218,7 @@ namespace QuasaNo
                 clsFolderList o = new clsFolderList();
                 o.DirectoryPath = theFile.Directory.ToString();
                 o.FilePath = theFile.Name;
-                o.FolderType = StringTable.StringResources.otZWg6BWfw(13966);
+                o.FolderType = StringTable.StringResources.GetString(13966);
                 nodeHolder.owner.folderList.Add(o);
                 nodeHolder.owner.progressForm.prStatus = theFile.Name;
             }
@@ -290,7 +290,7 @@ namespace QuasaNo
                 holder.temp = new clsFolderList();
                 holder.temp.DirectoryPath = theFile.Directory.ToString();
                 holder.temp.FilePath = theFile.FullName;
-                holder.temp.FolderType = StringTable.StringResources.otZWg6BWfw(13966);
+                holder.temp.FolderType = StringTable.StringResources.GetString(13966);
                 holder.owner.folderList.Add(holder.temp);
                 holder.owner.progressForm.prStatus = theFile.Name;
             }
@@ -357,7 +357,7 @@ namespace QuasaNo
                 tempNode.Checked = true;
                 if (countmessage != 0)
                 {
-                    tempNode.Text = string.Concat(tempNode.Text, StringTable.StringResources.otZWg6BWfw(23684), countmessage.ToString(), StringTable.StringResources.otZWg6BWfw(23690));
+                    tempNode.Text = string.Concat(tempNode.Text, StringTable.StringResources.GetString(23684), countmessage.ToString(), StringTable.StringResources.GetString(23690));
                 }
             }
         }
@@ -407,7 +407,7 @@ namespace QuasaNo
                 tempNode.Checked = true;
                 if (countmessage != 0)
                 {
-                    tempNode.Text = string.Concat(tempNode.Text, StringTable.StringResources.otZWg6BWfw(23684), countmessage.ToString(), StringTable.StringResources.otZWg6BWfw(23690));
+                    tempNode.Text = string.Concat(tempNode.Text, StringTable.StringResources.GetString(23684), countmessage.ToString(), StringTable.StringResources.GetString(23690));
                 }
             }
         }
@@ -426,7 +426,7 @@ namespace QuasaNo
             public void UpdateProgressTotal()
             {
                 folderHolder.owner.progressForm.ProgressMaximumValue = countfile + 1;
-                folderHolder.owner.progressForm.prStatus = StringTable.StringResources.otZWg6BWfw(23696) + folderHolder.cFolderInfo.TreeNode.FullPath + StringTable.StringResources.otZWg6BWfw(23742);
+                folderHolder.owner.progressForm.prStatus = StringTable.StringResources.GetString(23696) + folderHolder.cFolderInfo.TreeNode.FullPath + StringTable.StringResources.GetString(23742);
             }
         }
 
@@ -453,7 +453,7 @@ namespace QuasaNo
             public void UpdateMessageStatus()
             {
                 folderHolder.owner.progressForm.ProgressValue = counterHolder.countj;
-                folderHolder.owner.progressForm.prStatus = string.Concat(new object[] { StringTable.StringResources.otZWg6BWfw(23768), counterHolder.countj, StringTable.StringResources.otZWg6BWfw(954), counterHolder.counter, StringTable.StringResources.otZWg6BWfw(23810), message.MainEntity.Subject, StringTable.StringResources.otZWg6BWfw(23742) });
+                folderHolder.owner.progressForm.prStatus = string.Concat(new object[] { StringTable.StringResources.GetString(23768), counterHolder.countj, StringTable.StringResources.GetString(954), counterHolder.counter, StringTable.StringResources.GetString(23810), message.MainEntity.Subject, StringTable.StringResources.GetString(23742) });
             }
         }
 
@@ -473,7 +473,7 @@ namespace QuasaNo
                 folderHolder.owner.messageListView.AddObject(headerHolder.tempheader);
                 if (message.MainEntity.Subject != null)
                 {
-                    folderHolder.owner.progressForm.prStatus = StringTable.StringResources.otZWg6BWfw(23768) + message.MainEntity.Subject.ToString();
+                    folderHolder.owner.progressForm.prStatus = StringTable.StringResources.GetString(23768) + message.MainEntity.Subject.ToString();
                 }
             }
         }
@@ -583,12 +583,12 @@ namespace QuasaNo
 
             public void UpdateStatusFromNode()
             {
-                owner.progressForm.prStatus = StringTable.StringResources.otZWg6BWfw(25032) + cFolderInfo.TreeNode.FullPath + StringTable.StringResources.otZWg6BWfw(23742);
+                owner.progressForm.prStatus = StringTable.StringResources.GetString(25032) + cFolderInfo.TreeNode.FullPath + StringTable.StringResources.GetString(23742);
             }
 
             public void SetTreeText()
             {
-                owner.folderTree.Text = StringTable.StringResources.otZWg6BWfw(25032) + cFolderInfo.TreeNode.FullPath + StringTable.StringResources.otZWg6BWfw(23742);
+                owner.folderTree.Text = StringTable.StringResources.GetString(25032) + cFolderInfo.TreeNode.FullPath + StringTable.StringResources.GetString(23742);
             }
         }
 
@@ -621,7 +621,7 @@ namespace QuasaNo
             public void UpdateFileProgress()
             {
                 progressHolder.owner.progressForm.ProgressMaximumValue = countfile;
-                progressHolder.owner.progressForm.prStatus = StringTable.StringResources.otZWg6BWfw(23696) + sourceHolder.sourcePath + StringTable.StringResources.otZWg6BWfw(23742);
+                progressHolder.owner.progressForm.prStatus = StringTable.StringResources.GetString(23696) + sourceHolder.sourcePath + StringTable.StringResources.GetString(23742);
             }
         }
 
@@ -641,7 +641,7 @@ namespace QuasaNo
             public void UpdateSubjectStatus()
             {
                 progressHolder2.owner.progressForm.ProgressValue = counterHolder.counti;
-                progressHolder2.owner.progressForm.prStatus = string.Concat(new object[] { StringTable.StringResources.otZWg6BWfw(25442), counterHolder.counti, StringTable.StringResources.otZWg6BWfw(23810), subject, StringTable.StringResources.otZWg6BWfw(23742) });
+                progressHolder2.owner.progressForm.prStatus = string.Concat(new object[] { StringTable.StringResources.GetString(25442), counterHolder.counti, StringTable.StringResources.GetString(23810), subject, StringTable.StringResources.GetString(23742) });
             }
         }
 
@@ -659,7 +659,7 @@ namespace QuasaNo
             public void UpdateFileProgress2()
             {
                 progressHolder.owner.progressForm.ProgressMaximumValue = countfile;
-                progressHolder.owner.progressForm.prStatus = StringTable.StringResources.otZWg6BWfw(23696) + sourceHolder.sourcePath + StringTable.StringResources.otZWg6BWfw(23742);
+                progressHolder.owner.progressForm.prStatus = StringTable.StringResources.GetString(23696) + sourceHolder.sourcePath + StringTable.StringResources.GetString(23742);
             }
         }
 
@@ -679,7 +679,7 @@ namespace QuasaNo
             public void UpdateSubjectStatus2()
             {
                 progressHolder2.owner.progressForm.ProgressValue = counterHolder.counti;
-                progressHolder2.owner.progressForm.prStatus = string.Concat(new object[] { StringTable.StringResources.otZWg6BWfw(25442), counterHolder.counti, StringTable.StringResources.otZWg6BWfw(23810), subject, StringTable.StringResources.otZWg6BWfw(23742) });
+                progressHolder2.owner.progressForm.prStatus = string.Concat(new object[] { StringTable.StringResources.GetString(25442), counterHolder.counti, StringTable.StringResources.GetString(23810), subject, StringTable.StringResources.GetString(23742) });
             }
         }
 
@@ -697,7 +697,7 @@ namespace QuasaNo
             public void UpdateFileProgress3()
             {
                 progressHolder.owner.progressForm.ProgressMaximumValue = countfile;
-                progressHolder.owner.progressForm.prStatus = StringTable.StringResources.otZWg6BWfw(23696) + sourceHolder.sourcePath + StringTable.StringResources.otZWg6BWfw(23742);
+                progressHolder.owner.progressForm.prStatus = StringTable.StringResources.GetString(23696) + sourceHolder.sourcePath + StringTable.StringResources.GetString(23742);
             }
         }
     }

@@ -73,7 +73,7 @@ namespace QuasaNo
                                         tempNode.Checked = true;
                                         if (countmessage != 0)
                                         {
-                                            tempNode.Text = tempNode.Text + StringTable.StringResources.otZWg6BWfw(23684) + countmessage.ToString() + StringTable.StringResources.otZWg6BWfw(23690);
+                                            tempNode.Text = tempNode.Text + StringTable.StringResources.GetString(23684) + countmessage.ToString() + StringTable.StringResources.GetString(23690);
                                         }
                                     });
                                 }
@@ -84,7 +84,7 @@ namespace QuasaNo
                                     tempNode.Checked = true;
                                     if (countmessage != 0)
                                     {
-                                        tempNode.Text = tempNode.Text + StringTable.StringResources.otZWg6BWfw(23684) + countmessage.ToString() + StringTable.StringResources.otZWg6BWfw(23690);
+                                        tempNode.Text = tempNode.Text + StringTable.StringResources.GetString(23684) + countmessage.ToString() + StringTable.StringResources.GetString(23690);
                                     }
                                 }
                                 clsFolderList folder = new clsFolderList();
@@ -863,7 +863,7 @@ namespace QuasaNo
         {
             this.subjectColumn.ImageGetter = delegate (object row)
             {
-                return ((clsMessageHeader)row).HasAttachment ? StringTable.StringResources.otZWg6BWfw(16606) : null;
+                return ((clsMessageHeader)row).HasAttachment ? StringTable.StringResources.GetString(16606) : null;
             };
         }
     }

@@ -3,7 +3,7 @@ using System.IO;
 
 namespace StringTable
 {
-    // The program's string table: each id is the string's offset in the original table.
+    // The program's string table: each string stands under its numbered id.
     public static class StringResources
     {
         private static readonly string Separator = Path.DirectorySeparatorChar.ToString();
@@ -155,11 +155,6 @@ namespace StringTable
         public static string GetString(int id)
         {
             return Strings[id];
-        }
-
-        public static string otZWg6BWfw(int id)
-        {
-            return GetString(id);
         }
     }
 }
