@@ -1,4 +1,4 @@
-using Paravit;
+using BrightIdeasSoftware;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;

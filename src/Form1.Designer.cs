@@ -62,17 +62,17 @@ namespace QuasaNo {
         private System.Windows.Forms.ColumnHeader sizeColumn;
         
         private System.Windows.Forms.ColumnHeader dateColumn;
-        private Paravit.FastObjectListView messageListView;
+        private BrightIdeasSoftware.FastObjectListView messageListView;
         
-        private Paravit.OLVColumn subjectColumn;
+        private BrightIdeasSoftware.OLVColumn subjectColumn;
         
-        private Paravit.OLVColumn messageImageColumn;
+        private BrightIdeasSoftware.OLVColumn messageImageColumn;
         
-        private Paravit.OLVColumn recipientColumn;
+        private BrightIdeasSoftware.OLVColumn recipientColumn;
         
-        private Paravit.OLVColumn sentDateColumn;
+        private BrightIdeasSoftware.OLVColumn sentDateColumn;
         
-        private Paravit.OLVColumn attachmentColumn;
+        private BrightIdeasSoftware.OLVColumn attachmentColumn;
         
         private System.Windows.Forms.ImageList folderImageList;
         

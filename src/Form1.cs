@@ -16,7 +16,7 @@ using Aspose.Email.Mapi;
 using Aspose.Email.Storage.Pst;
 using MarkupConverter;
 using Microsoft.Exchange.WebServices.Data;
-using Paravit;
+using BrightIdeasSoftware;
 using LumiSoft.Net.Mime;
 
 namespace QuasaNo

@@ -1,4 +1,4 @@
-// Stand-in for ObjectListView (named Paravit in this program; not served by any package registry): a WinForms
+// Stand-in for ObjectListView (namespace BrightIdeasSoftware; not served by any package registry): a WinForms
 // ListView that keeps model objects and shows, for each column, the model property its AspectName names.
 using System.Collections;
 using System.Collections.Generic;
@@ -7,7 +7,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 
-namespace Paravit
+namespace BrightIdeasSoftware
 {
     public delegate object ImageGetterDelegate(object rowObject);
 
