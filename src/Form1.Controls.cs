@@ -13,27 +13,27 @@ namespace QuasaNo
       ComponentResourceManager resources = new ComponentResourceManager(typeof(Form1));
       menuStrip = new MenuStrip();
       fileMenu = new ToolStripMenuItem();
-      editMenu = new ToolStripMenuItem();
-      viewMenu = new ToolStripMenuItem();
-      exportMenu = new ToolStripMenuItem();
-      accountMenu = new ToolStripMenuItem();
+      keyMenuItem = new ToolStripMenuItem();
+      importMenuItem = new ToolStripMenuItem();
+      exitMenuItem = new ToolStripMenuItem();
       helpMenu = new ToolStripMenuItem();
-      FileMenuItem = new ToolStripMenuItem();
       aboutMenuItem = new ToolStripMenuItem();
+      FileMenuItem = new ToolStripMenuItem();
+      helpContentsMenuItem = new ToolStripMenuItem();
       toolStrip = new ToolStrip();
       browseToolButton = new ToolStripButton();
       toolSeparator1 = new ToolStripSeparator();
-      saveToolButton = new ToolStripButton();
+      exportOptionToolButton = new ToolStripButton();
       toolSeparator2 = new ToolStripSeparator();
-      helpToolButton = new ToolStripButton();
+      office365ToolButton = new ToolStripButton();
       FirstToolSeparator = new ToolStripSeparator();
       BuyToolButton = new ToolStripButton();
       SecondToolSeparator = new ToolStripSeparator();
       ExportToolButton = new ToolStripButton();
       toolSeparator3 = new ToolStripSeparator();
-      stopToolButton = new ToolStripButton();
+      aboutToolButton = new ToolStripButton();
       toolSeparator4 = new ToolStripSeparator();
-      exportToolButton = new ToolStripButton();
+      exitToolButton = new ToolStripButton();
       mainSplitContainer = new SplitContainer();
       folderTree = new TreeView();
       iconImageList = new ImageList(components);
@@ -41,11 +41,11 @@ namespace QuasaNo
       attachmentListView = new ListView();
       folderSplitContainer = new SplitContainer();
       messageListView = new FastObjectListView();
-      subjectColumn = new OLVColumn();
-      messageImageColumn = new OLVColumn();
-      recipientColumn = new OLVColumn();
-      sentDateColumn = new OLVColumn();
       attachmentColumn = new OLVColumn();
+      messageImageColumn = new OLVColumn();
+      fromColumn = new OLVColumn();
+      subjectColumn = new OLVColumn();
+      sentDateColumn = new OLVColumn();
       folderImageList = new ImageList(components);
       previewBrowser = new WebBrowser();
       detailPanel = new Panel();
@@ -55,9 +55,9 @@ namespace QuasaNo
       countLabel = new Label();
       bccLabel = new Label();
       ccLabel = new Label();
-      destinationLabel = new Label();
-      dateLabel2 = new Label();
+      subjectLabel = new Label();
       dateLabel = new Label();
+      fromLabel = new Label();
       statusBar = new StatusStrip();
       folderHeader = new ColumnHeader();
       sizeColumn = new ColumnHeader();
@@ -76,7 +76,7 @@ namespace QuasaNo
 
       // menuStrip
       menuStrip.BackColor = Color.DodgerBlue;
-      menuStrip.Items.AddRange(new ToolStripItem[] { fileMenu, accountMenu });
+      menuStrip.Items.AddRange(new ToolStripItem[] { fileMenu, helpMenu });
       menuStrip.Location = new Point(0, 0);
       menuStrip.Name = StringTable.StringResources.GetString(13896);
       menuStrip.Size = new Size(1183, 24);
@@ -84,43 +84,43 @@ namespace QuasaNo
       menuStrip.Text = StringTable.StringResources.GetString(13896);
 
       // fileMenu
-      fileMenu.DropDownItems.AddRange(new ToolStripItem[] { editMenu, viewMenu, exportMenu });
+      fileMenu.DropDownItems.AddRange(new ToolStripItem[] { keyMenuItem, importMenuItem, exitMenuItem });
       fileMenu.Name = StringTable.StringResources.GetString(13920);
       fileMenu.Size = new Size(37, 20);
       fileMenu.Text = StringTable.StringResources.GetString(13966);
 
-      // editMenu
-      editMenu.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(13978));
-      editMenu.Name = StringTable.StringResources.GetString(14036);
-      editMenu.Size = new Size(108, 22);
-      editMenu.Text = StringTable.StringResources.GetString(14082);
-      editMenu.Click += OnActivateClick;
+      // keyMenuItem
+      keyMenuItem.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(13978));
+      keyMenuItem.Name = StringTable.StringResources.GetString(14036);
+      keyMenuItem.Size = new Size(108, 22);
+      keyMenuItem.Text = StringTable.StringResources.GetString(14082);
+      keyMenuItem.Click += OnActivateClick;
 
-      // viewMenu
-      viewMenu.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(14094));
-      viewMenu.Name = StringTable.StringResources.GetString(14156);
-      viewMenu.Size = new Size(108, 22);
-      viewMenu.Text = StringTable.StringResources.GetString(14206);
+      // importMenuItem
+      importMenuItem.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(14094));
+      importMenuItem.Name = StringTable.StringResources.GetString(14156);
+      importMenuItem.Size = new Size(108, 22);
+      importMenuItem.Text = StringTable.StringResources.GetString(14206);
 
-      // exportMenu
-      exportMenu.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(14222));
-      exportMenu.Name = StringTable.StringResources.GetString(14280);
-      exportMenu.Size = new Size(108, 22);
-      exportMenu.Text = StringTable.StringResources.GetString(14326);
-      exportMenu.Click += OnCloseClick;
-
-      // accountMenu
-      accountMenu.DropDownItems.AddRange(new ToolStripItem[] { helpMenu, FileMenuItem, aboutMenuItem });
-      accountMenu.Name = StringTable.StringResources.GetString(14338);
-      accountMenu.Size = new Size(44, 20);
-      accountMenu.Text = StringTable.StringResources.GetString(14384);
+      // exitMenuItem
+      exitMenuItem.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(14222));
+      exitMenuItem.Name = StringTable.StringResources.GetString(14280);
+      exitMenuItem.Size = new Size(108, 22);
+      exitMenuItem.Text = StringTable.StringResources.GetString(14326);
+      exitMenuItem.Click += OnCloseClick;
 
       // helpMenu
-      helpMenu.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(14396));
-      helpMenu.Name = StringTable.StringResources.GetString(14456);
-      helpMenu.Size = new Size(148, 22);
-      helpMenu.Text = StringTable.StringResources.GetString(14504);
-      helpMenu.Click += ShowMigrationForm;
+      helpMenu.DropDownItems.AddRange(new ToolStripItem[] { aboutMenuItem, FileMenuItem, helpContentsMenuItem });
+      helpMenu.Name = StringTable.StringResources.GetString(14338);
+      helpMenu.Size = new Size(44, 20);
+      helpMenu.Text = StringTable.StringResources.GetString(14384);
+
+      // aboutMenuItem
+      aboutMenuItem.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(14396));
+      aboutMenuItem.Name = StringTable.StringResources.GetString(14456);
+      aboutMenuItem.Size = new Size(148, 22);
+      aboutMenuItem.Text = StringTable.StringResources.GetString(14504);
+      aboutMenuItem.Click += OnAboutMenuClick;
 
       // FileMenuItem
       FileMenuItem.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(14518));
@@ -129,20 +129,20 @@ namespace QuasaNo
       FileMenuItem.Text = StringTable.StringResources.GetString(14630);
       FileMenuItem.Click += OnPurchaseClick;
 
-      // aboutMenuItem
-      aboutMenuItem.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(14648));
-      aboutMenuItem.Name = StringTable.StringResources.GetString(14722);
-      aboutMenuItem.Size = new Size(148, 22);
-      aboutMenuItem.Text = StringTable.StringResources.GetString(14784);
-      aboutMenuItem.Click += OnHelpClick;
+      // helpContentsMenuItem
+      helpContentsMenuItem.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(14648));
+      helpContentsMenuItem.Name = StringTable.StringResources.GetString(14722);
+      helpContentsMenuItem.Size = new Size(148, 22);
+      helpContentsMenuItem.Text = StringTable.StringResources.GetString(14784);
+      helpContentsMenuItem.Click += OnHelpClick;
 
       // toolStrip
       toolStrip.AutoSize = false;
       toolStrip.BackColor = Color.LightSkyBlue;
       toolStrip.Items.AddRange(new ToolStripItem[] {
-        browseToolButton, toolSeparator1, saveToolButton, toolSeparator2, helpToolButton, FirstToolSeparator,
-        BuyToolButton, SecondToolSeparator, ExportToolButton, toolSeparator3, stopToolButton, toolSeparator4,
-        exportToolButton });
+        browseToolButton, toolSeparator1, exportOptionToolButton, toolSeparator2, office365ToolButton, FirstToolSeparator,
+        BuyToolButton, SecondToolSeparator, ExportToolButton, toolSeparator3, aboutToolButton, toolSeparator4,
+        exitToolButton });
       toolStrip.Location = new Point(0, 24);
       toolStrip.Name = StringTable.StringResources.GetString(14814);
       toolStrip.Size = new Size(1183, 65);
@@ -163,33 +163,33 @@ namespace QuasaNo
       toolSeparator1.Name = StringTable.StringResources.GetString(14954);
       toolSeparator1.Size = new Size(6, 65);
 
-      // saveToolButton
-      saveToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(14996));
-      saveToolButton.ImageScaling = ToolStripItemImageScaling.None;
-      saveToolButton.ImageTransparentColor = Color.Magenta;
-      saveToolButton.Name = StringTable.StringResources.GetString(15042);
-      saveToolButton.Size = new Size(93, 62);
-      saveToolButton.Text = StringTable.StringResources.GetString(15076);
-      saveToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
-      saveToolButton.ToolTipText = StringTable.StringResources.GetString(15124);
-      saveToolButton.Visible = false;
-      saveToolButton.Click += OnExportOptionClick;
+      // exportOptionToolButton
+      exportOptionToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(14996));
+      exportOptionToolButton.ImageScaling = ToolStripItemImageScaling.None;
+      exportOptionToolButton.ImageTransparentColor = Color.Magenta;
+      exportOptionToolButton.Name = StringTable.StringResources.GetString(15042);
+      exportOptionToolButton.Size = new Size(93, 62);
+      exportOptionToolButton.Text = StringTable.StringResources.GetString(15076);
+      exportOptionToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
+      exportOptionToolButton.ToolTipText = StringTable.StringResources.GetString(15124);
+      exportOptionToolButton.Visible = false;
+      exportOptionToolButton.Click += OnExportOptionClick;
 
       // toolSeparator2
       toolSeparator2.Name = StringTable.StringResources.GetString(15238);
       toolSeparator2.Size = new Size(6, 65);
       toolSeparator2.Visible = false;
 
-      // helpToolButton
-      helpToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(15274));
-      helpToolButton.ImageScaling = ToolStripItemImageScaling.None;
-      helpToolButton.ImageTransparentColor = Color.Magenta;
-      helpToolButton.Name = StringTable.StringResources.GetString(15322);
-      helpToolButton.Size = new Size(112, 62);
-      helpToolButton.Text = StringTable.StringResources.GetString(15358);
-      helpToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
-      helpToolButton.ToolTipText = StringTable.StringResources.GetString(15414);
-      helpToolButton.Click += OnExportToOffice365Click;
+      // office365ToolButton
+      office365ToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(15274));
+      office365ToolButton.ImageScaling = ToolStripItemImageScaling.None;
+      office365ToolButton.ImageTransparentColor = Color.Magenta;
+      office365ToolButton.Name = StringTable.StringResources.GetString(15322);
+      office365ToolButton.Size = new Size(112, 62);
+      office365ToolButton.Text = StringTable.StringResources.GetString(15358);
+      office365ToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
+      office365ToolButton.ToolTipText = StringTable.StringResources.GetString(15414);
+      office365ToolButton.Click += OnExportToOffice365Click;
 
       // FirstToolSeparator
       FirstToolSeparator.Name = StringTable.StringResources.GetString(15476);
@@ -223,29 +223,29 @@ namespace QuasaNo
       toolSeparator3.Name = StringTable.StringResources.GetString(15814);
       toolSeparator3.Size = new Size(6, 65);
 
-      // stopToolButton
-      stopToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(15856));
-      stopToolButton.ImageScaling = ToolStripItemImageScaling.None;
-      stopToolButton.ImageTransparentColor = Color.Magenta;
-      stopToolButton.Name = StringTable.StringResources.GetString(15898);
-      stopToolButton.Size = new Size(92, 62);
-      stopToolButton.Text = StringTable.StringResources.GetString(15928);
-      stopToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
-      stopToolButton.Click += ShowMigrationFormAlt;
+      // aboutToolButton
+      aboutToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(15856));
+      aboutToolButton.ImageScaling = ToolStripItemImageScaling.None;
+      aboutToolButton.ImageTransparentColor = Color.Magenta;
+      aboutToolButton.Name = StringTable.StringResources.GetString(15898);
+      aboutToolButton.Size = new Size(92, 62);
+      aboutToolButton.Text = StringTable.StringResources.GetString(15928);
+      aboutToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
+      aboutToolButton.Click += OnAboutToolClick;
 
       // toolSeparator4
       toolSeparator4.Name = StringTable.StringResources.GetString(15974);
       toolSeparator4.Size = new Size(6, 65);
 
-      // exportToolButton
-      exportToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(16016));
-      exportToolButton.ImageScaling = ToolStripItemImageScaling.None;
-      exportToolButton.ImageTransparentColor = Color.Magenta;
-      exportToolButton.Name = StringTable.StringResources.GetString(16058);
-      exportToolButton.Size = new Size(78, 62);
-      exportToolButton.Text = StringTable.StringResources.GetString(16088);
-      exportToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
-      exportToolButton.Click += OnExitMenuClick;
+      // exitToolButton
+      exitToolButton.Image = (Image)resources.GetObject(StringTable.StringResources.GetString(16016));
+      exitToolButton.ImageScaling = ToolStripItemImageScaling.None;
+      exitToolButton.ImageTransparentColor = Color.Magenta;
+      exitToolButton.Name = StringTable.StringResources.GetString(16058);
+      exitToolButton.Size = new Size(78, 62);
+      exitToolButton.Text = StringTable.StringResources.GetString(16088);
+      exitToolButton.TextImageRelation = TextImageRelation.ImageAboveText;
+      exitToolButton.Click += OnExitToolClick;
 
       // mainSplitContainer
       mainSplitContainer.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
@@ -332,19 +332,19 @@ namespace QuasaNo
       folderSplitContainer.Panel2.Controls.Add(countLabel);
       folderSplitContainer.Panel2.Controls.Add(bccLabel);
       folderSplitContainer.Panel2.Controls.Add(ccLabel);
-      folderSplitContainer.Panel2.Controls.Add(destinationLabel);
-      folderSplitContainer.Panel2.Controls.Add(dateLabel2);
+      folderSplitContainer.Panel2.Controls.Add(subjectLabel);
       folderSplitContainer.Panel2.Controls.Add(dateLabel);
+      folderSplitContainer.Panel2.Controls.Add(fromLabel);
       folderSplitContainer.Size = new Size(953, 482);
       folderSplitContainer.SplitterDistance = 229;
       folderSplitContainer.TabIndex = 0;
 
       // messageListView
-      messageListView.AllColumns.Add(subjectColumn);
-      messageListView.AllColumns.Add(messageImageColumn);
-      messageListView.AllColumns.Add(recipientColumn);
-      messageListView.AllColumns.Add(sentDateColumn);
       messageListView.AllColumns.Add(attachmentColumn);
+      messageListView.AllColumns.Add(messageImageColumn);
+      messageListView.AllColumns.Add(fromColumn);
+      messageListView.AllColumns.Add(subjectColumn);
+      messageListView.AllColumns.Add(sentDateColumn);
       messageListView.AllowColumnReorder = true;
       messageListView.AllowDrop = true;
       messageListView.AlternateRowBackColor = Color.MintCream;
@@ -353,7 +353,7 @@ namespace QuasaNo
       messageListView.CellEditTabChangesRows = true;
       messageListView.CellEditUseWholeCell = false;
       messageListView.Columns.AddRange(new ColumnHeader[] {
-        subjectColumn, messageImageColumn, recipientColumn, sentDateColumn, attachmentColumn });
+        attachmentColumn, messageImageColumn, fromColumn, subjectColumn, sentDateColumn });
       messageListView.Cursor = Cursors.Default;
       messageListView.Dock = DockStyle.Fill;
       messageListView.FullRowSelect = true;
@@ -382,16 +382,16 @@ namespace QuasaNo
       messageListView.VirtualMode = true;
       messageListView.SelectedIndexChanged += OnMessageSelected;
 
-      // subjectColumn
-      subjectColumn.AspectName = "";
-      subjectColumn.ButtonMaxWidth = 80;
-      subjectColumn.HeaderImageKey = StringTable.StringResources.GetString(16606);
-      subjectColumn.HeaderTextAlign = HorizontalAlignment.Center;
-      subjectColumn.ImageAspectName = "";
-      subjectColumn.MaximumWidth = 80;
-      subjectColumn.Text = "";
-      subjectColumn.ToolTipText = StringTable.StringResources.GetString(16606);
-      subjectColumn.Width = 42;
+      // attachmentColumn
+      attachmentColumn.AspectName = "";
+      attachmentColumn.ButtonMaxWidth = 80;
+      attachmentColumn.HeaderImageKey = StringTable.StringResources.GetString(16606);
+      attachmentColumn.HeaderTextAlign = HorizontalAlignment.Center;
+      attachmentColumn.ImageAspectName = "";
+      attachmentColumn.MaximumWidth = 80;
+      attachmentColumn.Text = "";
+      attachmentColumn.ToolTipText = StringTable.StringResources.GetString(16606);
+      attachmentColumn.Width = 42;
 
       // messageImageColumn
       messageImageColumn.AspectName = "";
@@ -402,21 +402,21 @@ namespace QuasaNo
       messageImageColumn.Text = "";
       messageImageColumn.Width = 42;
 
-      // recipientColumn
-      recipientColumn.AspectName = StringTable.StringResources.GetString(16646);
-      recipientColumn.Text = StringTable.StringResources.GetString(16646);
-      recipientColumn.Width = 277;
+      // fromColumn
+      fromColumn.AspectName = StringTable.StringResources.GetString(16646);
+      fromColumn.Text = StringTable.StringResources.GetString(16646);
+      fromColumn.Width = 277;
+
+      // subjectColumn
+      subjectColumn.AspectName = StringTable.StringResources.GetString(16658);
+      subjectColumn.FillsFreeSpace = true;
+      subjectColumn.Text = StringTable.StringResources.GetString(16658);
+      subjectColumn.Width = 277;
 
       // sentDateColumn
-      sentDateColumn.AspectName = StringTable.StringResources.GetString(16658);
-      sentDateColumn.FillsFreeSpace = true;
-      sentDateColumn.Text = StringTable.StringResources.GetString(16658);
-      sentDateColumn.Width = 277;
-
-      // attachmentColumn
-      attachmentColumn.AspectName = StringTable.StringResources.GetString(16676);
-      attachmentColumn.Text = StringTable.StringResources.GetString(16676);
-      attachmentColumn.Width = 200;
+      sentDateColumn.AspectName = StringTable.StringResources.GetString(16676);
+      sentDateColumn.Text = StringTable.StringResources.GetString(16676);
+      sentDateColumn.Width = 200;
 
       // folderImageList
       folderImageList.ImageStream = (ImageListStreamer)resources.GetObject(StringTable.StringResources.GetString(16688));
@@ -499,30 +499,30 @@ namespace QuasaNo
       ccLabel.TabIndex = 5;
       ccLabel.Text = StringTable.StringResources.GetString(16938);
 
-      // destinationLabel
-      destinationLabel.AutoSize = true;
-      destinationLabel.Location = new Point(60, 24);
-      destinationLabel.Name = StringTable.StringResources.GetString(16946);
-      destinationLabel.Size = new Size(43, 13);
-      destinationLabel.TabIndex = 4;
-      destinationLabel.Text = StringTable.StringResources.GetString(16658);
-
-      // dateLabel2
-      dateLabel2.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-      dateLabel2.AutoSize = true;
-      dateLabel2.Location = new Point(816, 9);
-      dateLabel2.Name = StringTable.StringResources.GetString(16982);
-      dateLabel2.Size = new Size(30, 13);
-      dateLabel2.TabIndex = 3;
-      dateLabel2.Text = StringTable.StringResources.GetString(16676);
+      // subjectLabel
+      subjectLabel.AutoSize = true;
+      subjectLabel.Location = new Point(60, 24);
+      subjectLabel.Name = StringTable.StringResources.GetString(16946);
+      subjectLabel.Size = new Size(43, 13);
+      subjectLabel.TabIndex = 4;
+      subjectLabel.Text = StringTable.StringResources.GetString(16658);
 
       // dateLabel
+      dateLabel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
       dateLabel.AutoSize = true;
-      dateLabel.Location = new Point(62, 3);
-      dateLabel.Name = StringTable.StringResources.GetString(17012);
+      dateLabel.Location = new Point(816, 9);
+      dateLabel.Name = StringTable.StringResources.GetString(16982);
       dateLabel.Size = new Size(30, 13);
-      dateLabel.TabIndex = 2;
-      dateLabel.Text = StringTable.StringResources.GetString(16646);
+      dateLabel.TabIndex = 3;
+      dateLabel.Text = StringTable.StringResources.GetString(16676);
+
+      // fromLabel
+      fromLabel.AutoSize = true;
+      fromLabel.Location = new Point(62, 3);
+      fromLabel.Name = StringTable.StringResources.GetString(17012);
+      fromLabel.Size = new Size(30, 13);
+      fromLabel.TabIndex = 2;
+      fromLabel.Text = StringTable.StringResources.GetString(16646);
 
       // statusBar
       statusBar.Location = new Point(0, 696);

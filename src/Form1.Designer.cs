@@ -17,19 +17,19 @@ namespace QuasaNo {
         
         private System.Windows.Forms.ToolStripMenuItem fileMenu;
         
-        private System.Windows.Forms.ToolStripMenuItem editMenu;
+        private System.Windows.Forms.ToolStripMenuItem keyMenuItem;
         
-        private System.Windows.Forms.ToolStripMenuItem viewMenu;
+        private System.Windows.Forms.ToolStripMenuItem importMenuItem;
         
-        private System.Windows.Forms.ToolStripMenuItem exportMenu;
-        
-        private System.Windows.Forms.ToolStripMenuItem accountMenu;
+        private System.Windows.Forms.ToolStripMenuItem exitMenuItem;
         
         private System.Windows.Forms.ToolStripMenuItem helpMenu;
         
+        private System.Windows.Forms.ToolStripMenuItem aboutMenuItem;
+        
         private System.Windows.Forms.ToolStripMenuItem FileMenuItem;
         
-        private System.Windows.Forms.ToolStripMenuItem aboutMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem helpContentsMenuItem;
         
         private System.Windows.Forms.ToolStripButton browseToolButton;
         
@@ -37,11 +37,11 @@ namespace QuasaNo {
         
         private System.Windows.Forms.ToolStripSeparator toolSeparator2;
         
-        private System.Windows.Forms.ToolStripButton stopToolButton;
+        private System.Windows.Forms.ToolStripButton aboutToolButton;
         
         private System.Windows.Forms.ToolStripSeparator toolSeparator3;
         
-        private System.Windows.Forms.ToolStripButton exportToolButton;
+        private System.Windows.Forms.ToolStripButton exitToolButton;
         
         private System.Windows.Forms.ToolStripSeparator toolSeparator4;
         
@@ -51,9 +51,9 @@ namespace QuasaNo {
         
         private System.Windows.Forms.TreeView folderTree;
         
-        private System.Windows.Forms.ToolStripButton saveToolButton;
+        private System.Windows.Forms.ToolStripButton exportOptionToolButton;
         
-        private System.Windows.Forms.ToolStripButton helpToolButton;
+        private System.Windows.Forms.ToolStripButton office365ToolButton;
         
         private System.Windows.Forms.ToolStripSeparator FirstToolSeparator;
         
@@ -64,15 +64,15 @@ namespace QuasaNo {
         private System.Windows.Forms.ColumnHeader dateColumn;
         private BrightIdeasSoftware.FastObjectListView messageListView;
         
-        private BrightIdeasSoftware.OLVColumn subjectColumn;
+        private BrightIdeasSoftware.OLVColumn attachmentColumn;
         
         private BrightIdeasSoftware.OLVColumn messageImageColumn;
         
-        private BrightIdeasSoftware.OLVColumn recipientColumn;
+        private BrightIdeasSoftware.OLVColumn fromColumn;
+        
+        private BrightIdeasSoftware.OLVColumn subjectColumn;
         
         private BrightIdeasSoftware.OLVColumn sentDateColumn;
-        
-        private BrightIdeasSoftware.OLVColumn attachmentColumn;
         
         private System.Windows.Forms.ImageList folderImageList;
         
@@ -80,11 +80,11 @@ namespace QuasaNo {
         
         private System.Windows.Forms.ListView attachmentListView;
         
+        private System.Windows.Forms.Label fromLabel;
+        
         private System.Windows.Forms.Label dateLabel;
         
-        private System.Windows.Forms.Label dateLabel2;
-        
-        private System.Windows.Forms.Label destinationLabel;
+        private System.Windows.Forms.Label subjectLabel;
         
         private System.Windows.Forms.Label ccLabel;
         

@@ -505,11 +505,11 @@ namespace QuasaNo
             {
                 return;
             }
-            dateLabel.Text = header.From;
-            destinationLabel.Text = header.Subject;
+            fromLabel.Text = header.From;
+            subjectLabel.Text = header.Subject;
             ccLabel.Text = header.Cc;
             bccLabel.Text = header.Bcc;
-            dateLabel2.Text = header.Date;
+            dateLabel.Text = header.Date;
             attachmentListView.Items.Clear();
             try
             {

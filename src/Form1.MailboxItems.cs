@@ -628,7 +628,7 @@ namespace QuasaNo
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnExitMenuClick(Object sender, EventArgs e)
+        private void OnExitToolClick(Object sender, EventArgs e)
         {
             Close();
         }

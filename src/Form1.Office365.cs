@@ -35,7 +35,7 @@ namespace QuasaNo
 
         }
 
-        private void ShowMigrationForm(object sender, EventArgs e)
+        private void OnAboutMenuClick(object sender, EventArgs e)
         {
           
             AboutDialog frm = new AboutDialog();
@@ -51,7 +51,7 @@ namespace QuasaNo
             
         }
 
-        private void ShowMigrationFormAlt(object sender, EventArgs e)
+        private void OnAboutToolClick(object sender, EventArgs e)
         {
             AboutDialog frm = new AboutDialog();
             frm.StartPosition = FormStartPosition.CenterParent;

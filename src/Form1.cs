@@ -768,9 +768,9 @@ namespace QuasaNo
             this.iconManager = new IconListManager(this.smallImages, this.largeImages);
             this.attachmentListView.SmallImageList = this.smallImages;
             this.attachmentListView.LargeImageList = this.largeImages;
+            this.fromLabel.Text = "";
+            this.subjectLabel.Text = "";
             this.dateLabel.Text = "";
-            this.destinationLabel.Text = "";
-            this.dateLabel2.Text = "";
             this.ccLabel.Text = "";
             this.bccLabel.Text = "";
             this.StartActivationCheck();
@@ -861,7 +861,7 @@ namespace QuasaNo
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeColumnImages()
         {
-            this.subjectColumn.ImageGetter = delegate (object row)
+            this.attachmentColumn.ImageGetter = delegate (object row)
             {
                 return ((clsMessageHeader)row).HasAttachment ? StringTable.StringResources.GetString(16606) : null;
             };

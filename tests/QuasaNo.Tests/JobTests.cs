@@ -81,8 +81,8 @@ namespace QuasaNo.Tests
                 ListView list = ui.Open(form, Ui.Node(form, Path.Combine(source, "Archive", "inbox.mbox")), 3);
                 list.SelectedIndices.Add(1);
                 ui.Until(() => Ui.Field<ListView>(form, "attachmentListView").Items.Count == 1);
-                Assert.Equal("Photos from the trip", Ui.Field<Label>(form, "destinationLabel").Text);
-                Assert.Equal("dave@example.com; ", Ui.Field<Label>(form, "dateLabel").Text);
+                Assert.Equal("Photos from the trip", Ui.Field<Label>(form, "subjectLabel").Text);
+                Assert.Equal("dave@example.com; ", Ui.Field<Label>(form, "fromLabel").Text);
                 Assert.Equal("notes.txt", Ui.Field<ListView>(form, "attachmentListView").Items[0].Text);
                 Assert.Contains("<b>attached</b>", File.ReadAllText(Path.Combine(work, "message.html")));
                 Assert.DoesNotContain("<script", File.ReadAllText(Path.Combine(work, "message.html")));
@@ -91,7 +91,7 @@ namespace QuasaNo.Tests
                 list.SelectedIndices.Add(0);
                 ui.Until(() => Ui.Field<Label>(form, "ccLabel").Text != "");
                 Assert.Equal("\"Carol White\" <carol@example.com>; ", Ui.Field<Label>(form, "ccLabel").Text);
-                Assert.Equal(Samples.Local("Mon, 06 Jan 2025 09:15:00 +0000"), Ui.Field<Label>(form, "dateLabel2").Text);
+                Assert.Equal(Samples.Local("Mon, 06 Jan 2025 09:15:00 +0000"), Ui.Field<Label>(form, "dateLabel").Text);
                 Assert.Empty(Ui.Field<ListView>(form, "attachmentListView").Items);
 
                 // Back from another MBOX file, the folder's messages are still its own.
@@ -163,7 +163,7 @@ namespace QuasaNo.Tests
                 Form1 form = new Form1();
                 form.Show();
                 ui.Until(() => form.Text.EndsWith("Trial"));
-                Ui.Field<ToolStripMenuItem>(form, "editMenu").PerformClick();
+                Ui.Field<ToolStripMenuItem>(form, "keyMenuItem").PerformClick();
                 Assert.Equal(Lisense.GetMachineId(), machineId);
                 Assert.Equal(new[] { "Please Enter the Activation Key", "This Activation Key is not valid for this machine." }, ui.Messages);
                 Assert.EndsWith("Trial", form.Text);
@@ -186,7 +186,7 @@ namespace QuasaNo.Tests
                 Form1 form = new Form1();
                 form.Show();
                 ui.Until(() => form.Text.EndsWith("Trial"));
-                Ui.Field<ToolStripButton>(form, "stopToolButton").PerformClick();
+                Ui.Field<ToolStripButton>(form, "aboutToolButton").PerformClick();
                 Assert.Equal(new[] { new Product().pd_title, "Trial" }, shown);
             });
         }
@@ -215,7 +215,7 @@ namespace QuasaNo.Tests
                     Form1 form = new Form1();
                     form.Show();
                     Ui.Field<ToolStripButton>(form, "ExportToolButton").PerformClick();
-                    Ui.Field<ToolStripMenuItem>(form, "aboutMenuItem").PerformClick();
+                    Ui.Field<ToolStripMenuItem>(form, "helpContentsMenuItem").PerformClick();
                     ui.Until(() => File.Exists(log) && File.ReadAllLines(log).Length == 2);
                 });
             }
@@ -232,7 +232,7 @@ namespace QuasaNo.Tests
             Ui.Run(ui =>
             {
                 ui.When<BrowseLoadDialog>(dialog => Ui.Field<Button>(dialog, "btn_cancel").PerformClick());
-                foreach (string exit in new[] { "exportToolButton", "exportMenu" })
+                foreach (string exit in new[] { "exitToolButton", "exitMenuItem" })
                 {
                     Form1 form = new Form1();
                     form.Show();

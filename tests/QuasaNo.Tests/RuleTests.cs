@@ -67,7 +67,7 @@ namespace QuasaNo.Tests
                     stayedOpen = dialog.Visible;
                     Ui.Field<Button>(dialog, "btn_cancel").PerformClick();
                 });
-                Ui.Field<ToolStripButton>(form, "helpToolButton").PerformClick();
+                Ui.Field<ToolStripButton>(form, "office365ToolButton").PerformClick();
                 Assert.Equal(new[] { "Please Enter Office 365 Account and Password", "Could not connect to Office 365: The request failed. Unable to connect to the remote server" }, ui.Messages);
                 Assert.True(stayedOpen);
                 Assert.Null(Ui.Field<BackgroundWorker>(form, "messageWorker"));

@@ -146,7 +146,7 @@ namespace QuasaNo.Tests
                 Field<TextBox>(dialog, "txt_password").Text = "secret";
                 Field<Button>(dialog, "btn_connect").PerformClick();
             });
-            Field<ToolStripButton>(form, "helpToolButton").PerformClick();
+            Field<ToolStripButton>(form, "office365ToolButton").PerformClick();
             Until(() => Messages.Contains("Migration completed."));
         }
 
