@@ -109,8 +109,8 @@ namespace QuasaNo {
         private string outputFolder;
         private string SourceFilePath;
         private string SourceFileName;
-        private string appVersionText;
-        private string pstFolder;
+        private string exportFormat;
+        private string exportFolder;
         private string domainName;
         private string outputPath;
         private string lastError;
@@ -119,11 +119,11 @@ namespace QuasaNo {
         private bool isConnected;
         private string ActivationStatus;
         private string licenseText;
-        private bool isPaused;
+        private bool isTreeLoaded;
         private Aspose.Email.Storage.Pst.PersonalStorage personalStorage;
         private string currentFolderPath;
         private Aspose.Email.Storage.Pst.FolderInfo currentFolderInfo;
-        private System.ComponentModel.BackgroundWorker exportWorker;
+        private System.ComponentModel.BackgroundWorker loadWorker;
         private System.ComponentModel.BackgroundWorker messageWorker;
         private System.ComponentModel.BackgroundWorker folderWorker;
         private Lisense license;
@@ -141,7 +141,7 @@ namespace QuasaNo {
         private IconListManager iconManager;
         private Microsoft.Exchange.WebServices.Data.ExchangeService exchangeService;
         private bool isLoggedIn;
-        private bool IsExportRunning;
+        private bool isCancelled;
         private string tempFolderPath;
         private string activationKey;
 

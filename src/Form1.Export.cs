@@ -41,9 +41,9 @@ namespace QuasaNo
             try
             {
 
-                if (appVersionText == StringTable.StringResources.GetString(7080))
+                if (exportFormat == StringTable.StringResources.GetString(7080))
                 {
-                    OpenOrCreatePst(getPSTPath(pstFolder), SourceFileName);
+                    OpenOrCreatePst(getPSTPath(exportFolder), SourceFileName);
                     try
                     {
                         foreach (clsFolderList fd in folderList)
@@ -239,7 +239,7 @@ namespace QuasaNo
 
 
                 }
-                else if (appVersionText == StringTable.StringResources.GetString(25476) || appVersionText == StringTable.StringResources.GetString(25486) || appVersionText == StringTable.StringResources.GetString(25496))
+                else if (exportFormat == StringTable.StringResources.GetString(25476) || exportFormat == StringTable.StringResources.GetString(25486) || exportFormat == StringTable.StringResources.GetString(25496))
                 {
                     foreach (clsFolderList fd in folderList)
                     {
@@ -269,7 +269,7 @@ namespace QuasaNo
                                     pparent = fd.TreeNode.FullPath;
                                 }
 
-                                string folderpath = pstFolder + StringTable.StringResources.GetString(17586) + pparent.Replace(currentFolderPath, "");
+                                string folderpath = exportFolder + StringTable.StringResources.GetString(17586) + pparent.Replace(currentFolderPath, "");
                                 folderpath = folderpath.Replace(StringTable.StringResources.GetString(17592), StringTable.StringResources.GetString(17586));
                                 Directory.CreateDirectory(folderpath);
                                 try
@@ -431,7 +431,7 @@ namespace QuasaNo
                         }
                     }
                 }
-                else if (appVersionText == StringTable.StringResources.GetString(25518))
+                else if (exportFormat == StringTable.StringResources.GetString(25518))
                 {
                     foreach (clsFolderList fd in folderList)
                     {
@@ -461,7 +461,7 @@ namespace QuasaNo
                                     pparent = fd.TreeNode.FullPath;
                                 }
 
-                                string folderpath = pstFolder + StringTable.StringResources.GetString(17586) + pparent.Replace(currentFolderPath, "");
+                                string folderpath = exportFolder + StringTable.StringResources.GetString(17586) + pparent.Replace(currentFolderPath, "");
                                 folderpath = folderpath.Replace(StringTable.StringResources.GetString(17592), StringTable.StringResources.GetString(17586));
                                 Directory.CreateDirectory(folderpath);
                                 try
@@ -620,7 +620,7 @@ namespace QuasaNo
                         }
                     }
                 }
-                else if (appVersionText == StringTable.StringResources.GetString(25528))
+                else if (exportFormat == StringTable.StringResources.GetString(25528))
                 {
                     foreach (clsFolderList fd in folderList)
                     {
@@ -650,7 +650,7 @@ namespace QuasaNo
                                     pparent = fd.TreeNode.FullPath;
                                 }
 
-                                string folderpath = pstFolder + StringTable.StringResources.GetString(17586) + pparent.Replace(currentFolderPath, "");
+                                string folderpath = exportFolder + StringTable.StringResources.GetString(17586) + pparent.Replace(currentFolderPath, "");
                                 folderpath = folderpath.Replace(StringTable.StringResources.GetString(17592), StringTable.StringResources.GetString(17586));
                                 Directory.CreateDirectory(folderpath);
                                 try
@@ -812,7 +812,7 @@ namespace QuasaNo
                         }
                     }
                 }
-                else if (appVersionText == StringTable.StringResources.GetString(25554))
+                else if (exportFormat == StringTable.StringResources.GetString(25554))
                 {
                     foreach (clsFolderList fd in folderList)
                     {
@@ -842,7 +842,7 @@ namespace QuasaNo
                                     pparent = fd.TreeNode.FullPath;
                                 }
 
-                                string folderpath = pstFolder + StringTable.StringResources.GetString(17586) + pparent.Replace(currentFolderPath, "");
+                                string folderpath = exportFolder + StringTable.StringResources.GetString(17586) + pparent.Replace(currentFolderPath, "");
                                 folderpath = folderpath.Replace(StringTable.StringResources.GetString(17592), StringTable.StringResources.GetString(17586));
                                 Directory.CreateDirectory(folderpath);
                                 try

@@ -54,25 +54,25 @@ namespace QuasaNo
                     owner.outputFolder = browseDialog.tempPath;
                     owner.currentFolderPath = browseDialog.SourceFolderPath;
                     owner.isExporting = false;
-                    owner.isPaused = false;
-                    owner.IsExportRunning = false;
+                    owner.isTreeLoaded = false;
+                    owner.isCancelled = false;
                     try
                     {
                         owner.isConnected = false;
-                        owner.exportWorker = new BackgroundWorker();
-                        owner.exportWorker.WorkerReportsProgress = true;
-                        owner.exportWorker.WorkerSupportsCancellation = true;
-                        owner.exportWorker.RunWorkerCompleted += owner.OnTreeWorkerCompleted;
-                        owner.exportWorker.ProgressChanged += owner.OnWorkerProgressChanged;
-                        owner.exportWorker.DoWork += owner.DoLoadFolders;
-                        if (!owner.exportWorker.IsBusy)
+                        owner.loadWorker = new BackgroundWorker();
+                        owner.loadWorker.WorkerReportsProgress = true;
+                        owner.loadWorker.WorkerSupportsCancellation = true;
+                        owner.loadWorker.RunWorkerCompleted += owner.OnTreeWorkerCompleted;
+                        owner.loadWorker.ProgressChanged += owner.OnWorkerProgressChanged;
+                        owner.loadWorker.DoWork += owner.DoLoadFolders;
+                        if (!owner.loadWorker.IsBusy)
                         {
                             owner.progressForm = new AlertForm();
                             owner.progressForm.ProgressStyle = ProgressBarStyle.Marquee;
                             owner.progressForm.StartPosition = FormStartPosition.CenterScreen;
                             owner.progressForm.Canceled += owner.OnCancelClicked;
                             owner.progressForm.Show();
-                            owner.exportWorker.RunWorkerAsync();
+                            owner.loadWorker.RunWorkerAsync();
                         }
                         browseDialog = null;
                     }
@@ -122,7 +122,7 @@ namespace QuasaNo
             }
             foreach (FileInfo file in source.GetFiles("*", SearchOption.AllDirectories))
             {
-                if (IsExportRunning)
+                if (isCancelled)
                 {
                     break;
                 }

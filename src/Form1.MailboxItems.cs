@@ -573,7 +573,7 @@ namespace QuasaNo
                 return;
             }
 
-            IsExportRunning = false;
+            isCancelled = false;
             using (ExportToOffice365 exportForm = new ExportToOffice365())
             {
                 exportForm.StartPosition = FormStartPosition.CenterParent;
@@ -584,7 +584,7 @@ namespace QuasaNo
                 {
                     if (exportForm.finished)
                     {
-                        IsExportRunning = true;
+                        isCancelled = true;
                     }
                 };
                 exportForm.ShowDialog();

@@ -20,7 +20,7 @@ namespace QuasaNo
         {
             if (folderTree.Nodes.Count == 0)
                 return;
-            IsExportRunning = false;
+            isCancelled = false;
             using (ExportOption frm = new ExportOption())
             {
                 frm.StartPosition = FormStartPosition.CenterParent;
@@ -71,7 +71,7 @@ namespace QuasaNo
         {
             if (folderTree.Nodes.Count == 0)
                 return;
-            IsExportRunning = false;
+            isCancelled = false;
             using (ExportToOffice365 frm = new ExportToOffice365())
             {
                 frm.StartPosition = FormStartPosition.CenterParent;

@@ -126,8 +126,8 @@ namespace QuasaNo
 
                 try
                 {
-                    Owner.appVersionText = ExportOptions.export_mode;
-                    Owner.pstFolder = ExportOptions.destinationPath;
+                    Owner.exportFormat = ExportOptions.export_mode;
+                    Owner.exportFolder = ExportOptions.destinationPath;
 
                     Owner.messageWorker = new BackgroundWorker();
                     Owner.messageWorker.WorkerReportsProgress = true;

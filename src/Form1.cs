@@ -165,7 +165,7 @@ namespace QuasaNo
                 {
                     progressForm.ProgressStyle = ProgressBarStyle.Marquee;
                 }
-                IsExportRunning = false;
+                isCancelled = false;
                 try
                 {
                     if (Directory.Exists(o.TreeNode.FullPath))
@@ -198,7 +198,7 @@ namespace QuasaNo
                                         string extension = file.Extension;
                                         if (extension == ".eml")
                                         {
-                                            if (IsExportRunning)
+                                            if (isCancelled)
                                             {
                                                 break;
                                             }
@@ -395,7 +395,7 @@ namespace QuasaNo
                                 }
                             }
 
-                            if (!IsExportRunning)
+                            if (!isCancelled)
                             {
                                 o.MessageHeaderList = messageHeaders;
                             }
@@ -426,7 +426,7 @@ namespace QuasaNo
                                 {
                                     if (!flag2)
                                     {
-                                        if (this.IsExportRunning)
+                                        if (this.isCancelled)
                                         {
                                             break;
                                         }
@@ -641,7 +641,7 @@ namespace QuasaNo
                             }
                         }
 
-                        if (!IsExportRunning)
+                        if (!isCancelled)
                         {
                             o.MessageHeaderList = messageHeaders;
                         }
@@ -703,10 +703,10 @@ namespace QuasaNo
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void FolderTreeAfterSelect(object o, TreeViewEventArgs @as)
         {
-            this.IsExportRunning = false;
+            this.isCancelled = false;
             try
             {
-                if (this.isPaused)
+                if (this.isTreeLoaded)
                 {
                     TreeNode selectedNode = this.folderTree.SelectedNode;
                     this.domainName = "";
@@ -726,19 +726,19 @@ namespace QuasaNo
                         this.mimeList = new List<Mime>();
                         if (this.currentFolder.MessageHeaderList == null)
                         {
-                            this.exportWorker = new BackgroundWorker();
-                            this.exportWorker.WorkerReportsProgress = true;
-                            this.exportWorker.WorkerSupportsCancellation = true;
-                            this.exportWorker.DoWork += new DoWorkEventHandler(this.LoadSelectedFolder);
-                            this.exportWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.OnTreeWorkerCompleted);
-                            this.exportWorker.ProgressChanged += new ProgressChangedEventHandler(this.OnWorkerProgressChanged);
-                            if (!this.exportWorker.IsBusy)
+                            this.loadWorker = new BackgroundWorker();
+                            this.loadWorker.WorkerReportsProgress = true;
+                            this.loadWorker.WorkerSupportsCancellation = true;
+                            this.loadWorker.DoWork += new DoWorkEventHandler(this.LoadSelectedFolder);
+                            this.loadWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.OnTreeWorkerCompleted);
+                            this.loadWorker.ProgressChanged += new ProgressChangedEventHandler(this.OnWorkerProgressChanged);
+                            if (!this.loadWorker.IsBusy)
                             {
                                 this.progressForm = new AlertForm();
                                 this.progressForm.StartPosition = FormStartPosition.CenterScreen;
                                 this.progressForm.Canceled += new EventHandler<EventArgs>(this.OnCancelClicked);
                                 this.progressForm.Show();
-                                this.exportWorker.RunWorkerAsync();
+                                this.loadWorker.RunWorkerAsync();
                             }
                         }
                         else
@@ -819,7 +819,7 @@ namespace QuasaNo
             this.progressForm.Close();
             this.folderTree.Enabled = true;
             this.Cursor = Cursors.Default;
-            this.isPaused = true;
+            this.isTreeLoaded = true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -831,7 +831,7 @@ namespace QuasaNo
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnCancelClicked(object o, EventArgs @as)
         {
-            this.IsExportRunning = true;
+            this.isCancelled = true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -133,7 +133,7 @@ namespace QuasaNo.Tests
             });
             Form1 form = new Form1();
             form.Show();
-            Until(() => Field<bool>(form, "isPaused"));
+            Until(() => Field<bool>(form, "isTreeLoaded"));
             return form;
         }
 
