@@ -47,7 +47,7 @@ namespace QuasaNo
             public BrowseLoadDialog browseDialog;
             public Form1 owner;
 
-            public void OnDialogClosed(object o, FormClosedEventArgs arg)
+            public void OnDialogClosed(object sender, FormClosedEventArgs e)
             {
                 if (browseDialog != null && !browseDialog.CancelProcess)
                 {
@@ -215,11 +215,11 @@ namespace QuasaNo
 
             public void AddFileToList()
             {
-                clsFolderList o = new clsFolderList();
-                o.DirectoryPath = theFile.Directory.ToString();
-                o.FilePath = theFile.Name;
-                o.FolderType = StringTable.StringResources.GetString(13966);
-                nodeHolder.owner.folderList.Add(o);
+                clsFolderList folder = new clsFolderList();
+                folder.DirectoryPath = theFile.Directory.ToString();
+                folder.FilePath = theFile.Name;
+                folder.FolderType = StringTable.StringResources.GetString(13966);
+                nodeHolder.owner.folderList.Add(folder);
                 nodeHolder.owner.progressForm.prStatus = theFile.Name;
             }
         }
@@ -250,8 +250,8 @@ namespace QuasaNo
 
             public void ResolveSubFolder()
             {
-                TreeNode[] o = treeState.RootNode.Nodes.Find(aggregatePathHolder.subPathAgg, true);
-                if (o.Length == 0)
+                TreeNode[] found = treeState.RootNode.Nodes.Find(aggregatePathHolder.subPathAgg, true);
+                if (found.Length == 0)
                 {
                     if (treeState.lastNode == null)
                     {
@@ -268,7 +268,7 @@ namespace QuasaNo
                 }
                 else
                 {
-                    treeState.lastNode = o[0];
+                    treeState.lastNode = found[0];
                 }
                 treeState.lastNode.Expand();
             }
@@ -492,7 +492,7 @@ namespace QuasaNo
         {
             public ActivationForm actFrm;
 
-            public void OnActivationClosed(object o, FormClosedEventArgs arg)
+            public void OnActivationClosed(object sender, FormClosedEventArgs e)
             {
                 actFrm = null;
             }

@@ -119,7 +119,7 @@ namespace QuasaNo
             public ExportOption ExportOptions;
             public Form1 Owner;
 
-            public void OnExportOptionsClosed(object o, FormClosedEventArgs arg)
+            public void OnExportOptionsClosed(object sender, FormClosedEventArgs e)
             {
                 if (ExportOptions == null || ExportOptions.CancelProcess)
                     return;
@@ -165,7 +165,7 @@ namespace QuasaNo
             public ExportToOffice365 Exporter;
             public Form1 Owner;
 
-            public void OnExportToOffice365Closed(object o, FormClosedEventArgs arg)
+            public void OnExportToOffice365Closed(object sender, FormClosedEventArgs e)
             {
                 if (Exporter == null || Exporter.CancelProcess)
                     return;
@@ -255,7 +255,7 @@ namespace QuasaNo
             public ExportToOffice365 Exporter;
             public Form1 Owner;
 
-            public void OnExchangeServicesClosed(object o, FormClosedEventArgs arg)
+            public void OnExchangeServicesClosed(object sender, FormClosedEventArgs e)
             {
                 if (Exporter == null || Exporter.CancelProcess)
                     return;

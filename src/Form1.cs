@@ -34,9 +34,8 @@ namespace QuasaNo
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void LoadPstFile(string o)
+        private void LoadPstFile(string filename)
         {
-            string filename = o;
             TreeNode node = null;
             if (File.Exists(filename))
             {
@@ -127,9 +126,9 @@ namespace QuasaNo
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void LoadSelectedFolder(object o, DoWorkEventArgs @as)
+        private void LoadSelectedFolder(object sender, DoWorkEventArgs e)
         {
-            folderWorker = o as BackgroundWorker;
+            folderWorker = sender as BackgroundWorker;
             Thread.Sleep(500);
             if (folderTree.InvokeRequired)
             {
@@ -153,7 +152,7 @@ namespace QuasaNo
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void LoadFolderMessages(clsFolderList o)
+        private void LoadFolderMessages(clsFolderList folder)
         {
             try
             {
@@ -168,12 +167,12 @@ namespace QuasaNo
                 isCancelled = false;
                 try
                 {
-                    if (Directory.Exists(o.TreeNode.FullPath))
+                    if (Directory.Exists(folder.TreeNode.FullPath))
                     {
-                        DirectoryInfo o2 = new DirectoryInfo(o.TreeNode.FullPath);
-                        if (o2.GetFiles().Count() > 0)
+                        DirectoryInfo directory = new DirectoryInfo(folder.TreeNode.FullPath);
+                        if (directory.GetFiles().Count() > 0)
                         {
-                            int countfile = o2.GetFiles().Count();
+                            int countfile = directory.GetFiles().Count();
                             if (countfile > 0)
                             {
                                 if (progressLabel.InvokeRequired)
@@ -181,19 +180,19 @@ namespace QuasaNo
                                     progressLabel.Invoke((MethodInvoker)delegate
                                     {
                                         progressForm.ProgressMaximumValue = countfile + 1;
-                                        progressForm.prStatus = "Preparing folder " + o.TreeNode.FullPath + " for migration...";
+                                        progressForm.prStatus = "Preparing folder " + folder.TreeNode.FullPath + " for migration...";
                                     });
                                 }
                                 else
                                 {
                                     progressForm.ProgressMaximumValue = countfile + 1;
-                                    progressForm.prStatus = "Preparing folder " + o.TreeNode.FullPath + " for migration...";
+                                    progressForm.prStatus = "Preparing folder " + folder.TreeNode.FullPath + " for migration...";
                                 }
                                 if (countfile > 0)
                                 {
                                     int countj = 0;
                                     int counter = countfile;
-                                    foreach (FileInfo file in o2.GetFiles())
+                                    foreach (FileInfo file in directory.GetFiles())
                                     {
                                         string extension = file.Extension;
                                         if (extension == ".eml")
@@ -397,19 +396,19 @@ namespace QuasaNo
 
                             if (!isCancelled)
                             {
-                                o.MessageHeaderList = messageHeaders;
+                                folder.MessageHeaderList = messageHeaders;
                             }
                         }
                     }
                     else
                     {
                         clsMessageHeader tempheader6 = null;
-                        using (StreamReader streamreader = File.OpenText(o.TreeNode.FullPath))
+                        using (StreamReader streamreader = File.OpenText(folder.TreeNode.FullPath))
                         {
                             string text = null;
                             bool flag2 = true;
                             // Each folder's messages have a directory of their own: the headers of a folder already listed point there.
-                            string filePath = System.IO.Path.GetTempPath() + "mboxTempMessages/" + folderList.IndexOf(o) + "/";
+                            string filePath = System.IO.Path.GetTempPath() + "mboxTempMessages/" + folderList.IndexOf(folder) + "/";
                             if (Directory.Exists(filePath))
                             {
                                 this.ClearDirectory(filePath);
@@ -643,7 +642,7 @@ namespace QuasaNo
 
                         if (!isCancelled)
                         {
-                            o.MessageHeaderList = messageHeaders;
+                            folder.MessageHeaderList = messageHeaders;
                         }
                     }
                 }
@@ -659,10 +658,10 @@ namespace QuasaNo
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private DateTime ParseHeaderDate(string o)
+        private DateTime ParseHeaderDate(string input)
         {
             string pattern = @"\b(?:\d{1,4}[-/])(?:\d{1,2}[-/])(?:\d{2}|\d{4})\b|\b(?:\d{2}|\d{4})(?:[-/]\d{2})(?:[-/]\d{1,2})\b";
-            Match match = Regex.Match(o, pattern, RegexOptions.IgnoreCase);
+            Match match = Regex.Match(input, pattern, RegexOptions.IgnoreCase);
             if (match.Success)
             {
                 string text = match.Value.ToString();
@@ -680,11 +679,11 @@ namespace QuasaNo
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ClearDirectory(string o)
+        private void ClearDirectory(string path)
         {
             try
             {
-                DirectoryInfo directoryInfo = new DirectoryInfo(o);
+                DirectoryInfo directoryInfo = new DirectoryInfo(path);
                 foreach (FileInfo fileInfo in directoryInfo.GetFiles())
                 {
                     fileInfo.Delete();
@@ -701,7 +700,7 @@ namespace QuasaNo
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void FolderTreeAfterSelect(object o, TreeViewEventArgs @as)
+        private void FolderTreeAfterSelect(object sender, TreeViewEventArgs e)
         {
             this.isCancelled = false;
             try
@@ -758,7 +757,7 @@ namespace QuasaNo
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void InitializeForm(object o, EventArgs @as)
+        private void InitializeForm(object sender, EventArgs e)
         {
             this.InitializeColumnImages();
             this.smallImages.ColorDepth = ColorDepth.Depth32Bit;
@@ -814,7 +813,7 @@ namespace QuasaNo
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnTreeWorkerCompleted(object o, RunWorkerCompletedEventArgs @as)
+        private void OnTreeWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             this.progressForm.Close();
             this.folderTree.Enabled = true;
@@ -823,19 +822,19 @@ namespace QuasaNo
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnWorkerProgressChanged(object o, ProgressChangedEventArgs @as)
+        private void OnWorkerProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            this.progressForm.ProgressValue = @as.ProgressPercentage;
+            this.progressForm.ProgressValue = e.ProgressPercentage;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnCancelClicked(object o, EventArgs @as)
+        private void OnCancelClicked(object sender, EventArgs e)
         {
             this.isCancelled = true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnFolderWorkerCompleted(object o, RunWorkerCompletedEventArgs @as)
+        private void OnFolderWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             this.progressForm.Close();
             this.folderTree.Enabled = true;
@@ -843,9 +842,9 @@ namespace QuasaNo
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private int GetFolderImageIndex(string o, string @as)
+        private int GetFolderImageIndex(string folderName, string containerClass)
         {
-            string name = (o + " " + @as).ToLower();
+            string name = (folderName + " " + containerClass).ToLower();
             string[][] kinds = { new[] { "inbox" }, new[] { "sent" }, new[] { "draft" }, new[] { "deleted", "trash" }, new[] { "outbox" },
                 new[] { "contact" }, new[] { "task" }, new[] { "stickynote" }, new[] { "calendar", "appointment" } };
             for (int i = 0; i < kinds.Length; i++)

@@ -42,7 +42,7 @@ namespace QuasaNo
             set { pb_progress.Style = value; }
         }
 
-        private void btn_cancel_Click(object o, EventArgs e)
+        private void btn_cancel_Click(object sender, EventArgs e)
         {
             EventHandler<EventArgs> handler = Canceled;
             if (handler != null)

@@ -37,17 +37,17 @@ namespace QuasaNo
             return current;
         }
 
-        private void btn_source_Click(object o, EventArgs e)
+        private void btn_source_Click(object sender, EventArgs e)
         {
             txt_sourceFolder.Text = BrowseFolder(txt_sourceFolder.Text);
         }
 
-        private void btn_temp_Click(object o, EventArgs e)
+        private void btn_temp_Click(object sender, EventArgs e)
         {
             txt_tempFolder.Text = BrowseFolder(txt_tempFolder.Text);
         }
 
-        private void Load_Click(object o, EventArgs e)
+        private void Load_Click(object sender, EventArgs e)
         {
             if (string.IsNullOrEmpty(txt_sourceFolder.Text))
             {
@@ -84,7 +84,7 @@ namespace QuasaNo
             Close();
         }
 
-        private void Cancel_Click(object o, EventArgs e)
+        private void Cancel_Click(object sender, EventArgs e)
         {
             CancelProcess = true;
             Close();

@@ -19,13 +19,13 @@ namespace QuasaNo
         public string export_mode { get; set; }
 
         public Product ProductInfo { get; set; }
-        private void Cancel_Click(object o, EventArgs e)
+        private void Cancel_Click(object sender, EventArgs e)
         {
             CancelProcess = true;
             Close();
         }
 
-        private void Save_Click(object o, EventArgs e)
+        private void Save_Click(object sender, EventArgs e)
         {
             if (string.IsNullOrEmpty(destinationPath))
             {
@@ -36,7 +36,7 @@ namespace QuasaNo
             Close();
         }
 
-        private void cb_categ_list_SelectedIndexChanged(object o, EventArgs e)
+        private void cb_categ_list_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (cb_categ_list.SelectedIndex == -1)
             {
@@ -70,7 +70,7 @@ namespace QuasaNo
             export_mode = "comp";
         }
 
-        private void btn_destin_Click(object o, EventArgs e)
+        private void btn_destin_Click(object sender, EventArgs e)
         {
             DialogResult dialogResult;
             FolderBrowserDialog fl = new FolderBrowserDialog();
@@ -85,7 +85,7 @@ namespace QuasaNo
             }
         }
 
-        private void ExportOption_Load(object o, EventArgs e)
+        private void ExportOption_Load(object sender, EventArgs e)
         {
             CancelProcess = false;
             int num = cb_categ_list.FindString("Complete Export");

@@ -27,7 +27,7 @@ namespace QuasaNo
             get { return ProductInfo != null ? ProductInfo.pd_title : Text; }
         }
 
-        private void Connect_Click(object o, EventArgs e)
+        private void Connect_Click(object sender, EventArgs e)
         {
             if (string.IsNullOrEmpty(txt_account.Text) || string.IsNullOrEmpty(txt_password.Text))
             {
@@ -57,7 +57,7 @@ namespace QuasaNo
             Close();
         }
 
-        private void Cancel_Click(object o, EventArgs e)
+        private void Cancel_Click(object sender, EventArgs e)
         {
             CancelProcess = true;
             Close();
