@@ -203,8 +203,7 @@ namespace QuasaNo
                                             }
                                             try
                                             {
-                                                Mime message = new Mime();
-                                                message = Mime.Parse(file.FullName);
+                                                Mime message = Mime.Parse(file.FullName);
                                                 clsMessageHeader tempheader = new clsMessageHeader();
                                                 string from = "";
                                                 string cc = "";
@@ -229,7 +228,7 @@ namespace QuasaNo
                                                                     {
                                                                         try
                                                                         {
-                                                                            MailboxAddress mailboxAddress = (MailboxAddress)(object)fromList[k];
+                                                                            MailboxAddress mailboxAddress = (MailboxAddress)fromList[k];
                                                                             if (mailboxAddress != null)
                                                                             {
                                                                                 from = from + mailboxAddress.MailboxString + "; ";
@@ -257,7 +256,7 @@ namespace QuasaNo
                                                                     {
                                                                         try
                                                                         {
-                                                                            MailboxAddress mailboxAddress2 = (MailboxAddress)(object)ccList[l];
+                                                                            MailboxAddress mailboxAddress2 = (MailboxAddress)ccList[l];
                                                                             if (mailboxAddress2 != null)
                                                                             {
                                                                                 cc = cc + mailboxAddress2.MailboxString + "; ";
@@ -285,7 +284,7 @@ namespace QuasaNo
                                                                     {
                                                                         try
                                                                         {
-                                                                            MailboxAddress mailboxAddress3 = (MailboxAddress)(object)bccList[m];
+                                                                            MailboxAddress mailboxAddress3 = (MailboxAddress)bccList[m];
                                                                             if (mailboxAddress3 != null)
                                                                             {
                                                                                 bcc = bcc + mailboxAddress3.MailboxString + "; ";
@@ -313,7 +312,7 @@ namespace QuasaNo
                                                                     {
                                                                         try
                                                                         {
-                                                                            MailboxAddress mailboxAddress4 = (MailboxAddress)(object)toList[n];
+                                                                            MailboxAddress mailboxAddress4 = (MailboxAddress)toList[n];
                                                                             if (mailboxAddress4 != null)
                                                                             {
                                                                                 to = to + mailboxAddress4.MailboxString + "; ";
@@ -357,18 +356,18 @@ namespace QuasaNo
                                                 tempheader.Cc = cc;
                                                 tempheader.Bcc = bcc;
 
-                                                if (((Control)messageListView).InvokeRequired)
+                                                if (messageListView.InvokeRequired)
                                                 {
-                                                    ((Control)messageListView).Invoke((MethodInvoker)delegate
+                                                    messageListView.Invoke((MethodInvoker)delegate
                                                     {
                                                         progressForm.ProgressValue = countj;
-                                                        ((ObjectListView)messageListView).AddObject(tempheader);
+                                                        messageListView.AddObject(tempheader);
                                                     });
                                                 }
                                                 else
                                                 {
                                                     progressForm.ProgressValue = countj;
-                                                    ((ObjectListView)messageListView).AddObject(tempheader);
+                                                    messageListView.AddObject(tempheader);
                                                 }
                                                 messageHeaders.Add(tempheader);
                                                 countj++;
@@ -437,13 +436,12 @@ namespace QuasaNo
                                         string text2 = num3.ToString("d4");
                                         string text3 = filePath + text2 + ".eml";
                                         File.WriteAllText(text3, s);
-                                        string tempheader5 = "";
-                                        string cOqmk8JdoS3 = "";
-                                        string mboxFile2 = "";
-                                        string message4 = "";
-                                        string text4 = "";
-                                        string message5 = "";
-                                        message3 = new Mime();
+                                        string fromText = "";
+                                        string toText = "";
+                                        string ccText = "";
+                                        string bccText = "";
+                                        string subjectText = "";
+                                        string dateText = "";
                                         message3 = Mime.Parse(text3);
                                         tempheader6 = new clsMessageHeader();
                                         MimeEntity[] mimeEntities = message3.MimeEntities;
@@ -463,10 +461,10 @@ namespace QuasaNo
                                                             {
                                                                 try
                                                                 {
-                                                                    MailboxAddress mailboxAddress = (MailboxAddress)(object)from[k];
+                                                                    MailboxAddress mailboxAddress = (MailboxAddress)from[k];
                                                                     if (mailboxAddress != null)
                                                                     {
-                                                                        tempheader5 = tempheader5 + mailboxAddress.MailboxString + "; ";
+                                                                        fromText = fromText + mailboxAddress.MailboxString + "; ";
                                                                     }
                                                                 }
                                                                 catch (Exception)
@@ -491,10 +489,10 @@ namespace QuasaNo
                                                             {
                                                                 try
                                                                 {
-                                                                    MailboxAddress mailboxAddress2 = (MailboxAddress)(object)cc[l];
+                                                                    MailboxAddress mailboxAddress2 = (MailboxAddress)cc[l];
                                                                     if (mailboxAddress2 != null)
                                                                     {
-                                                                        mboxFile2 = mboxFile2 + mailboxAddress2.MailboxString + "; ";
+                                                                        ccText = ccText + mailboxAddress2.MailboxString + "; ";
                                                                     }
                                                                 }
                                                                 catch (Exception)
@@ -519,10 +517,10 @@ namespace QuasaNo
                                                             {
                                                                 try
                                                                 {
-                                                                    MailboxAddress mailboxAddress3 = (MailboxAddress)(object)bcc[m];
+                                                                    MailboxAddress mailboxAddress3 = (MailboxAddress)bcc[m];
                                                                     if (mailboxAddress3 != null)
                                                                     {
-                                                                        message4 = message4 + mailboxAddress3.MailboxString + "; ";
+                                                                        bccText = bccText + mailboxAddress3.MailboxString + "; ";
                                                                     }
                                                                 }
                                                                 catch (Exception)
@@ -547,18 +545,18 @@ namespace QuasaNo
                                                             {
                                                                 try
                                                                 {
-                                                                    MailboxAddress mailboxAddress4 = (MailboxAddress)(object)to[n];
+                                                                    MailboxAddress mailboxAddress4 = (MailboxAddress)to[n];
                                                                     if (mailboxAddress4 != null)
                                                                     {
                                                                         string mailboxString = mailboxAddress4.MailboxString;
                                                                         mailboxString = mailboxString.Replace(",", "");
                                                                         if (to.Count == 1)
                                                                         {
-                                                                            cOqmk8JdoS3 = mailboxString;
+                                                                            toText = mailboxString;
                                                                         }
                                                                         else
                                                                         {
-                                                                            cOqmk8JdoS3 = cOqmk8JdoS3 + mailboxString + "; ";
+                                                                            toText = toText + mailboxString + "; ";
                                                                         }
                                                                     }
                                                                 }
@@ -575,14 +573,14 @@ namespace QuasaNo
 
                                                 if (mimeEntities[j].Subject != null)
                                                 {
-                                                    text4 = mimeEntities[j].Subject;
+                                                    subjectText = mimeEntities[j].Subject;
                                                 }
                                             }
-                                            message5 = message3.MainEntity.Date.ToString();
+                                            dateText = message3.MainEntity.Date.ToString();
                                             DateTime dateTime = default(DateTime);
-                                            if (message5.ToString() == dateTime.ToString())
+                                            if (dateText.ToString() == dateTime.ToString())
                                             {
-                                                message5 = this.ParseHeaderDate(s).ToString();
+                                                dateText = this.ParseHeaderDate(s).ToString();
                                             }
                                         }
 
@@ -598,19 +596,19 @@ namespace QuasaNo
 
                                         tempheader6.cPath = text3;
                                         tempheader6.Number = num3;
-                                        tempheader6.Date = message5.ToString();
-                                        tempheader6.From = tempheader5;
-                                        tempheader6.Subject = text4;
-                                        tempheader6.To = cOqmk8JdoS3;
-                                        tempheader6.Cc = mboxFile2;
-                                        tempheader6.Bcc = message4;
+                                        tempheader6.Date = dateText.ToString();
+                                        tempheader6.From = fromText;
+                                        tempheader6.Subject = subjectText;
+                                        tempheader6.To = toText;
+                                        tempheader6.Cc = ccText;
+                                        tempheader6.Bcc = bccText;
                                         try
                                         {
-                                            if (((Control)messageListView).InvokeRequired)
+                                            if (messageListView.InvokeRequired)
                                             {
-                                                ((Control)messageListView).Invoke((MethodInvoker)delegate
+                                                messageListView.Invoke((MethodInvoker)delegate
                                                 {
-                                                    ((ObjectListView)messageListView).AddObject(tempheader6);
+                                                    messageListView.AddObject(tempheader6);
                                                     if (message3.MainEntity.Subject != null)
                                                     {
                                                         progressForm.prStatus = "Migrating message " + message3.MainEntity.Subject.ToString();
@@ -619,7 +617,7 @@ namespace QuasaNo
                                             }
                                             else
                                             {
-                                                ((ObjectListView)messageListView).AddObject(tempheader6);
+                                                messageListView.AddObject(tempheader6);
                                                 if (message3.MainEntity.Subject != null)
                                                 {
                                                     progressForm.prStatus = "Migrating message " + message3.MainEntity.Subject.ToString();
@@ -720,7 +718,7 @@ namespace QuasaNo
                     }
                     if (this.currentFolder != null)
                     {
-                        ((ObjectListView)this.messageListView).ClearObjects();
+                        this.messageListView.ClearObjects();
                         this.messageHeaders = new List<clsMessageHeader>();
                         this.mimeList = new List<Mime>();
                         if (this.currentFolder.MessageHeaderList == null)
@@ -743,7 +741,7 @@ namespace QuasaNo
                         else
                         {
                             this.folderTree.Enabled = false;
-                            ((ObjectListView)this.messageListView).AddObjects((ICollection)this.currentFolder.MessageHeaderList);
+                            this.messageListView.AddObjects(this.currentFolder.MessageHeaderList);
                             this.folderTree.Enabled = true;
                         }
                     }
