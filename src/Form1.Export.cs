@@ -85,13 +85,12 @@ namespace QuasaNo
                                     {
                                         if (fd.MessageEMLList.Count() > 0)
                                         {
-                                            MethodInvoker methodInvoker4 = null;
                                             FileProgressUpdater LocalsStorea = new FileProgressUpdater();
                                             LocalsStorea.sourceHolder = sourceHolder;
                                             LocalsStorea.progressHolder = bodyLoader;
                                             LocalsStorea.countfile = fd.MessageEMLList.Count();
                                             if (folderTree.InvokeRequired)
-                                                folderTree.Invoke(methodInvoker4 ?? (methodInvoker4 = LocalsStorea.UpdateFileProgress));
+                                                folderTree.Invoke(new MethodInvoker(LocalsStorea.UpdateFileProgress));
                                             else
                                             {
                                                 progressForm.ProgressMaximumValue = LocalsStorea.countfile;
@@ -109,7 +108,6 @@ namespace QuasaNo
                                                         break;
                                                     try
                                                     {
-                                                        MethodInvoker methodInvoker2 = null;
                                                         SubjectStatusUpdater LocalsStorec = new SubjectStatusUpdater();
                                                         LocalsStorec.counterHolder = LocalsStoreb;
                                                         LocalsStorec.progressHolder = LocalsStorea;
@@ -206,7 +204,7 @@ namespace QuasaNo
                                                         currentFolderInfo.AddMessage(pstMessage);
 
                                                         if (folderTree.InvokeRequired)
-                                                            folderTree.Invoke(methodInvoker2 ?? (methodInvoker2 = LocalsStorec.UpdateSubjectStatus));
+                                                            folderTree.Invoke(new MethodInvoker(LocalsStorec.UpdateSubjectStatus));
                                                         else
                                                         {
                                                             progressForm.ProgressValue = LocalsStoreb.counti;
@@ -276,13 +274,12 @@ namespace QuasaNo
                                 {
                                     if (fd.MessageEMLList.Count() > 0)
                                     {
-                                        MethodInvoker methodInvoker4 = null;
                                         FileProgressUpdater2 LocalsStorea = new FileProgressUpdater2();
                                         LocalsStorea.sourceHolder = sourceHolder;
                                         LocalsStorea.progressHolder = bodyLoader;
                                         LocalsStorea.countfile = fd.MessageEMLList.Count();
                                         if (folderTree.InvokeRequired)
-                                            folderTree.Invoke(methodInvoker4 ?? (methodInvoker4 = LocalsStorea.UpdateFileProgress2));
+                                            folderTree.Invoke(new MethodInvoker(LocalsStorea.UpdateFileProgress2));
                                         else
                                         {
                                             progressForm.ProgressMaximumValue = LocalsStorea.countfile;
@@ -300,7 +297,6 @@ namespace QuasaNo
                                                     break;
                                                 try
                                                 {
-                                                    MethodInvoker methodInvoker2 = null;
                                                     SubjectStatusUpdater2 LocalsStorec = new SubjectStatusUpdater2();
                                                     LocalsStorec.counterHolder = LocalsStoreb;
                                                     LocalsStorec.progressHolder = LocalsStorea;
@@ -404,7 +400,7 @@ namespace QuasaNo
 
                                                     if (folderTree.InvokeRequired)
 
-                                                        folderTree.Invoke(methodInvoker2 ?? (methodInvoker2 = LocalsStorec.UpdateSubjectStatus2));
+                                                        folderTree.Invoke(new MethodInvoker(LocalsStorec.UpdateSubjectStatus2));
                                                     else
                                                     {
                                                         progressForm.ProgressValue = LocalsStoreb.counti;
@@ -468,14 +464,13 @@ namespace QuasaNo
                                 {
                                     if (fd.MessageEMLList.Count() > 0)
                                     {
-                                        MethodInvoker methodInvoker4 = null;
                                         FileProgressUpdater3 LocalsStorea = new FileProgressUpdater3();
                                         LocalsStorea.sourceHolder = sourceHolder;
                                         LocalsStorea.progressHolder = bodyLoader;
                                         LocalsStorea.countfile = fd.MessageEMLList.Count();
                                         if (folderTree.InvokeRequired)
                                         {
-                                            folderTree.Invoke(methodInvoker4 ?? (methodInvoker4 = LocalsStorea.UpdateFileProgress3));
+                                            folderTree.Invoke(new MethodInvoker(LocalsStorea.UpdateFileProgress3));
                                         }
                                         else
                                         {
@@ -494,7 +489,6 @@ namespace QuasaNo
                                                     break;
                                                 try
                                                 {
-                                                    MethodInvoker methodInvoker2 = null;
                                                     MessageProgressScope LocalsStorec = new MessageProgressScope();
                                                     LocalsStorec.Counter = LocalsStoreb;
                                                     LocalsStorec.Source = LocalsStorea;
@@ -593,7 +587,7 @@ namespace QuasaNo
 
                                                     if (folderTree.InvokeRequired)
 
-                                                        folderTree.Invoke(methodInvoker2 ?? (methodInvoker2 = LocalsStorec.UpdateMessageProgress));
+                                                        folderTree.Invoke(new MethodInvoker(LocalsStorec.UpdateMessageProgress));
                                                     else
                                                     {
                                                         progressForm.ProgressValue = LocalsStoreb.counti;
@@ -657,13 +651,12 @@ namespace QuasaNo
                                 {
                                     if (fd.MessageEMLList.Count() > 0)
                                     {
-                                        MethodInvoker methodInvoker4 = null;
                                         FileProgressScope LocalsStorea = new FileProgressScope();
                                         LocalsStorea.Source = sourceHolder;
                                         LocalsStorea.Context = bodyLoader;
                                         LocalsStorea.countfile = fd.MessageEMLList.Count();
                                         if (folderTree.InvokeRequired)
-                                            folderTree.Invoke(methodInvoker4 ?? (methodInvoker4 = LocalsStorea.UpdateFileProgress));
+                                            folderTree.Invoke(new MethodInvoker(LocalsStorea.UpdateFileProgress));
                                         else
                                         {
                                             progressForm.ProgressMaximumValue = LocalsStorea.countfile;
@@ -681,7 +674,6 @@ namespace QuasaNo
                                                     break;
                                                 try
                                                 {
-                                                    MethodInvoker methodInvoker2 = null;
                                                     ItemProgressScope LocalsStorec = new ItemProgressScope();
                                                     LocalsStorec.Counter = LocalsStoreb;
                                                     LocalsStorec.FileProgress = LocalsStorea;
@@ -785,7 +777,7 @@ namespace QuasaNo
 
                                                     if (folderTree.InvokeRequired)
 
-                                                        folderTree.Invoke(methodInvoker2 ?? (methodInvoker2 = LocalsStorec.UpdateItemProgress));
+                                                        folderTree.Invoke(new MethodInvoker(LocalsStorec.UpdateItemProgress));
                                                     else
                                                     {
                                                         progressForm.ProgressValue = LocalsStoreb.counti;
@@ -849,13 +841,12 @@ namespace QuasaNo
                                 {
                                     if (fd.MessageEMLList.Count() > 0)
                                     {
-                                        MethodInvoker methodInvoker4 = null;
                                         ExportFileProgressScope LocalsStorea = new ExportFileProgressScope();
                                         LocalsStorea.Source = sourceHolder;
                                         LocalsStorea.Context = bodyLoader;
                                         LocalsStorea.countfile = fd.MessageEMLList.Count();
                                         if (folderTree.InvokeRequired)
-                                            folderTree.Invoke(methodInvoker4 ?? (methodInvoker4 = LocalsStorea.UpdateExportFileProgress));
+                                            folderTree.Invoke(new MethodInvoker(LocalsStorea.UpdateExportFileProgress));
                                         else
                                         {
                                             progressForm.ProgressMaximumValue = LocalsStorea.countfile;
@@ -873,7 +864,6 @@ namespace QuasaNo
                                                     break;
                                                 try
                                                 {
-                                                    MethodInvoker methodInvoker2 = null;
                                                     ExportItemProgressScope LocalsStorec = new ExportItemProgressScope();
                                                     LocalsStorec.Counter = LocalsStoreb;
                                                     LocalsStorec.FileProgress = LocalsStorea;
@@ -975,7 +965,7 @@ namespace QuasaNo
 
                                                     if (folderTree.InvokeRequired)
 
-                                                        folderTree.Invoke(methodInvoker2 ?? (methodInvoker2 = LocalsStorec.UpdateExportItemProgress));
+                                                        folderTree.Invoke(new MethodInvoker(LocalsStorec.UpdateExportItemProgress));
                                                     else
                                                     {
                                                         progressForm.ProgressValue = LocalsStoreb.counti;

@@ -21,14 +21,13 @@ namespace QuasaNo
             try
             {
                 Contact contact = new Contact(exchangeService);
-                MapiContact mapiContact = new MapiContact();
                 PhysicalAddressEntry workAddress = new PhysicalAddressEntry();
                 PhysicalAddressEntry homeAddress = new PhysicalAddressEntry();
                 PhysicalAddressEntry otherAddress = new PhysicalAddressEntry();
                 EmailAddress email1 = new EmailAddress();
                 EmailAddress email2 = new EmailAddress();
                 EmailAddress email3 = new EmailAddress();
-                mapiContact = (MapiContact)message.ToMapiMessageItem();
+                MapiContact mapiContact = (MapiContact)message.ToMapiMessageItem();
                 string displayName = mapiContact.NameInfo.DisplayName;
                 if (!String.IsNullOrEmpty(displayName))
                 {
@@ -87,8 +86,6 @@ namespace QuasaNo
                     {
                         contact.AssistantName = assistant;
                     }
-                    string personalHomePage = mapiContact.PersonalInfo.PersonalHomePage;
-                    string.IsNullOrEmpty(personalHomePage);
                     string businessHomePage = mapiContact.PersonalInfo.BusinessHomePage;
                     if (!String.IsNullOrEmpty(businessHomePage))
                     {
@@ -400,10 +397,9 @@ namespace QuasaNo
             try
             {
                 Appointment appointment = new Appointment(exchangeService);
-                MapiCalendar calendar = new MapiCalendar();
                 try
                 {
-                    calendar = (MapiCalendar)message.ToMapiMessageItem();
+                    MapiCalendar calendar = (MapiCalendar)message.ToMapiMessageItem();
                     appointment.Body = calendar.Body;
                     if (calendar.Attachments.Count > 0)
                     {
@@ -479,8 +475,7 @@ namespace QuasaNo
             try
             {
                 Microsoft.Exchange.WebServices.Data.Task task = new Microsoft.Exchange.WebServices.Data.Task(exchangeService);
-                MapiTask mapiTask = new MapiTask();
-                mapiTask = (MapiTask)message.ToMapiMessageItem();
+                MapiTask mapiTask = (MapiTask)message.ToMapiMessageItem();
                 try
                 {
                     task.Body = mapiTask.Body;
@@ -525,8 +520,7 @@ namespace QuasaNo
             try
             {
                 Microsoft.Exchange.WebServices.Data.Task task = new Microsoft.Exchange.WebServices.Data.Task(exchangeService);
-                MapiTask mapiTask = new MapiTask();
-                mapiTask = (MapiTask)message.ToMapiMessageItem();
+                MapiTask mapiTask = (MapiTask)message.ToMapiMessageItem();
                 try
                 {
                     task.Body = mapiTask.Body;

@@ -198,8 +198,7 @@ namespace QuasaNo
                         }
                     }
                 }
-                Folder folderreturn = folderparent;
-                return folderreturn;
+                return folderparent;
             }
             catch (Exception)
             {
@@ -217,9 +216,9 @@ namespace QuasaNo
               fldresult=  EnsureFolderPath(strPath, Folderclass);
                 return fldresult;
             }
-            catch (Exception edd)
+            catch (Exception ex)
             {
-                MessageBox.Show(edd.Message);
+                MessageBox.Show(ex.Message);
                 fldresult = Folder.Bind(exchangeService, WellKnownFolderName.Inbox);
                 return fldresult;
             }
@@ -293,7 +292,7 @@ namespace QuasaNo
                                     {
                                         int i = 0;
 
-                                        foreach (string edd in fl.MessageEMLList)
+                                        foreach (string emlPath in fl.MessageEMLList)
                                         {
                                             i++;
                                             if ((ActivationStatus!="AplicarCondição")&&(i>30))
@@ -301,7 +300,7 @@ namespace QuasaNo
                                             try
                                             {
                                                 string subj = "";
-                                                Mime miMime = Mime.Parse(edd);
+                                                Mime miMime = Mime.Parse(emlPath);
                                                 MimeEntity[] miMimeEntry = miMime.MimeEntities;
                                                 MapiMessage MailMessage = new MapiMessage();
                                                 if (miMimeEntry != null)
