@@ -8,7 +8,7 @@ using Xunit;
 
 namespace QuasaNo.Tests
 {
-    // One test a job, each run as a user runs it: the main window, its toolbar and menus, and its dialogs.
+    // The program's tasks, each run as a user runs it: the main window, its toolbar and menus, and its dialogs.
     public class JobTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace QuasaNo.Tests
 {
-    // The rules and error paths the jobs rest on.
+    // The rules and error paths that the program's tasks rest on.
     public class RuleTests
     {
         [Fact]

@@ -27,7 +27,7 @@ namespace Migration.Dialogs
             lbl_registration.Text = activationStatus == "LICENSE" ? "Registered" : "Trial";
         }
 
-        private void OK_Click(object o, EventArgs e)
+        private void OK_Click(object sender, EventArgs e)
         {
             Close();
         }
