@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -16,7 +15,6 @@ using Aspose.Email.Mapi;
 using Aspose.Email.Storage.Pst;
 using MarkupConverter;
 using Microsoft.Exchange.WebServices.Data;
-using BrightIdeasSoftware;
 using LumiSoft.Net.Mime;
 
 namespace QuasaNo
